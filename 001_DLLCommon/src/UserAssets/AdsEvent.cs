@@ -1,0 +1,24 @@
+using DLL_Common.DataSheets;
+using DLL_Common.DataSheets.Enums;
+
+namespace DLL_Common.UserAssets
+{
+    public enum ViewAdType
+    {
+        None,
+        GameResult,
+        FreeGem,
+        OpenChestCombo,
+        OpenChestKo,
+        OpenChestBoss,
+        OpenChestFree,
+    }
+
+    public enum ViewAdLimitType
+    {
+        GameWin,
+        TimeSec,
+        OpenBox,
+        DailyCnt,
+    }
+}

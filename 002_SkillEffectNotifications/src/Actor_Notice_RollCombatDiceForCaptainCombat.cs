@@ -1,0 +1,36 @@
+using DLL_Common;
+using DLL_Common.Protocol.GameRoom;
+using UnityEngine;
+
+public class Actor_Notice_RollCombatDiceForCaptainCombat : Actor
+{
+	Notice_RollCombatDiceForCaptainCombat notice;
+
+	public override void SetNotice<T>(T _notice)
+	{
+		notice = _notice as Notice_RollCombatDiceForCaptainCombat;
+		PlayActor();
+	}
+
+	protected override void PlayActor()
+	{
+		GameNotificationManager.Instance.SubNotification(notice.notilist, CompleteSubNoti);
+	}
+
+	void CompleteSubNoti()
+	{
+		if (notice.dice.owner == MyUserData.instance.srvData.accPrimeIf.uid)
+		{
+			InGameManager.Instance.FightCaptainResultDice_Me(notice.dice.resultNoLis, notice.dice.bCri, CompleteMainNotification);
+		}
+		else
+		{
+			InGameManager.Instance.FightCaptainResultDice_You(notice.dice.resultNoLis, CompleteMainNotification);
+		}
+	}
+
+	void CompleteMainNotification()
+	{
+		CompleteNotification(notice.bNeedAck, notice.nSeq);
+	}
+}

@@ -1,0 +1,13 @@
+namespace DLL_Common.Protocol.GameRoom.SkillEffectNotifications
+{
+    public class Snotice_Client_Captin_Move : SkillEffectNotification
+    {
+        public long who;
+        public int tile;
+
+        public Snotice_Client_Captin_Move()
+        {
+            pID = 0;
+        }
+    }
+}

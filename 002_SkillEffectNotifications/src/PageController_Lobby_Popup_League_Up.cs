@@ -1,0 +1,94 @@
+using UnityEngine;
+
+using DLL_Common.Protocol.Lobby;
+
+public class PageController_Lobby_Popup_League_Up : PageController
+{
+    /// <summary>
+    /// The promoted grade, captured once when the popup opens.
+    /// </summary>
+    int cur_clid = 0;
+    protected override void Awake()
+    {
+        base.Awake();
+        var cbClose = new EventDelegate(this, "OnClickClose");
+        Util.FindChildRecursive(gameObject, "Button_Yellow").GetComponent<UIButton>().onClick.Add(cbClose);
+	}
+    protected override void Open(int _pageCount)
+    {
+        PageCount = _pageCount;
+        // Read before clearing; reversing these two lines would always show grade 0. Clearing
+        // means the value is used by one popup only.
+        cur_clid = MonoSingleton<MyUserData>.instance.clupgrade;
+        MonoSingleton<MyUserData>.instance.clupgrade = 0;
+        SetDisplay();
+    }
+    public override void Close()
+    {
+        base.Close();
+    }
+    void SetPageData(string _result)
+    {
+
+    }
+    public override void PageRefresh(string _name)
+    {
+        
+    }
+    void SetDisplay()
+    {
+        Util.FindChildRecursive(gameObject, "Label_Title_Grade_Up").GetComponent<UILabel>().text = string.Format(Util.GetCaption("lobby_board_gradeup_sub"), cur_clid);
+
+        // cur_clid must exist in league_grade. If nothing was pending (0) and no grade 0 row
+        // exists, Find returns null and the next line throws.
+        var grade_info = ConfigData.theLeagueTable.league_grade.Find(p => p.grade == cur_clid);
+
+        Util.FindChildRecursive(gameObject, "Sprite_Top7").GetComponent<UISprite>().spriteName = grade_info.icon + "_b";
+
+        Util.FindChildRecursive(gameObject, "Label_Condition").GetComponent<UILabel>().text = Util.GetCaption(grade_info.league_name);
+
+        UIGrid go = Util.FindChildRecursive(gameObject, "Grid_Reward").GetComponent<UIGrid>();
+        // Hide every slot first so only the reward types this grade actually has are shown.
+        foreach (Transform child in go.GetChildList())
+        {
+            child.gameObject.SetActive(false);
+        }
+
+        // There is one slot per reward type, so a repeated type overwrites the same slot and the
+        // last one wins.
+        foreach (var reward_info in ConfigData.theLeagueTable.reward_list.FindAll(p => p.idx == grade_info.reward))
+        {
+            if (reward_info.reward_t == DLL_Common.Enums.RewardType.GEM)
+            {
+                Util.FindChildRecursive(go.gameObject, "Reward_Gem").SetActive(true);
+                Util.FindChildRecursive(Util.FindChildRecursive(go.gameObject, "Reward_Gem"), "Label_RewardNum").GetComponent<UILabel>().text = reward_info.reward_v1.ToString("N0");
+            }
+            if (reward_info.reward_t == DLL_Common.Enums.RewardType.GOLD)
+            {
+                Util.FindChildRecursive(go.gameObject, "Reward_Gold").SetActive(true);
+                Util.FindChildRecursive(Util.FindChildRecursive(go.gameObject, "Reward_Gold"), "Label_RewardNum").GetComponent<UILabel>().text = reward_info.reward_v1.ToString("N0");
+            }
+            if (reward_info.reward_t == DLL_Common.Enums.RewardType.TCBOX)
+            {
+                Util.FindChildRecursive(go.gameObject, "Reward_Box").SetActive(true);
+
+                // If the box id is not in the TCBox table, the sprite name stays empty.
+                string tc_icon = string.Empty;
+                DLL_DataTables.DropContainers.TCBoxPrimeInfo info = ConfigData.theTCBoxDataTable.tcbox_list.Find(p => p.tcbox_idx == reward_info.reward_v1);
+                if (info != null)
+                    tc_icon = info.icon;
+
+                Util.FindChildRecursive(Util.FindChildRecursive(go.gameObject, "Reward_Box"), "Sprite_Box").GetComponent<UISprite>().spriteName = tc_icon;
+                Util.FindChildRecursive(Util.FindChildRecursive(go.gameObject, "Reward_Box"), "Label_RewardNum").GetComponent<UILabel>().text = "x" + reward_info.reward_v2.ToString("N0");
+            }
+        }
+
+        // Reposition after toggling the slots so the layout follows the visible ones.
+        go.Reposition();
+
+    }
+    void OnClickClose()
+    {
+        PageManager.Instance.ClosePage(gameObject.name);
+    }
+}

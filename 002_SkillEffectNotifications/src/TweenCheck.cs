@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class TweenCheck : MonoBehaviour
+{
+	void Start()
+	{
+
+	}
+
+	void Update()
+	{
+
+	}
+}
