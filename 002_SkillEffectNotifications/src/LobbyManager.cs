@@ -132,16 +132,16 @@ public class LobbyManager : MonoBehaviour
 
     public void Notice_Adventure_FoundAndFirstDone(Notice_Adventure_FoundAndFirstDone _res)
     {
-        // Tutorial tasks open the guide popup and Daily tasks open the today popup. Other
+        // Record tasks open the guide popup and daily tasks open the today popup. Other
         // categories open nothing.
         foreach(PerformAdventureTaskCli task in _res.poup_list)
         {
-            if(task.category == AdventureCategory.Tutorial)
+            if(task.category == AdventureCategory.record)
             {
                 PageManager.Instance.OpenPageParam<PerformAdventureTaskCli>("Popup_Adventure_Guide", task);                
             }
 
-            if(task.category == AdventureCategory.Daily)
+            if(task.category == AdventureCategory.daily)
             {
                 PageManager.Instance.OpenPageParam<PerformAdventureTaskCli>("Popup_Adventure_Today", task);
             }
@@ -149,7 +149,7 @@ public class LobbyManager : MonoBehaviour
 
         foreach (PerformAdventureTaskCli task in _res.adventure_done_list)
         {
-            if (task.category == AdventureCategory.Daily)
+            if (task.category == AdventureCategory.daily)
             {
                 AdventureDaily ad = ConfigData.theAdventureDataTable.DT_AdventureDaily.Find(p => p.idx == task.curqidx);
 
@@ -161,7 +161,7 @@ public class LobbyManager : MonoBehaviour
                 LobbyGUIManager.Instance.SetNoticeBottom(LobbyGUIManager.NoticeMini.NoticeType.COMPLETE, Util.GetCaption(ad.descTitle), string.Format(Util.GetCaption(ad.descSub), ad.times));
             }
             
-            if (task.category == AdventureCategory.Tutorial)
+            if (task.category == AdventureCategory.record)
             {
                 AdventureRecord ar = ConfigData.theAdventureDataTable.DT_AdventureRecord.Find(p => p.idx == task.curqidx);
 

@@ -24,7 +24,7 @@ public class MessageManager : MonoSingleton< MessageManager >
 	public LogInResponse guestLogInResponse;
 
     /// <summary>
-    /// Yields exactly one bool. It yields true only on RT_SUCCESS, after the redirect URL and the
+    /// Yields exactly one bool. It yields true only on Success, after the redirect URL and the
     /// CDN URL are set. It yields false once an update, maintenance or error popup is open. RootURL
     /// takes _url for this call and for every later call.
     /// </summary>
@@ -98,7 +98,7 @@ public class MessageManager : MonoSingleton< MessageManager >
 
             #region CheckStatus 처리
 
-            if (_res.rt == (int)ErrorCode.RT_SUCCESS)
+            if (_res.rt == (int)ErrorCode.Success)
             {
                 // The redirect URL is cleared first, so a value left from an earlier check does
                 // not survive when the server sends none.
@@ -109,7 +109,7 @@ public class MessageManager : MonoSingleton< MessageManager >
                     GameManager.instance.RootRedirectURL = _res.redirection_auth_url;
                 }
             }
-            else if (_res.rt == (int)ErrorCode.RT_ROLLING_POPUP)
+            else if (_res.rt == (int)ErrorCode._C_NeedUpdate)
             {
                 #region 점검 메시지
                 // Rolling-update popup. Its confirm button calls CheckUpdate, which opens the
@@ -124,7 +124,7 @@ public class MessageManager : MonoSingleton< MessageManager >
                 yield return false;
                 yield break;
             }
-            else if (_res.rt == (int)ErrorCode.RT_MAINTENANCE)
+            else if (_res.rt == (int)ErrorCode.Server_Maintanence)
             {
                 #region 점검 메시지
 
@@ -289,7 +289,7 @@ public class MessageManager : MonoSingleton< MessageManager >
             loginPerList.Add(et - st);
         }
 
-        if (this.guestLogInResponse.rt == (int)ErrorCode.RT_SUCCESS)
+        if (this.guestLogInResponse.rt == (int)ErrorCode.Success)
         {
             // The split uses the fullwidth '＠', not ASCII '@'. For example, "HOSTPORT＠host:port"
             // gives lobbyuri "host:port". Any other tag leaves lobbyuri unchanged. A lone

@@ -172,7 +172,7 @@ public class PageController_Lobby_Popup_Adventure : PageController
     void SetSIgnal()
     {
         List<PerformAdventureTaskCli> list_daily = MonoSingleton<MyUserData>.instance.srvAdventure.adventure_list.FindAll(
-                       p => p.category == AdventureCategory.Daily);
+                       p => p.category == AdventureCategory.daily);
 
         bool isSignal = false;
         foreach (PerformAdventureTaskCli task in list_daily)
@@ -193,7 +193,7 @@ public class PageController_Lobby_Popup_Adventure : PageController
         }
 
         List<PerformAdventureTaskCli> list_record = MonoSingleton<MyUserData>.instance.srvAdventure.adventure_list.FindAll(
-                       p => p.category == AdventureCategory.Record);
+                       p => p.category == AdventureCategory.record);
 
         bool isSignal2 = false;
         foreach (PerformAdventureTaskCli task in list_record)
@@ -299,7 +299,7 @@ public class PageController_Lobby_Popup_Adventure : PageController
         }
 
         List<PerformAdventureTaskCli> list = MonoSingleton<MyUserData>.instance.srvAdventure.adventure_list.FindAll(
-                       p => p.category == AdventureCategory.Daily);
+                       p => p.category == AdventureCategory.daily);
 
         // goEmpty is shared by both tabs, so each build sets it from its own count.
         if (list.Count > 0)
@@ -345,7 +345,7 @@ public class PageController_Lobby_Popup_Adventure : PageController
         }
 
         List<PerformAdventureTaskCli> list = MonoSingleton<MyUserData>.instance.srvAdventure.adventure_list.FindAll(
-                       p => p.category == AdventureCategory.Record);
+                       p => p.category == AdventureCategory.record);
 
         if (list.Count > 0)
         {
@@ -427,7 +427,7 @@ public class PageController_Lobby_Popup_Adventure : PageController
 
         // Both branches remove the same way: the first task whose ridx matches, or nothing if none
         // matches.
-        if (_slot.category == AdventureCategory.Record)
+        if (_slot.category == AdventureCategory.record)
         {
             PerformAdventureTaskCli target = MonoSingleton<MyUserData>.instance.srvAdventure.adventure_list.Find(p => p.ridx == _slot.ridx);
             if (target != null)
@@ -436,7 +436,7 @@ public class PageController_Lobby_Popup_Adventure : PageController
             }
         }
 
-        if (_slot.category == AdventureCategory.Daily)
+        if (_slot.category == AdventureCategory.daily)
         {
             PerformAdventureTaskCli target = MonoSingleton<MyUserData>.instance.srvAdventure.adventure_list.Find(p => p.ridx == _slot.ridx);
             if (target != null)
@@ -457,12 +457,12 @@ public class PageController_Lobby_Popup_Adventure : PageController
     {
         foreach (PerformAdventureTaskCli task in _res.poup_list) // ±âÁ¸żˇ żˇłÄ°ˇ żĎ·áµÇľú°í ŔÔĽö°ˇ ŔĎ¶§´Â ŔĚŔüżˇ żˇłÄµµ ŔÖ´Ů.
         {
-            if (task.category == AdventureCategory.Record)
+            if (task.category == AdventureCategory.record)
             {
                 PageManager.Instance.OpenPageParam<PerformAdventureTaskCli>("Popup_Adventure_Guide", task);
             }
 
-            if (task.category == AdventureCategory.Daily)
+            if (task.category == AdventureCategory.daily)
             {
                 PageManager.Instance.OpenPageParam<PerformAdventureTaskCli>("Popup_Adventure_Today", task);
             }

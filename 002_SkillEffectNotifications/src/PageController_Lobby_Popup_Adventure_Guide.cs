@@ -53,11 +53,11 @@ public class PageController_Lobby_Popup_Adventure_Guide : PageController
         
         AdventureCommon common = null;
         // Only the Daily and Record categories select a table, and both match on curqidx.
-        if (_next.category == AdventureCategory.Daily)
+        if (_next.category == AdventureCategory.daily)
         {
             common = ConfigData.theAdventureDataTable.DT_AdventureDaily.Find(p => p.idx == _next.curqidx) ;
         }
-        if (_next.category == AdventureCategory.Record)
+        if (_next.category == AdventureCategory.record)
         {
             common = ConfigData.theAdventureDataTable.DT_AdventureRecord.Find(p => p.idx == _next.curqidx);
 

@@ -56,9 +56,9 @@ public class PageController_Lobby_Popup_Adventure_Today : PageController
 
         AdventureCommon curdata = null;
 
-        if (_task.category == AdventureCategory.DAILY)
+        if (_task.category == AdventureCategory.daily)
             curdata = ConfigData.theAdventureDataTable.DT_AdventureDaily.Find(p => p.idx == _task.curqidx);
-        if(_task.category == AdventureCategory.RECORD)
+        if(_task.category == AdventureCategory.record)
             curdata = ConfigData.theAdventureDataTable.DT_AdventureRecord.Find(p => p.idx == _task.curqidx);
 
         comp.GetLabel("Label_Title").text = Util.GetCaption(curdata.descTitle);

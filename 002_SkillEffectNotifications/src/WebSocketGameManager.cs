@@ -248,11 +248,11 @@ public class WebSocketGameManager : MonoSingleton< WebSocketGameManager >
         {
             // Type 1 is an error frame. It is handled at once and never queued.
             CommonErrorResponse resCommonError = JsonConvert.DeserializeObject<CommonErrorResponse>(json);
-            if (resCommonError.rt == (int)DLL_Common.Enums.ErrorCode.RT_ERROR_NOT_FOUND_ROOM)
+            if (resCommonError.rt == (int)DLL_Common.Enums.ErrorCode.NoSuchGameRoom)
             {
                 NoExistGameRoom();
             }
-            else if (resCommonError.rt == (int)DLL_Common.Enums.ErrorCode.RT_ERROR_AUTH_FAIL)
+            else if (resCommonError.rt == (int)DLL_Common.Enums.ErrorCode.ExpireSession)
             {
                 NoExistGameRoom();
             }

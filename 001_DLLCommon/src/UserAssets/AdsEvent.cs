@@ -1,6 +1,3 @@
-using DLL_Common.DataSheets;
-using DLL_Common.DataSheets.Enums;
-
 namespace DLL_Common.UserAssets
 {
     public enum ViewAdType
