@@ -53,13 +53,13 @@ public class Actor_Notice_UsingSkill : Actor
 
 		switch (notice.category)
 		{
-			case RewardType.CAPTAIN:
+			case RewardType.Reward_ITM_CaptainCard:
 				PlayCaptain();
 				break;
-			case RewardType.SHIP:
+			case RewardType.Reward_ITM_ShipCard:
 				PlayShip();
 				break;
-			case RewardType.CREW:
+			case RewardType.Reward_ITM_CrewCard:
 				PlayCrew();
 				break;
 		}
@@ -100,7 +100,7 @@ public class Actor_Notice_UsingSkill : Actor
 			GameGUIManager.Instance.tutorial.SetTutorialOff();
 		}
 
-		if (notice.category == RewardType.SHIP && notice.caster_uid == MyUserData.instance.srvData.accPrimeIf.uid)
+		if (notice.category == RewardType.Reward_ITM_ShipCard && notice.caster_uid == MyUserData.instance.srvData.accPrimeIf.uid)
 		{
 			ActorManager.Instance.SendMessageActor("UsingSkill_Warp");
 		}

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using DLL_Common;
+using Enums = DLL_Common.Enums;
 
 /// <summary>
 /// Skill icon placed on a tile or building. It shows a countdown bar, plays warnings near the end,

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using DLL_Common;
+using Enums = DLL_Common.Enums;
 using DLL_Common.Protocol.Lobby;
 using DLL_Common.UserAssets;
 using DLL_DataTables.InGames;
@@ -136,17 +137,17 @@ public class ButtonController : MonoBehaviour
 		}
 		if (captainSkills.Count > 0)
 		{
-			this.type = Enums.RewardType.SKILL_CAPTAIN;
+			this.type = Enums.RewardType.Reward_ITM_CaptainCard;
 			foundSkills = captainSkills;
 		}
 		if (shipSkills.Count > 0)
 		{
-			this.type = Enums.RewardType.SKILL_SHIP;
+			this.type = Enums.RewardType.Reward_ITM_ShipCard;
 			foundSkills = shipSkills;
 		}
 		if (crewSkills.Count > 0)
 		{
-			this.type = Enums.RewardType.SKILL_CREW;
+			this.type = Enums.RewardType.Reward_ITM_CrewCard;
 			foundSkills = crewSkills;
 		}
 		if (foundSkills == null)

@@ -69,22 +69,22 @@ public class Controller_Popup_Battleboard_Loadmap_Item : MonoBehaviour
 		comp.GetGameObject("Character").SetActive(false);
 		switch (desc.reward_type)
 		{
-			case RewardType.Gold:
+			case RewardType.Reward_FC_Gold:
 				SetGold(desc.reward_v1);
 				break;
-			case RewardType.Cash:
+			case RewardType.Reward_FC_Gem:
 				SetGem(desc.reward_v1);
 				break;
-			case RewardType.TCBox:
+			case RewardType.Reward_Pack_TCBox:
 				SetBox(desc.reward_v1, desc.reward_v2); // desc.reward_v2 count
 				break;
-			case RewardType.CardCaptain:
+			case RewardType.Reward_ITM_CaptainCard:
 				SetCardCaptain(desc.reward_v1, desc.reward_v2);
 				break;
-			case RewardType.CardShip:
+			case RewardType.Reward_ITM_ShipCard:
 				SetCardShip(desc.reward_v1, desc.reward_v2);
 				break;
-			case RewardType.CardCrew:
+			case RewardType.Reward_ITM_CrewCard:
 				SetCardCrew(desc.reward_v1, desc.reward_v2);
 				break;
 		}

@@ -641,12 +641,12 @@ public class FCPlayer : MonoBehaviour
 		int chidx = 2;
 	    // Same rule as KO, with entry 2 and the boss medal count.
 	    long _max_cnt = MonoSingleton<MyUserData>.instance.srvData.BCC.gpBC.list.Find( p=>p.chidx == chidx ).cnt ;        
-        long _cur_cnt =  MonoSingleton<MyUserData>.instance.srvMedal.boss ;        
+        long _cur_cnt =  MonoSingleton<MyUserData>.instance.srvMedal.takenBossMedals ;        
 
         long display_bonus_ko = _max_cnt - _cur_cnt;
 
         DG.Tweening.DOVirtual.Float(display_bonus_ko, _max_cnt, 0.3f, LobbyGUIManager.Instance.SetDisplayMedal_BOSS).SetEase(Ease.Linear).OnComplete(CompleteBOSSMedal);
-        MonoSingleton<MyUserData>.instance.srvMedal.boss = 0;
+        MonoSingleton<MyUserData>.instance.srvMedal.takenBossMedals = 0;
     }	
 
     private void CompleteBOSSMedal() 

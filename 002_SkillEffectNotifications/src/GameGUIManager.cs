@@ -1477,12 +1477,12 @@ public class GameGUIManager : MonoBehaviour {
 		// Equipment skills then drop tiles that already carry a fortress effect or a shark trap,
 		// so two equipments are never offered on the same tile.
 		switch(_type) {
-		case EffectSkillType.none:
+		case EffectSkillType.Instance:
 			break;
-		case EffectSkillType.equipment:
+		case EffectSkillType.Equip:
 			CheckEquip(_target, ref _select);
 			break;
-		case EffectSkillType.aura:
+		case EffectSkillType.Aura:
 			CheckAura(_target, ref _select);
 			break;
 		}
@@ -1906,12 +1906,12 @@ public class GameGUIManager : MonoBehaviour {
 
 		// None and boss targets create nothing and return null.
 		switch(_type) {
-		case SkillEffect_TargetType.none:
+		case SkillEffect_TargetType.None:
 			break;
-		case SkillEffect_TargetType.captain:
+		case SkillEffect_TargetType.Captain:
 			go = AttachEffect_Captain(_caster, _t_idx, _efidx, _curturn, _efseqid, _icon);
 			break;
-		case SkillEffect_TargetType.fortress:
+		case SkillEffect_TargetType.Fortress:
 			go = AttachEffect_Fortress(_caster, _t_idx, _efidx, _curturn, _maxturn, _wise, _efseqid, _icon, _sType);
 			break;
 		case SkillEffect_TargetType.boss:
@@ -1943,7 +1943,7 @@ public class GameGUIManager : MonoBehaviour {
 		GameObject go = null;
 		// Equipment uses the building skill prefab and aura uses the prefab named by _icon. Any
 		// other type returns null, but the sound has already played.
-		if(_sType == EffectSkillType.equipment) {
+		if(_sType == EffectSkillType.Equip) {
 			go = Instantiate<GameObject>(pre_attach_effect);		
 			var pnl = go.AddComponent<UIPanel>();
 			pnl.depth = 46;
@@ -1953,7 +1953,7 @@ public class GameGUIManager : MonoBehaviour {
 			comp.SetAttachEffect(_uid, _tidx, _efidx, _curturn, _maxturn, _wise, _efseqid, _icon);
 		}
 
-		if(_sType == EffectSkillType.aura) {
+		if(_sType == EffectSkillType.Aura) {
 			go = ObjectLoader.Instance.MakeGO(_icon);
 			var comp = go.AddComponent<AttachEffect_Fortress_Aura>();
 			comp.SetAttachEffect(_uid, _tidx, _efidx, _efseqid, _icon);

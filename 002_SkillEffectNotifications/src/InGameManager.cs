@@ -227,7 +227,7 @@ public class InGameManager : MonoBehaviour
         foreach (var _equip in _res.fort_equips)
         {
             //트랩
-            if (_equip.category == EffectCategory.EffectCategory_Equip_Trap_2)
+            if (_equip.category == EffectCategory.trap)
             {
                 // A fort equipment entry is rebuilt only when its category is the trap category
                 // here or the nest category below; entries of any other category are skipped.
@@ -236,7 +236,7 @@ public class InGameManager : MonoBehaviour
             }
 
             // 둥지
-            if (_equip.category == EffectCategory.TargetTile_Equip_Nest_1)
+            if (_equip.category == EffectCategory.fort)
             {
                 // Nests need more state than traps: current and max turn, destruction rule, effect
                 // type and sequence id, all taken from the saved entry.
@@ -401,7 +401,7 @@ public class InGameManager : MonoBehaviour
                 GameGUIManager.Instance.SetHorse(true, _info.deck.captainSlots[0].card_idx, -10);
 
                 // 주사위 설정.
-                eDiceOpt _diceOpt = eDiceOpt.Normal;
+                eDiceOpt _diceOpt = eDiceOpt.none;
                 // The dice option comes from the first ability entry on the first dice slot, and
                 // stays Normal when there are no entries. The opponent's dice below use the same
                 // rule.
@@ -440,7 +440,7 @@ public class InGameManager : MonoBehaviour
                 GameGUIManager.Instance.SetInfoOther(_info.primeinfo.nickname, _info.primeinfo.btpt, _info.primeinfo.streakwin, _info.primeinfo.league_grade);
 
                 // 주사위 설정.
-                eDiceOpt _diceOpt = eDiceOpt.Normal;
+                eDiceOpt _diceOpt = eDiceOpt.none;
                 if (_info.deck.mdiceSlots[0].ab.add_list.Count > 0)
                 {
                     _diceOpt = _info.deck.mdiceSlots[0].ab.add_list[0].dice_opt;
@@ -455,7 +455,7 @@ public class InGameManager : MonoBehaviour
         PageManager.Instance.OpenPageParam<Notice_BeReadyGame>("Game_Start", _notice, _dele);
 
         // 방어 대포 체력 찾기
-        BattleBoardTile _tile = ConfigData.theBattleBoardDataTable.tileList.Find(p => p.kidx == _notice.bbidx && p.fortbuildtype == BattleBoardTileFortBuildType.Cannon);
+        BattleBoardTile _tile = ConfigData.theBattleBoardDataTable.tileList.Find(p => p.kidx == _notice.bbidx && p.fortbuildtype == BattleBoardTileFortBuildType.Atk);
         // The low-health warning threshold comes from the level-1 MethodSet building cost of this
         // board's cannon tile. If either the tile or its cost row is missing, the threshold
         // becomes 3 and the method returns.
@@ -1259,9 +1259,8 @@ public class InGameManager : MonoBehaviour
 
     public void DisplaySkillCrewMe(Notice_UsingSkill _notice, DelegateClose _dele)
     {
-        // Two different enum types are compared through their integer values. Only the normal
-        // crew-card category is shown, and other categories are ignored here.
-        if ((int)_notice.category == (int)SkillEffect_TargetType.CrewCard_Normal_3)
+        // Only the crew-card category is shown, and other categories are ignored here.
+        if ((int)_notice.category == (int)RewardType.Reward_ITM_CrewCard)
         {
             GameGUIManager.Instance.OnUseSkill_Crew(_notice.cidx, _dele);
         }       
@@ -1269,7 +1268,7 @@ public class InGameManager : MonoBehaviour
 
     public void DisplaySkillCrewYou(Notice_UsingSkill _notice, DelegateClose _dele)
     {
-        if ((int)_notice.category == (int)SkillEffect_TargetType.CrewCard_Normal_3)
+        if ((int)_notice.category == (int)RewardType.Reward_ITM_CrewCard)
         {
             // The opponent's display also receives the card level from the notice.
             GameGUIManager.Instance.OnUseSkillYou_Crew(_notice.cidx, _notice.clv, _dele);

@@ -129,7 +129,7 @@ public class LobbyGUIManager : MonoBehaviour
 
 	private void Awake()
 	{
-		this.dele_endgame = new DeleGenericOneParam<int>(new DeleGenericOneParam<int>.Delegate(this.ApplicationEnd));
+		this.dele_endgame = new DeleGenericOneParam<int>(this.ApplicationEnd);
 		this.sb = new StringBuilder();
 		this.tutorial = base.gameObject.AddComponent<Tutorial_Controller>();
 		this.tran = base.gameObject.transform;
@@ -535,7 +535,7 @@ public class LobbyGUIManager : MonoBehaviour
 
 	public void UpdateCaptainLobby()
 	{
-		int dataID = Util.GetCardID_SID(DLL_Common.Enums.RewardType.Captain, MonoSingleton<MyUserData>.instance.srvData.deckList[MonoSingleton<MyUserData>.instance.deckid - 1].deckdata.captainSlots[0].card_sid);
+		int dataID = Util.GetCardID_SID(DLL_Common.Enums.RewardType.Reward_ITM_CaptainCard, MonoSingleton<MyUserData>.instance.srvData.deckList[MonoSingleton<MyUserData>.instance.deckid - 1].deckdata.captainSlots[0].card_sid);
 		GameObject gameObject = ObjectLoader.Instance.MakeGO("UI/Ingame/Unit/Captain/Spine/Captain_" + dataID.ToString());
 		Transform transform = Util.FindChildRecursive(this.goLobby, "Captain_Dummy").transform;
 		Transform transform2 = Util.FindChildRecursive(transform, dataID.ToString());
@@ -751,7 +751,7 @@ public class LobbyGUIManager : MonoBehaviour
 		{
 			return;
 		}
-		if (MonoSingleton<MyUserData>.instance.srvMedal.ko > 0 || MonoSingleton<MyUserData>.instance.srvMedal.boss > 0 || MonoSingleton<MyUserData>.instance.srvMedal.combo > 0)
+		if (MonoSingleton<MyUserData>.instance.srvMedal.ko > 0 || MonoSingleton<MyUserData>.instance.srvMedal.takenBossMedals > 0 || MonoSingleton<MyUserData>.instance.srvMedal.combo > 0)
 		{
 			this.goCommon.GetComponentInChildren<Animator>().Play("lobby_start_btn_throw", 2, 0f);
 		}
@@ -759,7 +759,7 @@ public class LobbyGUIManager : MonoBehaviour
 		{
 			base.StartCoroutine(this.fcPlayer.GetKOEffectPlay());
 		}
-		if (MonoSingleton<MyUserData>.instance.srvMedal.boss > 0)
+		if (MonoSingleton<MyUserData>.instance.srvMedal.takenBossMedals > 0)
 		{
 			base.StartCoroutine(this.fcPlayer.GetBossEffectPlay());
 		}
@@ -782,12 +782,12 @@ public class LobbyGUIManager : MonoBehaviour
 
 	public void Update_AD()
 	{
-		DLL_Common.UserAssets.ViewAdInfo viewAdInfo = MonoSingleton<MyUserData>.instance.srvData.viewad_list.Find((DLL_Common.UserAssets.ViewAdInfo p) => p.type == DLL_Common.UserAssets.ViewAdType.Adv_GOLD);
+		DLL_Common.UserAssets.ViewAdInfo viewAdInfo = MonoSingleton<MyUserData>.instance.srvData.viewad_list.Find((DLL_Common.UserAssets.ViewAdInfo p) => p.type == DLL_Common.UserAssets.ViewAdType.FreeGem);
 		if (viewAdInfo != null)
 		{
 			this.timer_slider.SetTimer(viewAdInfo.type, viewAdInfo.remaincnt, viewAdInfo.remainsec, viewAdInfo.maxsec, viewAdInfo.timesec);
 		}
-		DLL_Common.UserAssets.ViewAdInfo viewAdInfo2 = MonoSingleton<MyUserData>.instance.srvData.viewad_list.Find((DLL_Common.UserAssets.ViewAdInfo p) => p.type == DLL_Common.UserAssets.ViewAdType.TCBOX);
+		DLL_Common.UserAssets.ViewAdInfo viewAdInfo2 = MonoSingleton<MyUserData>.instance.srvData.viewad_list.Find((DLL_Common.UserAssets.ViewAdInfo p) => p.type == DLL_Common.UserAssets.ViewAdType.OpenChestFree);
 		if (viewAdInfo2 != null)
 		{
 			this.timer_ad_chest.SetTimer(viewAdInfo2.type, viewAdInfo2.remaincnt, viewAdInfo2.remainsec, viewAdInfo2.maxsec, viewAdInfo2.timesec);
@@ -798,7 +798,7 @@ public class LobbyGUIManager : MonoBehaviour
 	{
 		this.timer_slider = Util.FindChildRecursive(this.goLobby, "Button_Free").AddComponent<Timer_Slider>();
 		this.timer_slider.Init(string.Empty, "OnClick_FreeGemAD", string.Empty, "Label_Free");
-		DLL_Common.UserAssets.ViewAdInfo viewAdInfo = MonoSingleton<MyUserData>.instance.srvData.viewad_list.Find((DLL_Common.UserAssets.ViewAdInfo p) => p.type == DLL_Common.UserAssets.ViewAdType.Adv_GOLD);
+		DLL_Common.UserAssets.ViewAdInfo viewAdInfo = MonoSingleton<MyUserData>.instance.srvData.viewad_list.Find((DLL_Common.UserAssets.ViewAdInfo p) => p.type == DLL_Common.UserAssets.ViewAdType.FreeGem);
 		if (viewAdInfo != null)
 		{
 			this.timer_slider.SetTimer(viewAdInfo.type, viewAdInfo.remaincnt, viewAdInfo.remainsec, viewAdInfo.maxsec, viewAdInfo.timesec);
@@ -818,7 +818,7 @@ public class LobbyGUIManager : MonoBehaviour
 	{
 		this.timer_ad_chest = Util.FindChildRecursive(this.goLobby, "Button_Freechest").AddComponent<Timer_Slider>();
 		this.timer_ad_chest.Init(string.Empty, "OnClick_FreeChest", "Progress Bar_AD", string.Empty);
-		DLL_Common.UserAssets.ViewAdInfo viewAdInfo = MonoSingleton<MyUserData>.instance.srvData.viewad_list.Find((DLL_Common.UserAssets.ViewAdInfo p) => p.type == DLL_Common.UserAssets.ViewAdType.TCBOX);
+		DLL_Common.UserAssets.ViewAdInfo viewAdInfo = MonoSingleton<MyUserData>.instance.srvData.viewad_list.Find((DLL_Common.UserAssets.ViewAdInfo p) => p.type == DLL_Common.UserAssets.ViewAdType.OpenChestFree);
 		if (viewAdInfo != null)
 		{
 			this.timer_ad_chest.SetTimer(viewAdInfo.type, viewAdInfo.remaincnt, viewAdInfo.remainsec, viewAdInfo.maxsec, viewAdInfo.timesec);
@@ -843,8 +843,8 @@ public class LobbyGUIManager : MonoBehaviour
 		}
 		if (this.timer.remain <= 0)
 		{
-			DeleGenericOneParam<int> acc = new DeleGenericOneParam<int>(new DeleGenericOneParam<int>.Delegate(this.Complete_RewardFreeChest));
-			PageManager.Instance.OpenPageParamDele<DLL_Common.Enums.FreeBonusChestType, int>("Popup_Gacha_Open", DLL_Common.Enums.FreeBonusChestType.Basic, acc);
+			DeleGenericOneParam<int> acc = new DeleGenericOneParam<int>(this.Complete_RewardFreeChest);
+			PageManager.Instance.OpenPageParamDele<DLL_Common.Enums.FreeBonusChestType, int>("Popup_Gacha_Open", DLL_Common.Enums.FreeBonusChestType.Common, acc);
 		}
 		else
 		{
@@ -871,7 +871,7 @@ public class LobbyGUIManager : MonoBehaviour
 		}
 		else
 		{
-			DeleGenericOneParam<DLL_Common.Enums.GamePointBonusChestType> acc = new DeleGenericOneParam<DLL_Common.Enums.GamePointBonusChestType>(new DeleGenericOneParam<DLL_Common.Enums.GamePointBonusChestType>.Delegate(this.Complete_RewardChest));
+			DeleGenericOneParam<DLL_Common.Enums.GamePointBonusChestType> acc = new DeleGenericOneParam<DLL_Common.Enums.GamePointBonusChestType>(this.Complete_RewardChest);
 			PageManager.Instance.OpenPageParamDele<DLL_Common.Enums.GamePointBonusChestType, DLL_Common.Enums.GamePointBonusChestType>("Popup_Gacha_Open", DLL_Common.Enums.GamePointBonusChestType.KO, acc);
 			this.HideBox_KO();
 		}
@@ -891,7 +891,7 @@ public class LobbyGUIManager : MonoBehaviour
 		}
 		else
 		{
-			DeleGenericOneParam<DLL_Common.Enums.GamePointBonusChestType> acc = new DeleGenericOneParam<DLL_Common.Enums.GamePointBonusChestType>(new DeleGenericOneParam<DLL_Common.Enums.GamePointBonusChestType>.Delegate(this.Complete_RewardChest));
+			DeleGenericOneParam<DLL_Common.Enums.GamePointBonusChestType> acc = new DeleGenericOneParam<DLL_Common.Enums.GamePointBonusChestType>(this.Complete_RewardChest);
 			PageManager.Instance.OpenPageParamDele<DLL_Common.Enums.GamePointBonusChestType, DLL_Common.Enums.GamePointBonusChestType>("Popup_Gacha_Open", DLL_Common.Enums.GamePointBonusChestType.SlayerBoss, acc);
 			this.HideBox_BOSS();
 		}
@@ -911,7 +911,7 @@ public class LobbyGUIManager : MonoBehaviour
 		}
 		else
 		{
-			DeleGenericOneParam<DLL_Common.Enums.GamePointBonusChestType> acc = new DeleGenericOneParam<DLL_Common.Enums.GamePointBonusChestType>(new DeleGenericOneParam<DLL_Common.Enums.GamePointBonusChestType>.Delegate(this.Complete_RewardChest));
+			DeleGenericOneParam<DLL_Common.Enums.GamePointBonusChestType> acc = new DeleGenericOneParam<DLL_Common.Enums.GamePointBonusChestType>(this.Complete_RewardChest);
 			PageManager.Instance.OpenPageParamDele<DLL_Common.Enums.GamePointBonusChestType, DLL_Common.Enums.GamePointBonusChestType>("Popup_Gacha_Open", DLL_Common.Enums.GamePointBonusChestType.Combo, acc);
 			this.HideBox_COMBO();
 		}
@@ -997,7 +997,7 @@ public class LobbyGUIManager : MonoBehaviour
 			}
 			if (_chidx == 2)
 			{
-				num = MonoSingleton<MyUserData>.instance.srvMedal.boss;
+				num = MonoSingleton<MyUserData>.instance.srvMedal.takenBossMedals;
 			}
 			if (_chidx == 3)
 			{

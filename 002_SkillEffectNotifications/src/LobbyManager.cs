@@ -1,8 +1,6 @@
 using UnityEngine;
 using DLL_Common;
 using DLL_Common.Enums;
-using DLL_Common.Guild;
-using DLL_Common.Reward;
 using DLL_Common.Adventure;
 using DLL_Common.Protocol.Lobby;
 using DLL_DataTables.Adventure;
@@ -211,7 +209,7 @@ public class LobbyManager : MonoBehaviour
         {
             PageManager.Instance.OpenPage("Popup_Gacha", string.Empty);
             // The gacha page is already open when the reward request for this ad type is sent.
-            WebSocketStateLobby.Instance.Request_ViewAd_Take(DLL_Common.UserAssets.ViewAdType.RankCombo);
+            WebSocketStateLobby.Instance.Request_ViewAd_Take(DLL_Common.UserAssets.ViewAdType.OpenChestCombo);
         }
         else
         {
@@ -229,7 +227,7 @@ public class LobbyManager : MonoBehaviour
         if (_value)
         {
             PageManager.Instance.OpenPage("Popup_Gacha", string.Empty);
-            WebSocketStateLobby.Instance.Request_ViewAd_Take(DLL_Common.UserAssets.ViewAdType.KnockOut);
+            WebSocketStateLobby.Instance.Request_ViewAd_Take(DLL_Common.UserAssets.ViewAdType.OpenChestKo);
         }
         else
         {
@@ -245,7 +243,7 @@ public class LobbyManager : MonoBehaviour
         if (_value)
         {
             PageManager.Instance.OpenPage("Popup_Gacha", string.Empty);
-            WebSocketStateLobby.Instance.Request_ViewAd_Take(DLL_Common.UserAssets.ViewAdType.BossExecute);
+            WebSocketStateLobby.Instance.Request_ViewAd_Take(DLL_Common.UserAssets.ViewAdType.OpenChestBoss);
         }
         else
         {

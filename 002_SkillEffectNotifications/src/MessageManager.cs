@@ -200,7 +200,7 @@ public class MessageManager : MonoSingleton< MessageManager >
         {
             AndroidLogin(_url, _rpi);
         }
-        if (MyUserData.instance.GetCDType() == CDType.GameCenter)
+        if (MyUserData.instance.GetCDType() == CDType.IOS_GameCenter)
         {
             IOSLogin(_url, _rpi);
         }
@@ -231,7 +231,7 @@ public class MessageManager : MonoSingleton< MessageManager >
         Credential_GameCenter _cd = new Credential_GameCenter();
         _cd.acut = MyUserData.instance.GetGUID();
 
-        Login(_url, CDType.GameCenter, DLL_Common.Enums.MarketType.AppStore, JsonConvert.SerializeObject(_cd), _rpi);
+        Login(_url, CDType.IOS_GameCenter, DLL_Common.Enums.MarketType.IOS, JsonConvert.SerializeObject(_cd), _rpi);
     }
 
     /// <summary>

@@ -75,7 +75,7 @@ public class PageController_Ingame_Battle_Tile : PageController {
 	private void SetDisplay(long _target, int _tileidx) {
 		TileController mTileController = TileManager.Instance.GetTileController(_tileidx);
 		if(mTileController == null) {
-			Util.Log<string>("Can't Find Match TileController      tileidx : " + _tileidx.ToString(), Util.LogOption.LOG_3, "FF0000");
+			Util.Log<string>("Can't Find Match TileController      tileidx : " + _tileidx.ToString(), LogOption.LOG_3, "FF0000");
 			return;
 		}
 
@@ -134,7 +134,7 @@ public class PageController_Ingame_Battle_Tile : PageController {
 
 			// A heal-only tile shows the plain attack building and plays its idle clip.
 			if(mTileController.healTile) {
-				Util.Log<string>("힐타일 임시공격 : ", Util.LogOption.LOG_3, "FF0000");
+				Util.Log<string>("힐타일 임시공격 : ", LogOption.LOG_3, "FF0000");
 				goTileAttack_Me.SetActive(false);
 				goTileAttackHeal_Me.SetActive(false);
 				goTileAttack_You.SetActive(true);
@@ -206,7 +206,7 @@ public class PageController_Ingame_Battle_Tile : PageController {
 			}
 
 			if(mTileController.healTile) {
-				Util.Log<string>("힐타일 임시공격 : ", Util.LogOption.LOG_3, "FF0000");
+				Util.Log<string>("힐타일 임시공격 : ", LogOption.LOG_3, "FF0000");
 				goTileAttack_Me.SetActive(true);
 				goTileAttackHeal_Me.SetActive(false);
 				goTileAttack_You.SetActive(false);

@@ -301,21 +301,21 @@ public class PageController_Ingame_GameOver : PageController
         {
             foreach (var node in notice_gameresult.mdice_bonus.list)
             {
-                if (node.type == RewardType.Bounty)
+                if (node.type == RewardType.Reward_Game_BTPT)
                 {
                     lbBounty.color = new Color(0f, 1f, 0.38039216f);
                     animResult.Play("ingame_resurlt_dice_bonus_bounty", 4, 0);
                     lbBounty_bonus.text = string.Format("+{0}", node.value);
                 }
 
-                if (node.type == RewardType.Gold)
+                if (node.type == RewardType.Reward_FC_Gold)
                 {
                     lbGold.color = new Color(0f, 1f, 0.38039216f);
                     animResult.Play("ingame_resurlt_dice_bonus_coin", 5, 0);
                     lbGold_bonus.text = string.Format("+{0}", node.value);
                 }
 
-                if (node.type == RewardType.b4003)
+                if (node.type == RewardType.Reward_Medal_Ko)
                 {
                     lbMedal_KO.text = "x" + (notice_gameresult.medalinfo.ko + node.value).ToString("0");
                     lbMedal_KO.color = new Color(0f, 1f, 0.38039216f);
@@ -323,7 +323,7 @@ public class PageController_Ingame_GameOver : PageController
                     lbMedal_KO_bonus.text = string.Format("+{0}", node.value);
                 }
 
-                if (node.type == RewardType.b4001)
+                if (node.type == RewardType.Reward_Medal_Boss)
                 {
                     lbMedal_BOSS.text = "x" + (notice_gameresult.medalinfo.takenBossMedals + node.value).ToString("0");
                     lbMedal_BOSS.color = new Color(0f, 1f, 0.38039216f);
@@ -331,7 +331,7 @@ public class PageController_Ingame_GameOver : PageController
                     lbMedal_BOSS_bonus.text = string.Format("+{0}", node.value);
                 }
 
-                if (node.type == RewardType.b4002)
+                if (node.type == RewardType.Reward_Medal_Combo)
                 {
                     lbMedal_COMBO.text = "x" + (notice_gameresult.medalinfo.combo + node.value).ToString("0");
                     lbMedal_COMBO.color = new Color(0f, 1f, 0.38039216f);

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using DLL_Common.BattleBoards;
 using DLL_Common.Enums;
-using DLL_Common.Protocol.Game;
 using DLL_DataTables;
 
 /// <summary>
@@ -59,7 +57,7 @@ public class PageController_Lobby_Loading : PageController
     {
         // deckid counts from 1. Captain slot 0 of that deck supplies the horse shown.
         long horseSid = MyUserData.instance.srvData.deckList[MyUserData.instance.deckid - 1].deckdata.captainSlots[0].card_sid;
-        int horseid = Util.GetCardID_SID(RewardType.Horse, horseSid);
+        int horseid = Util.GetCardID_SID(RewardType.Reward_ITM_CaptainCard, horseSid);
 
         // For example, horseid 12 gives atlas "Horse12_blue" and sprite "captain_12_blue_b".
         string atlas = string.Format("Horse{0}_blue", horseid);
@@ -146,8 +144,8 @@ public class PageController_Lobby_Loading : PageController
         List<DLL_DataTables.BattleBoards.BattleBoardTile> tileList = ConfigData.theBattleBoardDataTable.tileList.FindAll(p => p.kidx == MyUserData.instance.srvData.rankGameSummary.bbid);
         // Offense tiles feed the attack building labels and Support tiles feed the heal building
         // labels.
-        List<DLL_DataTables.BattleBoards.BattleBoardTile> tileList_defCnt = tileList.FindAll(p => p.fortbuildtype == BattleBoardTileFortBuildType.Offense);
-        List<DLL_DataTables.BattleBoards.BattleBoardTile> tileList_healCnt = tileList.FindAll(p => p.fortbuildtype == BattleBoardTileFortBuildType.Support);
+        List<DLL_DataTables.BattleBoards.BattleBoardTile> tileList_defCnt = tileList.FindAll(p => p.fortbuildtype == BattleBoardTileFortBuildType.Atk);
+        List<DLL_DataTables.BattleBoards.BattleBoardTile> tileList_healCnt = tileList.FindAll(p => p.fortbuildtype == BattleBoardTileFortBuildType.Heal);
 
         if (tileList_defCnt != null)
             defCnt = tileList_defCnt.Count;

@@ -86,7 +86,7 @@ public class PageController_Lobby_Popup_Adventure_Guide : PageController
         List<AdventureReward> rewards = ConfigData.theAdventureDataTable.DT_AdventureReward.FindAll(p => p.idx == common.reward_idx);
         foreach (AdventureReward reward in rewards)
         {
-            if(reward.type == DLL_Common.Enums.RewardType.Gold)
+            if(reward.type == DLL_Common.Enums.RewardType.Reward_FC_Gold)
             {
                 comp.GetGameObject("Reward_Gold").SetActive(true);
                 // N0 adds group separators and no decimals, so 12500 shows as 12,500 under an
@@ -94,13 +94,13 @@ public class PageController_Lobby_Popup_Adventure_Guide : PageController
                 comp.GetLabel("Label_Gold_Num").text = reward.v1.ToString("N0");
                 continue;
             }
-            if (reward.type == DLL_Common.Enums.RewardType.Cash)
+            if (reward.type == DLL_Common.Enums.RewardType.Reward_FC_Gem)
             {
                 comp.GetGameObject("Reward_Gem").SetActive(true);
                 comp.GetLabel("Label_Gem_Num").text = reward.v1.ToString("N0");
                 continue;
             }
-            if (reward.type == DLL_Common.Enums.RewardType.tc_box)
+            if (reward.type == DLL_Common.Enums.RewardType.Reward_Pack_TCBox)
             {
                 TCBoxPrimeInfo tcbox = ConfigData.theTCBoxDataTable.tcbox_list.Find(p => p.tcbox_idx == reward.v1);
                 comp.GetGameObject("Reward_Box").SetActive(true);
@@ -109,7 +109,7 @@ public class PageController_Lobby_Popup_Adventure_Guide : PageController
                 comp.GetLabel("Label_Box_Name").text = Util.GetCaption(tcbox.name);
                 continue;
             }
-            if (reward.type == DLL_Common.Enums.RewardType.captain_card)
+            if (reward.type == DLL_Common.Enums.RewardType.Reward_ITM_CaptainCard)
             {
                 CaptainCardDesc capCard = ConfigData.theCaptainCardDataTable.card_list.Find(p => p.cidx == reward.v1);
                 comp.GetGameObject("Reward_Card").SetActive(true);
@@ -122,7 +122,7 @@ public class PageController_Lobby_Popup_Adventure_Guide : PageController
                 comp.GetSprite("Sprite_Frame_Card").spriteName = ConfigData.Frame_Efic;
                 continue;
             }
-            if (reward.type == DLL_Common.Enums.RewardType.ship_card)
+            if (reward.type == DLL_Common.Enums.RewardType.Reward_ITM_ShipCard)
             {
                 ShipCardDesc shipcard = ConfigData.theShipCardDataTable.card_list.Find(p => p.cidx == reward.v1);
                 comp.GetGameObject("Reward_Card").SetActive(true);
@@ -132,7 +132,7 @@ public class PageController_Lobby_Popup_Adventure_Guide : PageController
                 comp.GetSprite("Sprite_Frame_Card").spriteName = ConfigData.Frame_Normal;
                 continue;
             }
-            if (reward.type == DLL_Common.Enums.RewardType.crew_card)
+            if (reward.type == DLL_Common.Enums.RewardType.Reward_ITM_CrewCard)
             {
                 CrewCardDesc crewcard = ConfigData.theCrewCardDataTable.card_list.Find(p=>p.cidx == reward.v1);
                 comp.GetGameObject("Reward_Card").SetActive(true);

@@ -90,7 +90,7 @@ public class PageController_Lobby_Popup_Adventure_Today : PageController
         // target the same slot, the later row overwrites the earlier one.
         foreach (var item in plist)
         {
-            if (item.type == RewardType.GOLD)
+            if (item.type == RewardType.Reward_FC_Gold)
             {
                 comp.GetGameObject("Reward_Gold").SetActive(true);
                 // "N0" adds group separators and drops decimals using the current culture, e.g.
@@ -99,14 +99,14 @@ public class PageController_Lobby_Popup_Adventure_Today : PageController
                 comp.GetLabel("Label_Gold_Num01").text = item.v1.ToString("N0");
             }
 
-            if (item.type == RewardType.CASH)
+            if (item.type == RewardType.Reward_FC_Gem)
             {
                 comp.GetGameObject("Reward_Gem").SetActive(true);
                 comp.GetLabel("Label_Gem_Num").text = item.v1.ToString("N0");
                 comp.GetLabel("Label_Gem_Num01").text = item.v1.ToString("N0");
             }
 
-            if (item.type == RewardType.PRIME_BOX)
+            if (item.type == RewardType.Reward_Pack_TCBox)
             {
                 // The box id comes from v1. A box id missing from the table leaves curBoxType
                 // null, and the next line throws.
@@ -120,7 +120,7 @@ public class PageController_Lobby_Popup_Adventure_Today : PageController
                 comp.GetLabel("Label_Box_Name01").text = Util.GetCaption(curBoxType.name);
             }
 
-            if (item.type == RewardType.CAPTAIN_CARD)
+            if (item.type == RewardType.Reward_ITM_CaptainCard)
             {
                 CaptainCardDesc curCard = ConfigData.theCaptainCardDataTable.card_list.Find(p => p.cidx == item.v1);
 
@@ -136,7 +136,7 @@ public class PageController_Lobby_Popup_Adventure_Today : PageController
                 comp.GetSprite("Sprite_Frame_Card").spriteName = ConfigData.Frame_Efic;
             }
 
-            if (item.type == RewardType.SHIP_CARD)
+            if (item.type == RewardType.Reward_ITM_ShipCard)
             {
                 ShipCardDesc curCard = ConfigData.theShipCardDataTable.card_list.Find(p => p.cidx == item.v1);
 
@@ -148,7 +148,7 @@ public class PageController_Lobby_Popup_Adventure_Today : PageController
                 comp.GetSprite("Sprite_Frame_Card").spriteName = ConfigData.Frame_Normal;
             }
 
-            if (item.type == RewardType.CREW_CARD)
+            if (item.type == RewardType.Reward_ITM_CrewCard)
             {
                 CrewCardDesc curCard = ConfigData.theCrewCardDataTable.card_list.Find(p => p.cidx == item.v1);
 

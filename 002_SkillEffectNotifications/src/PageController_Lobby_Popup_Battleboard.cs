@@ -190,8 +190,8 @@ public class PageController_Lobby_Popup_Battleboard : PageController
         List<BattleBoardTile> array_tile = ConfigData.theBattleBoardDataTable.tileList.FindAll(p => p.kidx == board.idx);
         // Offence tiles are counted as attack buildings and defence tiles as heal buildings. Each
         // count is 0 when no tiles match.
-        List<BattleBoardTile> array_tile_atk = array_tile.FindAll(p => p.fortbuildtype == BattleBoardTileFortBuildType.OFFENCE);
-        List<BattleBoardTile> array_tile_heal = array_tile.FindAll(p => p.fortbuildtype == BattleBoardTileFortBuildType.DEFENCE);
+        List<BattleBoardTile> array_tile_atk = array_tile.FindAll(p => p.fortbuildtype == BattleBoardTileFortBuildType.Atk);
+        List<BattleBoardTile> array_tile_heal = array_tile.FindAll(p => p.fortbuildtype == BattleBoardTileFortBuildType.Heal);
 
         if (array_tile_atk != null)
             building_atk_count = array_tile_atk.Count;
@@ -336,12 +336,12 @@ public class PageController_Lobby_Popup_Battleboard : PageController
 
             foreach (var reward in ConfigData.theLeagueTable.reward_list.FindAll(p => p.idx == item.reward))
             {
-                if (reward.reward_t == RewardType.CASH)
+                if (reward.reward_t == RewardType.Reward_FC_Gem)
                 {
                     Util.FindChildRecursive(trans_reward.GetChild(count - item.grade), "Label_RewardGemNum").GetComponent<UILabel>().text = reward.reward_v1.ToString("N0");
                 }
 
-                if (reward.reward_t == RewardType.PRIME_BOX)
+                if (reward.reward_t == RewardType.Reward_Pack_TCBox)
                 {
                     // "-" becomes the sprite name when the box id is not in the table.
                     string name = "-";

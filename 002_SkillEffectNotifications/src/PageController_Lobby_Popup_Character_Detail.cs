@@ -200,7 +200,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         // here or the next open would show them twice. RemoveChild comes before Destroy because
         // Destroy only takes effect at the end of the frame, and until then the grid would still
         // list the row.
-        Transform[] tmChild = grid_upgrade.GetChildList();
+        Transform[] tmChild = grid_upgrade.GetChildList().ToArray();
         foreach (Transform tmTemp in tmChild)
         {
             grid_upgrade.RemoveChild(tmTemp);
@@ -330,11 +330,11 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
 
         // Only CASH and GOLD change the icon. Any other price type keeps the sprite from the last
         // time it was set.
-        if (dice_shop.price_type == DLL_Common.Enums.RewardType.CASH)
+        if (dice_shop.price_type == DLL_Common.Enums.RewardType.Reward_FC_Gem)
         {
             Util.FindChildRecursive(goBuy, "Sprite_LobbyGold").GetComponent<UISprite>().spriteName = "Icon_Cash";
         }
-        if (dice_shop.price_type == DLL_Common.Enums.RewardType.GOLD)
+        if (dice_shop.price_type == DLL_Common.Enums.RewardType.Reward_FC_Gold)
         {
             Util.FindChildRecursive(goBuy, "Sprite_LobbyGold").GetComponent<UISprite>().spriteName = "Icon_LobbyGold";
         }
@@ -391,11 +391,11 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         goReroll.SetActive(false);
         goEquip.SetActive(false);
 
-        if (dice_shop.price_type == DLL_Common.Enums.RewardType.CASH)
+        if (dice_shop.price_type == DLL_Common.Enums.RewardType.Reward_FC_Gem)
         {
             Util.FindChildRecursive(goBuy, "Sprite_LobbyGold").GetComponent<UISprite>().spriteName = "Icon_Cash";
         }
-        if (dice_shop.price_type == DLL_Common.Enums.RewardType.GOLD)
+        if (dice_shop.price_type == DLL_Common.Enums.RewardType.Reward_FC_Gold)
         {
             Util.FindChildRecursive(goBuy, "Sprite_LobbyGold").GetComponent<UISprite>().spriteName = "Icon_LobbyGold";
         }
@@ -822,7 +822,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         // replaces. If the base option has no row, the method returns after the dice meshes are
         // set but before any option label changes.
         DLL_DataTables.UserAssets.OptCaptionDesc dice_description = ConfigData.theDiceOptsClientDataTable.opt_range_list.Find(
-                        delegate (DLL_DataTables.UserAssets.OptCaptionDesc p) { return p.dice_opt == DLL_Common.Enums.eDiceOpt.NONE; }
+                        delegate (DLL_DataTables.UserAssets.OptCaptionDesc p) { return p.dice_opt == DLL_Common.Enums.eDiceOpt.none; }
             );
 
         opt_icon = dice_description.opt_icon;
@@ -1464,7 +1464,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
             return;
         }
 
-        DLL_Common.Enums.RewardType rewardType = DLL_Common.Enums.RewardType.NONE;
+        DLL_Common.Enums.RewardType rewardType = DLL_Common.Enums.RewardType.None;
         long sid = 0;
 
         int addGold = Util.GetCardChangeUpGold_ID(m_index);
@@ -1479,7 +1479,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         {
             if (MonoSingleton<MyUserData>.instance.srvData.captainCardList[count].ID == m_index)
             {
-                rewardType = DLL_Common.Enums.RewardType.CAPTAIN_CARD;
+                rewardType = DLL_Common.Enums.RewardType.Reward_ITM_CaptainCard;
                 sid = MonoSingleton<MyUserData>.instance.srvData.captainCardList[count].SID;
                 MonoSingleton<MyUserData>.instance.srvData.captainCardList[count].Lv += 1;
                 // Spends one level's worth of cards. With Cnt 12 and a max of 10, the card goes up
@@ -1494,7 +1494,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         {
             if (MonoSingleton<MyUserData>.instance.srvData.shipCardList[count].ID == m_index)
             {
-                rewardType = DLL_Common.Enums.RewardType.SHIP_CARD;
+                rewardType = DLL_Common.Enums.RewardType.Reward_ITM_ShipCard;
                 sid = MonoSingleton<MyUserData>.instance.srvData.shipCardList[count].SID;
                 MonoSingleton<MyUserData>.instance.srvData.shipCardList[count].Lv += 1;
                 MonoSingleton<MyUserData>.instance.srvData.shipCardList[count].Cnt -= cardMaxCount;
@@ -1507,7 +1507,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         {
             if (MonoSingleton<MyUserData>.instance.srvData.crewCardList[count].ID == m_index)
             {
-                rewardType = DLL_Common.Enums.RewardType.CREW_CARD;
+                rewardType = DLL_Common.Enums.RewardType.Reward_ITM_CrewCard;
                 sid = MonoSingleton<MyUserData>.instance.srvData.crewCardList[count].SID;
                 MonoSingleton<MyUserData>.instance.srvData.crewCardList[count].Lv += 1;
                 MonoSingleton<MyUserData>.instance.srvData.crewCardList[count].Cnt -= cardMaxCount;
@@ -1556,7 +1556,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         buyEffectName = "FX_card_buy";
         buySoundName = "EF_1069";
         DeleGenericNoParam dele_result = new DeleGenericNoParam(CompleteBuyDaily1Card);
-        WebSocketStateLobby.Instance.Request_Shop_CheckDate(DLL_Common.Enums.ShopCorner.DAILY_BOX, MonoSingleton<MyUserData>.instance.srvShop.theDailyCardCorner.innerList[dailyOrderID].itmList[0].SICODE, dele_result);
+        WebSocketStateLobby.Instance.Request_Shop_CheckDate(DLL_Common.Enums.ShopCorner.DailyCard, MonoSingleton<MyUserData>.instance.srvShop.theDailyCardCorner.innerList[dailyOrderID].itmList[0].SICODE, dele_result);
     }
 
     void CompleteBuyDaily1Card()
@@ -1580,7 +1580,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         buyEffectName = "FX_card_buy_10";
         buySoundName = "EF_1070";
         DeleGenericNoParam dele_result = new DeleGenericNoParam(CompleteBuyDailyAllCard);
-        WebSocketStateLobby.Instance.Request_Shop_CheckDate(DLL_Common.Enums.ShopCorner.DAILY_BOX, MonoSingleton<MyUserData>.instance.srvShop.theDailyCardCorner.innerList[dailyOrderID].itmList[1].SICODE, dele_result);
+        WebSocketStateLobby.Instance.Request_Shop_CheckDate(DLL_Common.Enums.ShopCorner.DailyCard, MonoSingleton<MyUserData>.instance.srvShop.theDailyCardCorner.innerList[dailyOrderID].itmList[1].SICODE, dele_result);
     }
 
     void CompleteBuyDailyAllCard()
@@ -1610,7 +1610,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         LobbyGUIManager.Instance.SetGem();
 
         DeleGenericNoParam dele_result = new DeleGenericNoParam(CompleteBuyDice);
-        WebSocketStateLobby.Instance.Request_Shop_CheckDate(DLL_Common.Enums.ShopCorner.DICE, dice_shop.SICODE, dele_result);
+        WebSocketStateLobby.Instance.Request_Shop_CheckDate(DLL_Common.Enums.ShopCorner.Dice, dice_shop.SICODE, dele_result);
     }
 
     void ResultMoveGemShop(int _value)

@@ -166,13 +166,13 @@ public class PageController_Lobby_Popup_Gacha : PageController
         if (can_ad)
         {
             DeleGenericOneParam<bool> dele = null;
-            if (ad_type == ViewAdType.BONUS_CHESTS_COMBAT)
+            if (ad_type == ViewAdType.OpenChestCombo)
                 dele = LobbyManager.Instance.OnClickADYesNo_OpenChestCombo;
 
-            if (ad_type == ViewAdType.BONUS_CHESTS_KO)
+            if (ad_type == ViewAdType.OpenChestKo)
                 dele = LobbyManager.Instance.OnClickADYesNo_OpenChestKo;
 
-            if (ad_type == ViewAdType.BONUS_CHESTS_BOSS)
+            if (ad_type == ViewAdType.OpenChestBoss)
                 dele = LobbyManager.Instance.OnClickADYesNo_OpenChestBoss;
 
             PageManager.Instance.OpenPageParamDele("Popup_Show_AD", ad_type, dele);
@@ -311,20 +311,20 @@ public class PageController_Lobby_Popup_Gacha : PageController
 
         if (_res.chidx == 1)
         {
-            gp_type = GamePointBonusChestType.RANK_KO;
-            ad_type = ViewAdType.BONUS_CHESTS_KO;
+            gp_type = GamePointBonusChestType.KO;
+            ad_type = ViewAdType.OpenChestKo;
         }
             
         if (_res.chidx == 2)
         {
-            gp_type = GamePointBonusChestType.RANK_BOSS;
-            ad_type = ViewAdType.BONUS_CHESTS_BOSS;
+            gp_type = GamePointBonusChestType.SlayerBoss;
+            ad_type = ViewAdType.OpenChestBoss;
         }
 
         if (_res.chidx == 3)
         {
-            gp_type = GamePointBonusChestType.RANK_COMBO;
-            ad_type = ViewAdType.BONUS_CHESTS_COMBAT;
+            gp_type = GamePointBonusChestType.Combo;
+            ad_type = ViewAdType.OpenChestCombo;
         }
 
         for (int i = 0 ; i < _res.assetsUpdates.rcvinfos.Count ; ++i)
@@ -348,20 +348,20 @@ public class PageController_Lobby_Popup_Gacha : PageController
 
         if (_res.chidx == 1)
         {
-            gp_type = GamePointBonusChestType.RANK_KO;
-            ad_type = ViewAdType.BONUS_CHESTS_KO;
+            gp_type = GamePointBonusChestType.KO;
+            ad_type = ViewAdType.OpenChestKo;
         }
 
         if (_res.chidx == 2)
         {
-            gp_type = GamePointBonusChestType.RANK_BOSS;
-            ad_type = ViewAdType.BONUS_CHESTS_BOSS;
+            gp_type = GamePointBonusChestType.SlayerBoss;
+            ad_type = ViewAdType.OpenChestBoss;
         }
 
         if (_res.chidx == 3)
         {
-            gp_type = GamePointBonusChestType.RANK_COMBO;
-            ad_type = ViewAdType.BONUS_CHESTS_COMBAT;
+            gp_type = GamePointBonusChestType.Combo;
+            ad_type = ViewAdType.OpenChestCombo;
         }
 
         for (int i = 0 ; i < _res.assetsUpdates.rcvinfos.Count ; ++i)
@@ -511,22 +511,22 @@ public class PageController_Lobby_Popup_Gacha : PageController
 
             switch ((RewardType)data.type)
             {
-                case RewardType.GOLD:
+                case RewardType.Reward_FC_Gold:
                     SetFC(data);
                     break;
-                case RewardType.GEM:
+                case RewardType.Reward_FC_Gem:
                     SetFC(data);
                     break;
-                case RewardType.CARD_CAPTAIN:
+                case RewardType.Reward_ITM_CaptainCard:
                     SetCard(data);
                     break;
-                case RewardType.CARD_SHIP:
+                case RewardType.Reward_ITM_ShipCard:
                     SetCard(data);
                     break;
-                case RewardType.CARD_CREW:
+                case RewardType.Reward_ITM_CrewCard:
                     SetCard(data);
                     break;
-                case RewardType.DICE:
+                case RewardType.Reward_ITM_MovingDice:
                     SetFC(data);
                     break;
             }
@@ -565,19 +565,19 @@ public class PageController_Lobby_Popup_Gacha : PageController
         string str_name = string.Empty;
         switch ((RewardType)_item.type)
         {
-            case RewardType.GOLD:
+            case RewardType.Reward_FC_Gold:
                 tr_res.GetChild(1).gameObject.SetActive(true);
                 str_name = Util.GetCaption("commom_Gold");
                 str_key = "Sprite_Item_Gold";
                 to_count = MyUserData.instance.srvData.fcPack.GOLD.Currency;
                 break;
-            case RewardType.GEM:
+            case RewardType.Reward_FC_Gem:
                 tr_res.GetChild(0).gameObject.SetActive(true);
                 str_name = Util.GetCaption("commom_Gem");
                 str_key = "Sprite_Item_Gem";
                 to_count = MyUserData.instance.srvData.fcPack.GEM.Currency;
                 break;
-            case RewardType.DICE:
+            case RewardType.Reward_ITM_MovingDice:
                 SetCardDice(_item.v1);
                 break;
         }
@@ -589,7 +589,7 @@ public class PageController_Lobby_Popup_Gacha : PageController
         trans_gold = 0;
         during = 1f;
 
-        if (_item.type == (int)RewardType.DICE)
+        if (_item.type == (int)RewardType.Reward_ITM_MovingDice)
         {
             var dice = ConfigData.theDiceDataTable.movedice_list.Find(p => p.idx == _item.v1);
             Util.FindChildRecursive(trItem, "Label_Item_Num").GetComponent<UILabel>().text = string.Empty;
@@ -665,13 +665,13 @@ public class PageController_Lobby_Popup_Gacha : PageController
 
         switch ((RewardType)_item.type)
         {
-            case RewardType.CARD_CAPTAIN:
+            case RewardType.Reward_ITM_CaptainCard:
                 SetCardCaptain(_item.v1);
                 break;
-            case RewardType.CARD_SHIP:
+            case RewardType.Reward_ITM_ShipCard:
                 SetCardShip(_item.v1);
                 break;
-            case RewardType.CARD_CREW:
+            case RewardType.Reward_ITM_CrewCard:
                 SetCardCrew(_item.v1);
                 break;
         }

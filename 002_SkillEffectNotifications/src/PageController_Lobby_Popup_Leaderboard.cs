@@ -48,7 +48,7 @@ public class PageController_Lobby_Popup_Leaderboard : PageController
 		this.lbLeagueDesc = Util.FindChildRecursive(base.gameObject, "Label_Description").GetComponent<UILabel>();
 		eventDelegate = new EventDelegate(this, "OnClickLeaderboardReward");
 		Util.FindChildRecursive(base.gameObject, "Button_Reward").GetComponent<UIButton>().onClick.Add(eventDelegate);
-		this.tab = LeaderBoardTabType.TYPE_Bounty;
+		this.tab = LeaderBoardTabType.BTPT;
 	}
 
 	protected override void Open(int _pageCount)
@@ -57,7 +57,7 @@ public class PageController_Lobby_Popup_Leaderboard : PageController
 		this.RemoveGridItem();
 		this.goTopLeague.SetActive(false);
 		this.goOtherLeague.SetActive(true);
-		this.tab = LeaderBoardTabType.TYPE_Bounty;
+		this.tab = LeaderBoardTabType.BTPT;
 		this.toggle1.Set(true, true);
 		this.goLoading.SetActive(true);
 		WebSocketStateLobby.Instance.Request_LeaderBoards_TopList(this.tab);
@@ -66,7 +66,7 @@ public class PageController_Lobby_Popup_Leaderboard : PageController
 	public override void Close()
 	{
 		base.Close();
-		this.tab = LeaderBoardTabType.TYPE_Bounty;
+		this.tab = LeaderBoardTabType.BTPT;
 		this.toggle1.Set(true, true);
 		this.toggle2.Set(false, true);
 		this.toggle3.Set(false, true);
@@ -95,25 +95,25 @@ public class PageController_Lobby_Popup_Leaderboard : PageController
 
 	private void OnClick_WinType(string _name)
 	{
-		if (_name.Equals("Toggle_Bounty") && this.tab != LeaderBoardTabType.TYPE_Bounty)
+		if (_name.Equals("Toggle_Bounty") && this.tab != LeaderBoardTabType.BTPT)
 		{
-			this.ProcessClickWinType(false, LeaderBoardTabType.TYPE_Bounty);
+			this.ProcessClickWinType(false, LeaderBoardTabType.BTPT);
 		}
-		if (_name.Equals("Toggle_TopLeaguer") && this.tab != LeaderBoardTabType.TYPE_League)
+		if (_name.Equals("Toggle_TopLeaguer") && this.tab != LeaderBoardTabType.League)
 		{
-			this.ProcessClickWinType(true, LeaderBoardTabType.TYPE_League);
+			this.ProcessClickWinType(true, LeaderBoardTabType.League);
 		}
-		if (_name.Equals("Toggle_BossKill") && this.tab != LeaderBoardTabType.TYPE_BossKill)
+		if (_name.Equals("Toggle_BossKill") && this.tab != LeaderBoardTabType.BossKill)
 		{
-			this.ProcessClickWinType(false, LeaderBoardTabType.TYPE_BossKill);
+			this.ProcessClickWinType(false, LeaderBoardTabType.BossKill);
 		}
-		if (_name.Equals("Toggle_K.O.") && this.tab != LeaderBoardTabType.TYPE_KOWins)
+		if (_name.Equals("Toggle_K.O.") && this.tab != LeaderBoardTabType.KOWins)
 		{
-			this.ProcessClickWinType(false, LeaderBoardTabType.TYPE_KOWins);
+			this.ProcessClickWinType(false, LeaderBoardTabType.KOWins);
 		}
-		if (_name.Equals("Toggle_WinningStreak") && this.tab != LeaderBoardTabType.TYPE_StraightWins)
+		if (_name.Equals("Toggle_WinningStreak") && this.tab != LeaderBoardTabType.StraightWins)
 		{
-			this.ProcessClickWinType(false, LeaderBoardTabType.TYPE_StraightWins);
+			this.ProcessClickWinType(false, LeaderBoardTabType.StraightWins);
 		}
 	}
 
@@ -138,7 +138,7 @@ public class PageController_Lobby_Popup_Leaderboard : PageController
 	private void GetLeaderboardList(LeaderBoardTabType _tab)
 	{
 		this.goLoading.SetActive(false);
-		if (_tab == LeaderBoardTabType.TYPE_League)
+		if (_tab == LeaderBoardTabType.League)
 		{
 			this.SetTopLeague(_tab);
 		}
@@ -156,21 +156,21 @@ public class PageController_Lobby_Popup_Leaderboard : PageController
 		this.toggle4.Set(false, true);
 		this.toggle5.Set(false, true);
 		this.toggle2.Set(true, true);
-		if (MonoSingleton<MyUserData>.instance.srvLeaderBoard_League.leaguestat == LeagueState.OFF)
+		if (MonoSingleton<MyUserData>.instance.srvLeaderBoard_League.leaguestat == LeagueState.None)
 		{
 			this.lbLeagueTime.gameObject.SetActive(false);
 			this.lbLeagueTimeNum.gameObject.SetActive(false);
 			this.lbLeagueDesc.gameObject.SetActive(true);
 			this.lbLeagueDesc.text = Util.GetCaption("lobby_leaderboard_sub");
 		}
-		if (MonoSingleton<MyUserData>.instance.srvLeaderBoard_League.leaguestat == LeagueState.LEAGUEEND)
+		if (MonoSingleton<MyUserData>.instance.srvLeaderBoard_League.leaguestat == LeagueState.Calculate)
 		{
 			this.lbLeagueTime.gameObject.SetActive(false);
 			this.lbLeagueTimeNum.gameObject.SetActive(false);
 			this.lbLeagueDesc.gameObject.SetActive(true);
 			this.lbLeagueDesc.text = Util.GetCaption("lobby_leaderboard_sub");
 		}
-		if (MonoSingleton<MyUserData>.instance.srvLeaderBoard_League.leaguestat == LeagueState.ON)
+		if (MonoSingleton<MyUserData>.instance.srvLeaderBoard_League.leaguestat == LeagueState.Normal)
 		{
 			this.lbLeagueTime.gameObject.SetActive(true);
 			this.lbLeagueTimeNum.gameObject.SetActive(true);
@@ -222,22 +222,22 @@ public class PageController_Lobby_Popup_Leaderboard : PageController
 		this.toggle3.Set(false, true);
 		this.toggle4.Set(false, true);
 		this.toggle5.Set(false, true);
-		LeaderBoard leaderBoard = null;
+		Response_LeaderBoards_TopList leaderBoard = null;
 		switch (_tab)
 		{
-		case LeaderBoardTabType.TYPE_Bounty:
+		case LeaderBoardTabType.BTPT:
 			this.toggle1.Set(true, true);
 			leaderBoard = MonoSingleton<MyUserData>.instance.srvLeaderBoard_Bounty;
 			break;
-		case LeaderBoardTabType.TYPE_KOWins:
+		case LeaderBoardTabType.KOWins:
 			this.toggle3.Set(true, true);
 			leaderBoard = MonoSingleton<MyUserData>.instance.srvLeaderBoard_KOWins;
 			break;
-		case LeaderBoardTabType.TYPE_StraightWins:
+		case LeaderBoardTabType.StraightWins:
 			this.toggle4.Set(true, true);
 			leaderBoard = MonoSingleton<MyUserData>.instance.srvLeaderBoard_StraightWins;
 			break;
-		case LeaderBoardTabType.TYPE_BossKill:
+		case LeaderBoardTabType.BossKill:
 			this.toggle5.Set(true, true);
 			leaderBoard = MonoSingleton<MyUserData>.instance.srvLeaderBoard_BossKill;
 			break;
@@ -330,7 +330,7 @@ public class PageController_Lobby_Popup_Leaderboard : PageController
 
 	private GameObject goLoading;
 
-	public LeaderBoardTabType tab = LeaderBoardTabType.TYPE_Bounty;
+	public LeaderBoardTabType tab = LeaderBoardTabType.BTPT;
 
 	private UIToggle toggle1;
 

@@ -34,13 +34,13 @@ public class PageController_Lobby_Popup_Leaderboard_Reward : PageController
             go.SetActive(false);
             foreach (var reward in ConfigData.theLeagueTable.reward_list.FindAll(p => p.idx == grade.reward))
             {
-                if (reward.reward_t == DLL_Common.Enums.RewardType.GEM)
+                if (reward.reward_t == DLL_Common.Enums.RewardType.Reward_FC_Gem)
                 {                    
                     // The gem label is only written when a GEM reward exists; otherwise it keeps
                     // its previous text.
                     Util.FindChildRecursive(tr.GetChild((nGradeCountDiv2) - grade.grade), "Label_RewardGemNum").GetComponent<UILabel>().text = reward.reward_v1.ToString("N0");
                 }
-                if (reward.reward_t == DLL_Common.Enums.RewardType.TCBOX)
+                if (reward.reward_t == DLL_Common.Enums.RewardType.Reward_Pack_TCBox)
                 {
                     // "-" is shown as the sprite name when the box id is not in the TCBox table.
                     string tc_icon = "-";

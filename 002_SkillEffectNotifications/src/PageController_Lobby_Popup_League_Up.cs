@@ -58,17 +58,17 @@ public class PageController_Lobby_Popup_League_Up : PageController
         // last one wins.
         foreach (var reward_info in ConfigData.theLeagueTable.reward_list.FindAll(p => p.idx == grade_info.reward))
         {
-            if (reward_info.reward_t == DLL_Common.Enums.RewardType.GEM)
+            if (reward_info.reward_t == DLL_Common.Enums.RewardType.Reward_FC_Gem)
             {
                 Util.FindChildRecursive(go.gameObject, "Reward_Gem").SetActive(true);
                 Util.FindChildRecursive(Util.FindChildRecursive(go.gameObject, "Reward_Gem"), "Label_RewardNum").GetComponent<UILabel>().text = reward_info.reward_v1.ToString("N0");
             }
-            if (reward_info.reward_t == DLL_Common.Enums.RewardType.GOLD)
+            if (reward_info.reward_t == DLL_Common.Enums.RewardType.Reward_FC_Gold)
             {
                 Util.FindChildRecursive(go.gameObject, "Reward_Gold").SetActive(true);
                 Util.FindChildRecursive(Util.FindChildRecursive(go.gameObject, "Reward_Gold"), "Label_RewardNum").GetComponent<UILabel>().text = reward_info.reward_v1.ToString("N0");
             }
-            if (reward_info.reward_t == DLL_Common.Enums.RewardType.TCBOX)
+            if (reward_info.reward_t == DLL_Common.Enums.RewardType.Reward_Pack_TCBox)
             {
                 Util.FindChildRecursive(go.gameObject, "Reward_Box").SetActive(true);
 

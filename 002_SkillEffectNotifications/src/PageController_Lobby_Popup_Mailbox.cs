@@ -4,7 +4,6 @@ using System;
 
 using DLL_Common.Protocol.Lobby;
 using DLL_Common.Enums;
-using DLL_Common.Enums.Lobby;
 
 public class PageController_Lobby_Popup_Mailbox : PageController
 {

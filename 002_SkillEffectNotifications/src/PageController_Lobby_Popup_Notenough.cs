@@ -2,7 +2,6 @@ using UnityEngine;
 
 using DLL_Common.Protocol.Lobby;
 using DLL_Common.Constraints;
-using DLL_Common.Enums.Lobby;
 
 public class PageController_Lobby_Popup_Notenough : PageController
 {

@@ -160,24 +160,24 @@ public class PageController_Lobby_Popup_Profile : PageController
             // deckid is 1-based, so deckid 1 is deckList[0].
             foreach(var o in MonoSingleton<MyUserData>.instance.srvData.deckList[MonoSingleton<MyUserData>.instance.deckid - 1].deckdata.captainSlots)
             {
-                allHp += Util.GetCardHPGOLD_SID(DLL_Common.Enums.RewardType.CARD_CAPTAIN, o.card_sid);
+                allHp += Util.GetCardHPGOLD_SID(DLL_Common.Enums.RewardType.Reward_ITM_CaptainCard, o.card_sid);
                 // Each slot overwrites the same sprite and label, so only the last captain is
                 // shown. All captains still add to allHp.
-                Util.FindChildRecursive(goCaptain, "Sprite_Character").GetComponent<UISprite>().spriteName = Util.GetCardIcon_SID(DLL_Common.Enums.RewardType.CARD_CAPTAIN, o.card_sid);
-                Util.FindChildRecursive(goCaptain, "Label_Lv").GetComponent<UILabel>().text = string.Format(Util.GetCaption("caption_all_113"), Util.GetCardLevel_SID(DLL_Common.Enums.RewardType.CARD_CAPTAIN, o.card_sid));
+                Util.FindChildRecursive(goCaptain, "Sprite_Character").GetComponent<UISprite>().spriteName = Util.GetCardIcon_SID(DLL_Common.Enums.RewardType.Reward_ITM_CaptainCard, o.card_sid);
+                Util.FindChildRecursive(goCaptain, "Label_Lv").GetComponent<UILabel>().text = string.Format(Util.GetCaption("caption_all_113"), Util.GetCardLevel_SID(DLL_Common.Enums.RewardType.Reward_ITM_CaptainCard, o.card_sid));
             }
 
             foreach (var o in MonoSingleton<MyUserData>.instance.srvData.deckList[MonoSingleton<MyUserData>.instance.deckid - 1].deckdata.shipSlots)
             {
-                allGold += Util.GetCardHPGOLD_SID(DLL_Common.Enums.RewardType.CARD_SHIP, o.card_sid);
-                Util.FindChildRecursive(goShip, "Sprite_Character").GetComponent<UISprite>().spriteName = Util.GetCardIcon_SID(DLL_Common.Enums.RewardType.CARD_SHIP, o.card_sid);
-                Util.FindChildRecursive(goShip, "Label_Lv").GetComponent<UILabel>().text = string.Format(Util.GetCaption("caption_all_113"), Util.GetCardLevel_SID(DLL_Common.Enums.RewardType.CARD_SHIP, o.card_sid));
+                allGold += Util.GetCardHPGOLD_SID(DLL_Common.Enums.RewardType.Reward_ITM_ShipCard, o.card_sid);
+                Util.FindChildRecursive(goShip, "Sprite_Character").GetComponent<UISprite>().spriteName = Util.GetCardIcon_SID(DLL_Common.Enums.RewardType.Reward_ITM_ShipCard, o.card_sid);
+                Util.FindChildRecursive(goShip, "Label_Lv").GetComponent<UILabel>().text = string.Format(Util.GetCaption("caption_all_113"), Util.GetCardLevel_SID(DLL_Common.Enums.RewardType.Reward_ITM_ShipCard, o.card_sid));
             }
 
             // Dice only set the icon and add to neither total.
             foreach (var o in MonoSingleton<MyUserData>.instance.srvData.deckList[MonoSingleton<MyUserData>.instance.deckid - 1].deckdata.mdiceSlots)
             {
-                Util.FindChildRecursive(goDice, "Sprite_Character").GetComponent<UISprite>().spriteName = Util.GetCardIcon_SID(DLL_Common.Enums.RewardType.CARD_MDICE, o.dice_sid);
+                Util.FindChildRecursive(goDice, "Sprite_Character").GetComponent<UISprite>().spriteName = Util.GetCardIcon_SID(DLL_Common.Enums.RewardType.Reward_ITM_MovingDice, o.dice_sid);
             }
 
             // Crew fill the grid from child 3 upward, and children 0–2 are not touched. The grid
@@ -185,11 +185,11 @@ public class PageController_Lobby_Popup_Profile : PageController
             int crewSlotNumber = 3;
             foreach(var o in MonoSingleton<MyUserData>.instance.srvData.deckList[MonoSingleton<MyUserData>.instance.deckid - 1].deckdata.crewSlots)
             {
-                allHp += Util.GetCardHPGOLD_SID(DLL_Common.Enums.RewardType.CARD_CREW, o.card_sid);
-                Util.FindChildRecursive(crewTr.GetChild(crewSlotNumber), "Sprite_Character").GetComponent<UISprite>().spriteName = Util.GetCardIcon_SID(DLL_Common.Enums.RewardType.CARD_CREW, o.card_sid);
-                Util.FindChildRecursive(crewTr.GetChild(crewSlotNumber), "Label_Lv").GetComponent<UILabel>().text = string.Format(Util.GetCaption("caption_all_113"), Util.GetCardLevel_SID(DLL_Common.Enums.RewardType.CARD_CREW, o.card_sid));
+                allHp += Util.GetCardHPGOLD_SID(DLL_Common.Enums.RewardType.Reward_ITM_CrewCard, o.card_sid);
+                Util.FindChildRecursive(crewTr.GetChild(crewSlotNumber), "Sprite_Character").GetComponent<UISprite>().spriteName = Util.GetCardIcon_SID(DLL_Common.Enums.RewardType.Reward_ITM_CrewCard, o.card_sid);
+                Util.FindChildRecursive(crewTr.GetChild(crewSlotNumber), "Label_Lv").GetComponent<UILabel>().text = string.Format(Util.GetCaption("caption_all_113"), Util.GetCardLevel_SID(DLL_Common.Enums.RewardType.Reward_ITM_CrewCard, o.card_sid));
                 
-                int grade = Util.GetCardGrade_SID(DLL_Common.Enums.RewardType.CARD_CREW, o.card_sid);
+                int grade = Util.GetCardGrade_SID(DLL_Common.Enums.RewardType.Reward_ITM_CrewCard, o.card_sid);
                 string spFrame = "Frame_Character00";
                 // Grades 1, 5, 6 and any unlisted grade all use Frame_Character00. Only 2, 3 and 4
                 // get their own frame.
@@ -588,27 +588,27 @@ public class PageController_Lobby_Popup_Profile : PageController
 
         foreach(var o in MonoSingleton<MyUserData>.instance.srvData.deckList[deckID].deckdata.captainSlots)
         {
-            allHp += Util.GetCardHPGOLD_SID(DLL_Common.Enums.RewardType.CARD_CAPTAIN, o.card_sid);
-            Util.FindChildRecursive(goCaptain, "Sprite_Character").GetComponent<UISprite>().spriteName = Util.GetCardIcon_SID(DLL_Common.Enums.RewardType.CARD_CAPTAIN, o.card_sid);
-            Util.FindChildRecursive(goCaptain, "Label_Lv").GetComponent<UILabel>().text = "Lv " + Util.GetCardLevel_SID(DLL_Common.Enums.RewardType.CARD_CAPTAIN, o.card_sid);
+            allHp += Util.GetCardHPGOLD_SID(DLL_Common.Enums.RewardType.Reward_ITM_CaptainCard, o.card_sid);
+            Util.FindChildRecursive(goCaptain, "Sprite_Character").GetComponent<UISprite>().spriteName = Util.GetCardIcon_SID(DLL_Common.Enums.RewardType.Reward_ITM_CaptainCard, o.card_sid);
+            Util.FindChildRecursive(goCaptain, "Label_Lv").GetComponent<UILabel>().text = "Lv " + Util.GetCardLevel_SID(DLL_Common.Enums.RewardType.Reward_ITM_CaptainCard, o.card_sid);
         }
 
         foreach (var o in MonoSingleton<MyUserData>.instance.srvData.deckList[deckID].deckdata.shipSlots)
         {
-            allGold += Util.GetCardHPGOLD_SID(DLL_Common.Enums.RewardType.CARD_SHIP, o.card_sid);
-            Util.FindChildRecursive(goShip, "Sprite_Character").GetComponent<UISprite>().spriteName = Util.GetCardIcon_SID(DLL_Common.Enums.RewardType.CARD_SHIP, o.card_sid);
-            Util.FindChildRecursive(goShip, "Label_Lv").GetComponent<UILabel>().text = "Lv " + Util.GetCardLevel_SID(DLL_Common.Enums.RewardType.CARD_SHIP, o.card_sid);
+            allGold += Util.GetCardHPGOLD_SID(DLL_Common.Enums.RewardType.Reward_ITM_ShipCard, o.card_sid);
+            Util.FindChildRecursive(goShip, "Sprite_Character").GetComponent<UISprite>().spriteName = Util.GetCardIcon_SID(DLL_Common.Enums.RewardType.Reward_ITM_ShipCard, o.card_sid);
+            Util.FindChildRecursive(goShip, "Label_Lv").GetComponent<UILabel>().text = "Lv " + Util.GetCardLevel_SID(DLL_Common.Enums.RewardType.Reward_ITM_ShipCard, o.card_sid);
         }
 
         // Here crew fill from grid child 2 upward.
         int crewSlotNumber = 2;
         foreach(var o in MonoSingleton<MyUserData>.instance.srvData.deckList[deckID].deckdata.crewSlots)
         {
-            allHp += Util.GetCardHPGOLD_SID(DLL_Common.Enums.RewardType.CARD_CREW, o.card_sid);
-            Util.FindChildRecursive(crewTr.GetChild(crewSlotNumber), "Sprite_Character").GetComponent<UISprite>().spriteName = Util.GetCardIcon_SID(DLL_Common.Enums.RewardType.CARD_CREW, o.card_sid);
-            Util.FindChildRecursive(crewTr.GetChild(crewSlotNumber), "Label_Lv").GetComponent<UILabel>().text = "Lv " + Util.GetCardLevel_SID(DLL_Common.Enums.RewardType.CARD_CREW, o.card_sid);
+            allHp += Util.GetCardHPGOLD_SID(DLL_Common.Enums.RewardType.Reward_ITM_CrewCard, o.card_sid);
+            Util.FindChildRecursive(crewTr.GetChild(crewSlotNumber), "Sprite_Character").GetComponent<UISprite>().spriteName = Util.GetCardIcon_SID(DLL_Common.Enums.RewardType.Reward_ITM_CrewCard, o.card_sid);
+            Util.FindChildRecursive(crewTr.GetChild(crewSlotNumber), "Label_Lv").GetComponent<UILabel>().text = "Lv " + Util.GetCardLevel_SID(DLL_Common.Enums.RewardType.Reward_ITM_CrewCard, o.card_sid);
 
-            int grade = Util.GetCardGrade_SID(DLL_Common.Enums.RewardType.CARD_CREW, o.card_sid);
+            int grade = Util.GetCardGrade_SID(DLL_Common.Enums.RewardType.Reward_ITM_CrewCard, o.card_sid);
             // Only grade 4 gets the 4-star frame and background. Every other grade, including
             // unknown ones, gets the default pair.
             if(grade == 4)

@@ -55,7 +55,7 @@ public class PageController_Lobby_Popup_Ranking_Loading : PageController
 		// first captain slot.
 		long captain_csid = MonoSingleton<MyUserData>.instance.srvData.deckList[MonoSingleton<MyUserData>.instance.deckid - 1].deckdata.captainSlots[0].card_sid;
 
-		int captain_id = Util.GetCardID_SID(DLL_Common.Enums.RewardType.HORSE_CARD, captain_csid);
+		int captain_id = Util.GetCardID_SID(DLL_Common.Enums.RewardType.Reward_ITM_CaptainCard, captain_csid);
 
 		// The prefab name and the sprite name are both built from the captain id, and the blue
 		// variant is always used.
@@ -91,19 +91,19 @@ public class PageController_Lobby_Popup_Ranking_Loading : PageController
 
 		foreach(LeagueReward reward_info in list_reward)
 		{
-			if(reward_info.reward_t == RewardType.GEM)
+			if(reward_info.reward_t == RewardType.Reward_FC_Gem)
 			{
 				Util.FindChildRecursive(grid_reward.gameObject, "Reward_Gem").SetActive(true);
 				Util.FindChildRecursive(Util.FindChildRecursive(grid_reward.gameObject, "Reward_Gem"), "Label_RewardNum").GetComponent<UILabel>().text = reward_info.reward_v1.ToString("N0");
 			}
 
-			if(reward_info.reward_t == RewardType.GOLD)
+			if(reward_info.reward_t == RewardType.Reward_FC_Gold)
 			{
 				Util.FindChildRecursive(grid_reward.gameObject, "Reward_Gold").SetActive(true);
 				Util.FindChildRecursive(Util.FindChildRecursive(grid_reward.gameObject, "Reward_Gold"), "Label_RewardNum").GetComponent<UILabel>().text = reward_info.reward_v1.ToString("N0");
 			}
 
-			if(reward_info.reward_t == RewardType.RANKTCBOX)
+			if(reward_info.reward_t == RewardType.Reward_Pack_TCBox)
 			{
 				Util.FindChildRecursive(grid_reward.gameObject, "Reward_Box").SetActive(true);
 				// The box sprite name stays empty when the box index is not in the box table.

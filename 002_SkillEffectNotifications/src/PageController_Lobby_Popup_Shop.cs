@@ -63,19 +63,19 @@ public class PageController_Lobby_Popup_Shop : PageController
 		spGold.SetActive(false);
 		spGem.SetActive(false);
 
-		if(_product.itm_type == DLL_Common.Enums.RewardType.GEM)
+		if(_product.itm_type == DLL_Common.Enums.RewardType.Reward_FC_Gem)
 		{
 			spGem.SetActive(true);
 			spGem.GetComponent<UISprite>().spriteName = _product.icon_name;
 		}
 
-		if(_product.itm_type == DLL_Common.Enums.RewardType.GOLD)
+		if(_product.itm_type == DLL_Common.Enums.RewardType.Reward_FC_Gold)
 		{
 			spGold.SetActive(true);
 			spGold.GetComponent<UISprite>().spriteName = _product.icon_name;
 		}
 
-		if(_product.itm_type == DLL_Common.Enums.RewardType.RANKTCBOX)
+		if(_product.itm_type == DLL_Common.Enums.RewardType.Reward_Pack_TCBox)
 		{
 			spBox.SetActive(true);
 			spBox.GetComponent<UISprite>().spriteName = _product.icon_name;
@@ -94,12 +94,12 @@ public class PageController_Lobby_Popup_Shop : PageController
 			yesIAP.SetActive(false);
 			// If price_type is neither gem nor gold, both currency icons keep their previous
 			// state.
-			if(_product.price_type == DLL_Common.Enums.RewardType.GEM)
+			if(_product.price_type == DLL_Common.Enums.RewardType.Reward_FC_Gem)
 			{
 				Util.FindChildRecursive(noIAP, "Sprite_Icon_Gem").SetActive(true);
 				Util.FindChildRecursive(noIAP, "Sprite_Icon_Gold").SetActive(false);
 			}
-			if(_product.price_type == DLL_Common.Enums.RewardType.GOLD)
+			if(_product.price_type == DLL_Common.Enums.RewardType.Reward_FC_Gold)
 			{
 				Util.FindChildRecursive(noIAP, "Sprite_Icon_Gem").SetActive(false);
 				Util.FindChildRecursive(noIAP, "Sprite_Icon_Gold").SetActive(true);

@@ -63,29 +63,29 @@ public class PageController_Lobby_Popup_Show_AD : PageController
 
         switch (_type)
         {
-            case ViewAdType.CARD_X2:
+            case ViewAdType.GameResult:
                 res_title = "caption_AD_009";
                 imgBonusReward = "Reward_Card";
                 res_count = "x2";
                 res_desc = string.Empty;
                 break;
-            case ViewAdType.DIA_PER_AD:
+            case ViewAdType.FreeGem:
                 res_title = "caption_AD_007";
                 imgBonusReward = "Reward_Gem";
                 // reward_v1 is the gem amount; 5 shows as "x5".
                 res_count = "x" + ConfigData.theViewAdTable.dic_viewAd[_type].reward_v1.ToString();
                 res_desc = Util.GetCaption("caption_AD_008");
                 break;
-            case ViewAdType.FREE_CARD1:
-            case ViewAdType.FREE_CARD2:
-            case ViewAdType.FREE_BLUE_CARD:
+            case ViewAdType.OpenChestCombo:
+            case ViewAdType.OpenChestKo:
+            case ViewAdType.OpenChestBoss:
                 res_title = "caption_AD_004";
                 imgBonusReward = "Reward_Card";
                 // Card offers show a range from reward_v1 to reward_v2; 1 and 3 show as "1~3".
                 res_count = ConfigData.theViewAdTable.dic_viewAd[_type].reward_v1.ToString() + "~" + ConfigData.theViewAdTable.dic_viewAd[_type].reward_v2.ToString();
                 res_desc = Util.GetCaption("caption_AD_005");
                 break;
-            case ViewAdType.CHEST_RECHARGE_TIME:
+            case ViewAdType.OpenChestFree:
                 res_title = "caption_AD_002";
                 imgBonusReward = "Reward_Time";
                 // reward_v1 is in seconds, and integer division gives whole minutes: 1800 gives

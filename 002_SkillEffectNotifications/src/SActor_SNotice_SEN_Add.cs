@@ -48,7 +48,7 @@ public class SActor_SNotice_SEN_Add : SActor
 
 			break;
 
-		case SkillEffect_TargetType.Tail :
+		case SkillEffect_TargetType.MapTile :
 
 			// For tile targets t_idx holds a tile index, hence the int cast.
 			var _tile = TileManager.Instance.GetTileController ((int)notice.t_idx);

@@ -458,7 +458,7 @@ public class ShopController : MonoBehaviour {
 
 			UIGrid grid = conner.GetComponentInChildren<UIGrid>();
 			
-			List<CommonProductDesc> lsDesc = ConfigData.theShop_StableProductsDataTable.corner_common.Where (p => p.itm_type == RewardType.Gold).OrderBy(row => ((IShopCornerDesc)row).SICODE).ToList();
+			List<CommonProductDesc> lsDesc = ConfigData.theShop_StableProductsDataTable.corner_common.Where (p => p.itm_type == RewardType.Reward_FC_Gold).OrderBy(row => ((IShopCornerDesc)row).SICODE).ToList();
 			foreach (var desc in lsDesc)
 			{
 				GameObject itemobj = GameObject.Instantiate(pre_gold) as GameObject;
@@ -603,7 +603,7 @@ public class ShopController : MonoBehaviour {
 		}
 
 		idx = 0;
-		List<CommonProductDesc> lsDescGold = ConfigData.theShop_StableProductsDataTable.corner_common.Where (p => p.itm_type == RewardType.Gold).OrderBy(row => ((IShopCornerDesc)row).SICODE).ToList();
+		List<CommonProductDesc> lsDescGold = ConfigData.theShop_StableProductsDataTable.corner_common.Where (p => p.itm_type == RewardType.Reward_FC_Gold).OrderBy(row => ((IShopCornerDesc)row).SICODE).ToList();
 		foreach (var desc in lsDescGold)
 		{
 			if (idx > lsGold.Count - 1)

@@ -104,7 +104,7 @@ public class ShopItemController : MonoBehaviour
         lbTimer = Util.FindChildRecursive(gameObject, "Label_TimeOffer").GetComponent<UILabel>();
 
         package = _package;
-        conner = ShopCorner.PACKAGE;
+        conner = ShopCorner.Package_Combine;
         sicode = package.SICODE;
         mktProductId = _package.mkt_ProductId;
         pktype = (int)_package.PackType;
@@ -199,9 +199,9 @@ public class ShopItemController : MonoBehaviour
         }
 
 
-        if (_package.payCate == ShopItemPaymentCategory.GRP)
+        if (_package.payCate == ShopItemPaymentCategory.Assets)
         {
-            if (package.price.t == RewardType.GEM)
+            if (package.price.t == RewardType.Reward_FC_Gem)
             {
                 goPriceGem.SetActive(true);
                 // "N0" adds group separators and no decimals, for example 12345 becomes "12,345"
@@ -210,7 +210,7 @@ public class ShopItemController : MonoBehaviour
                 Util.FindChildRecursive(goPriceGem, "Label_Price01").GetComponent<UILabel>().text = package.price.a.ToString("N0");
             }
 
-            if (package.price.t == RewardType.GOLD)
+            if (package.price.t == RewardType.Reward_FC_Gold)
             {
                 goPriceCoin.SetActive(true);
                 Util.FindChildRecursive(goPriceCoin, "Label_Price").GetComponent<UILabel>().text = package.price.a.ToString("N0");
@@ -223,7 +223,7 @@ public class ShopItemController : MonoBehaviour
     {
         anim_progress = Util.FindChildRecursive(gameObject, "Progress Bar").GetComponent<Animator>();
 
-        conner = ShopCorner.DAILY_CARD;
+        conner = ShopCorner.DailyCard;
         dailyOrderID = _orderID;
         // The method returns early when the card list is empty, leaving the sprites as they were.
         // Every later daily-card method reads itmList[0] without checking for this.
@@ -262,11 +262,11 @@ public class ShopItemController : MonoBehaviour
         Util.FindChildRecursive(gameObject, "Label_Grade").GetComponent<UILabel>().color = grade_color;
         Util.FindChildRecursive(gameObject, "Sprite_Frame").GetComponent<UISprite>().color = grade_color;
 
-        if (MyUserData.instance.srvShop.theDailyCardCorner.innerList[dailyOrderID].itmList[0].price.t == RewardType.GEM)
+        if (MyUserData.instance.srvShop.theDailyCardCorner.innerList[dailyOrderID].itmList[0].price.t == RewardType.Reward_FC_Gem)
         {
             Util.FindChildRecursive(gameObject, "Sprite_LobbyGold").GetComponent<UISprite>().spriteName = "Icon_Cash";
         }
-        if (MyUserData.instance.srvShop.theDailyCardCorner.innerList[dailyOrderID].itmList[0].price.t == RewardType.GOLD)
+        if (MyUserData.instance.srvShop.theDailyCardCorner.innerList[dailyOrderID].itmList[0].price.t == RewardType.Reward_FC_Gold)
         {
             Util.FindChildRecursive(gameObject, "Sprite_LobbyGold").GetComponent<UISprite>().spriteName = "Icon_LobbyGold";
         }
@@ -369,7 +369,7 @@ public class ShopItemController : MonoBehaviour
 
     public void UpdateDailyCard()
     {
-        if (conner != ShopCorner.DAILY_CARD)
+        if (conner != ShopCorner.DailyCard)
             return;
 
         int i_curCount = Util.GetCardCurCount_ID(MyUserData.instance.srvShop.theDailyCardCorner.innerList[dailyOrderID].itmList[0].itm.v1);
@@ -427,7 +427,7 @@ public class ShopItemController : MonoBehaviour
 
     public void UpdateDailyCard_Price()
     {
-        if (conner != ShopCorner.DAILY_CARD)
+        if (conner != ShopCorner.DailyCard)
             return;
 
         GameObject goINFO = Util.FindChildRecursive(gameObject, "Button_Info");
@@ -456,7 +456,7 @@ public class ShopItemController : MonoBehaviour
 
     public void UpdatePackageItem()
     {
-        if (conner != ShopCorner.PACKAGE)
+        if (conner != ShopCorner.Package_Combine)
             return;
 
         package = MyUserData.instance.srvShop.thePackageList.Find(p => p.SICODE == package.SICODE);
@@ -529,12 +529,12 @@ public class ShopItemController : MonoBehaviour
         GameObject goINFO = Util.FindChildRecursive(gameObject, "Button_Info");
         GameObject goICON = Util.FindChildRecursive(gameObject, "Icon");
 
-        if (_item.price.t == RewardType.GEM)
+        if (_item.price.t == RewardType.Reward_FC_Gem)
         {
             Util.FindChildRecursive(goINFO, "Sprite_LobbyGold").GetComponent<UISprite>().spriteName = "Icon_Cash";
         }
 
-        if (_item.price.t == RewardType.GOLD)
+        if (_item.price.t == RewardType.Reward_FC_Gold)
         {
             Util.FindChildRecursive(goINFO, "Sprite_LobbyGold").GetComponent<UISprite>().spriteName = "Icon_LobbyGold";
         }
@@ -650,12 +650,12 @@ public class ShopItemController : MonoBehaviour
         // Purchase type
         GameObject goINFO = Util.FindChildRecursive(gameObject, "Button_Info");
         
-        if (dice.price_type == RewardType.GEM)
+        if (dice.price_type == RewardType.Reward_FC_Gem)
         {
             Util.FindChildRecursive(goINFO, "Sprite_LobbyGold").GetComponent<UISprite>().spriteName = "Icon_Cash";
         }
 
-        if (dice.price_type == RewardType.GOLD)
+        if (dice.price_type == RewardType.Reward_FC_Gold)
         {
             Util.FindChildRecursive(goINFO, "Sprite_LobbyGold").GetComponent<UISprite>().spriteName = "Icon_LobbyGold";
         }
@@ -670,12 +670,12 @@ public class ShopItemController : MonoBehaviour
     {
         switch (conner)
         {
-            case ShopCorner.PACKAGE: OnClickBuy_Package(); break;
-            case ShopCorner.TREASUREBOX: OnClickBuy_TreasureBox(); break;
-            case ShopCorner.DAILY_CARD: OnClickBuy_DailyCard(); break;
-            case ShopCorner.GEM: OnClickBuy_Gem(); break;
-            case ShopCorner.GOLD: OnClickBuy_Gold(); break;
-            case ShopCorner.DICE: OnClickBuy_Dice(); break;
+            case ShopCorner.Package_Combine: OnClickBuy_Package(); break;
+            case ShopCorner.TreasureBox: OnClickBuy_TreasureBox(); break;
+            case ShopCorner.DailyCard: OnClickBuy_DailyCard(); break;
+            case ShopCorner.Gem: OnClickBuy_Gem(); break;
+            case ShopCorner.Gold: OnClickBuy_Gold(); break;
+            case ShopCorner.Dice: OnClickBuy_Dice(); break;
         }
     }
 
@@ -810,7 +810,7 @@ public class ShopItemController : MonoBehaviour
 
         // The analytics event is sent before the count check, so it fires for every result of a
         // gold purchase popup, including declined ones.
-        if(conner == ShopCorner.GOLD)
+        if(conner == ShopCorner.Gold)
         {
             MonoSingleton<FabricManager>.instance.SetAttributes("nick", MonoSingleton<MyUserData>.instance.srvData.accPrimeIf.nick);
             MonoSingleton<FabricManager>.instance.FabricAnswerCustomLog("Charge_CancelToGold");
@@ -823,11 +823,11 @@ public class ShopItemController : MonoBehaviour
 
         switch (conner)
         {
-            case ShopCorner.PACKAGE: BuyPackage(); break;
-            case ShopCorner.TREASUREBOX: BuyChest(chest); break;
-            case ShopCorner.DAILY_CARD: break;
-            case ShopCorner.GEM: BuyGem(gem); break;
-            case ShopCorner.GOLD: BuyGold(gold); break;
+            case ShopCorner.Package_Combine: BuyPackage(); break;
+            case ShopCorner.TreasureBox: BuyChest(chest); break;
+            case ShopCorner.DailyCard: break;
+            case ShopCorner.Gem: BuyGem(gem); break;
+            case ShopCorner.Gold: BuyGold(gold); break;
         }
     }
     #endregion
@@ -847,11 +847,11 @@ public class ShopItemController : MonoBehaviour
 
         // A price type other than GEM or GOLD leaves buyOK false, so the user gets the
         // not-enough-currency popup. That popup's result goes to ResultMoveShop.
-        if (package.payCate == ShopItemPaymentCategory.GRP)
+        if (package.payCate == ShopItemPaymentCategory.Assets)
         {
-            if (package.price.t == RewardType.GEM)
+            if (package.price.t == RewardType.Reward_FC_Gem)
                 buyOK = MonoSingleton<MyUserData>.instance.srvData.fcPack.GEM.Currency >= package.price.a;
-            if (package.price.t == RewardType.GOLD)
+            if (package.price.t == RewardType.Reward_FC_Gold)
                 buyOK = MonoSingleton<MyUserData>.instance.srvData.fcPack.GOLD.Currency >= package.price.a;
 
             if (buyOK)
@@ -880,9 +880,9 @@ public class ShopItemController : MonoBehaviour
 
         // buyOK stays false for any other price type, which leads to the not-enough-currency
         // popup.
-        if (_item.price_type == RewardType.GEM)
+        if (_item.price_type == RewardType.Reward_FC_Gem)
             buyOK = MonoSingleton<MyUserData>.instance.srvData.fcPack.GEM.Currency >= _item.price_v1;
-        if (_item.price_type == RewardType.GOLD)
+        if (_item.price_type == RewardType.Reward_FC_Gold)
             buyOK = MonoSingleton<MyUserData>.instance.srvData.fcPack.GOLD.Currency >= _item.price_v1;
 
         if (buyOK)
@@ -900,9 +900,9 @@ public class ShopItemController : MonoBehaviour
     {
         bool buyOK = false;
 
-        if (_item.price.t == RewardType.GEM)
+        if (_item.price.t == RewardType.Reward_FC_Gem)
             buyOK = MonoSingleton<MyUserData>.instance.srvData.fcPack.GEM.Currency >= _item.price.a;
-        if (_item.price.t == RewardType.GOLD)
+        if (_item.price.t == RewardType.Reward_FC_Gold)
             buyOK = MonoSingleton<MyUserData>.instance.srvData.fcPack.GOLD.Currency >= _item.price.a;
 
         if (buyOK)

@@ -48,13 +48,13 @@ public class TitleManager : MonoBehaviour {
         {
             MyUserData.instance.main_font = ObjectLoader.Instance.Load("Font/" + lang.fontname) as Font;
 
-            if(DLL_Common.Enums.SystemLanguage.South_Korean == lang.language)
+            if(DLL_Common.Enums.SystemLanguage.Korean == lang.language)
             {
                 goLanguageKOR.SetActive(true);
             }
 
 
-            if ( DLL_Common.Enums.SystemLanguage.Japan == lang.language)
+            if ( DLL_Common.Enums.SystemLanguage.Japanese == lang.language)
             {
                 goLanguageJPN.SetActive(true);
             }

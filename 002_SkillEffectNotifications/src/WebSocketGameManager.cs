@@ -319,6 +319,11 @@ public class WebSocketGameManager : MonoSingleton< WebSocketGameManager >
         return 0;
     }
 
+    public int SendBinData(DLL_Common.Protocol.GameRoom.GameRoomProtocolType reqtype, object param)
+    {
+        return SendBinData((int)reqtype, param);
+    }
+
     void OnClosed(BestHTTP.WebSocket.WebSocket ws, UInt16 code, string message)
     {
         Util.Log(string.Format("OnClosed : {0}", message), LogOption.error, "00FFFF");
@@ -420,7 +425,7 @@ public class WebSocketGameManager : MonoSingleton< WebSocketGameManager >
         _req.grid = gamematch.rID;
         _req.uid = MessageManager.instance.guestLogInResponse.uId;
 
-        this.SendBinData((int)DLL_Common.Protocol.GameRoom.GameRoomProtocolType.RequestJoinGame, _req);
+        this.SendBinData((int)DLL_Common.Protocol.GameRoom.GameRoomProtocolType.Request_JoinGame, _req);
     }
 
     /// <summary>
@@ -432,7 +437,7 @@ public class WebSocketGameManager : MonoSingleton< WebSocketGameManager >
         DLL_Common.Protocol.GameRoom.Request_KeepAlive param = new DLL_Common.Protocol.GameRoom.Request_KeepAlive();
         param.grid = WebSocketGameManager.instance.gamematch.rID;
         param.uid = MessageManager.instance.guestLogInResponse.uId;
-        this.SendBinData((int)DLL_Common.Protocol.GameRoom.GameRoomProtocolType.RequestKeepAlive, param);
+        this.SendBinData((int)DLL_Common.Protocol.GameRoom.GameRoomProtocolType.Request_KeepAlive, param);
 
         yield return Util.GetWaitForSeconds(5);
         holdCheckAlive = false;

@@ -32,7 +32,7 @@ public class WebSocketGameStateEndGame : WebSocketGameState
     {
         switch (_type)
         {
-            case GameRoomProtocolType.NoticeGameResult: Handle_GameRoomServer_Notice_GameResult(ref _json); break;
+            case GameRoomProtocolType.Notice_GameResult: Handle_GameRoomServer_Notice_GameResult(ref _json); break;
             default:
                 {
                     Util.Log("Can't Find Match PtorocolType : " + _type.ToString(), LogOption.error);
@@ -79,15 +79,15 @@ public class WebSocketGameStateEndGame : WebSocketGameState
             // For example, combo nodes of 2 and 3 add 5.
             foreach (DLL_Common.UserAssets.MoveDiceBonus.BonusNode node in res.mdice_bonus.list)
             {
-                if ((int)node.type == (int)DLL_Common.Enums.MoveDiceBonusTypeCode.MDice_Bonus_Bossgold_MedalCount)
+                if ((int)node.type == (int)DLL_Common.Enums.RewardType.Reward_Medal_Boss)
                 {
                     MyUserData.instance.srvMedal.takenBossMedals += node.value;
                 }
-                if ((int)node.type == (int)DLL_Common.Enums.MoveDiceBonusTypeCode.MDice_Bonus_Combo_MedalCount)
+                if ((int)node.type == (int)DLL_Common.Enums.RewardType.Reward_Medal_Combo)
                 {
                     MyUserData.instance.srvMedal.combo += node.value;
                 }
-                if ((int)node.type == (int)DLL_Common.Enums.MoveDiceBonusTypeCode.MDice_Bonus_KO_MedalCount)
+                if ((int)node.type == (int)DLL_Common.Enums.RewardType.Reward_Medal_Ko)
                 {
                     MyUserData.instance.srvMedal.ko += node.value;
                 }

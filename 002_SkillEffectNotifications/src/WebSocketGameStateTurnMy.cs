@@ -11,8 +11,6 @@ using UnityEngine;
 using DLL_Common.UserAssets;
 using DLL_Common.Enums;
 using DLL_Common.Protocol.GameRoom;
-using DLL_Common.Card;
-using DLL_Common.UserData;
 
 using GameEnum;
 using Newtonsoft.Json;

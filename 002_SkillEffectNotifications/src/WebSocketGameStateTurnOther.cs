@@ -95,7 +95,7 @@ public class WebSocketGameStateTurnOther : WebSocketGameState
                     Handle_GameRoomServer_Notice_RollMovingDice(ref _json);
                 }
                 break;
-            case GameRoomProtocolType.Notice_RollMovingDice_ByDouble_Ask:
+            case GameRoomProtocolType.Notice_RollMovingDiceByDoubleAsk:
                 {
                     Handle_GameRoomServer_Notice_RollMovingDiceByDoubleAsk(ref _json);
                 }

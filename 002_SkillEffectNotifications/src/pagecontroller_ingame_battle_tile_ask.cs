@@ -27,7 +27,7 @@ public class PageController_Ingame_Battle_Tile_Ask : PageControllerPopupYesNo {
 
 	}
 
-	private void SetPageData(Protocol.GameRoom.Notice_SiegeWarAsk _notice) {
+	private void SetPageData(DLL_Common.Protocol.GameRoom.Notice_SiegeWarAsk _notice) {
         lbPayToll.text = _notice.toll.ToString();
     }
 

@@ -284,6 +284,12 @@ namespace DLL_Common.Enums
         Fortress = 2,
 
         MapTile = 3,
+
+        Me = 4,
+
+        Ship = 5,
+
+        boss = 6,
     }
 
     public enum SkillEffect_TeamSpec
@@ -301,7 +307,10 @@ namespace DLL_Common.Enums
     {
         none = 0,
         increase=1,
-        decrease=2
+        decrease=2,
+        TURN_NUM=3,
+        TIME=4,
+        WHEN_TURN_RETURN=5
     }
 
     public enum eDiceOpt

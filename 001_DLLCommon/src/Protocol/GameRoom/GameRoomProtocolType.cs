@@ -91,6 +91,7 @@ namespace DLL_Common.Protocol.GameRoom
         Request_KeepAlive = Response_ReJoinGame + 1,
         Response_KeepAlive = Request_KeepAlive + 1,
         Notice_GameCanceled=Response_KeepAlive+1, 
+        Notice_CompleteMoveCharacter = Notice_GameCanceled + 1,
 /// <summary>
 /// ServerNotice
 /// </summary>
