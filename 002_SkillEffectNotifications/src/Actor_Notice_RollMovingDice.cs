@@ -69,7 +69,7 @@ public class Actor_Notice_RollMovingDice : Actor
 		{
 			if (tc.level == (int)DLL_Common.Enums.TileLevel.Fortress)
 			{
-				GameGUIManager.Instance.ShowBuildingInfo(notice.who.idx, tc.trDummyText, 4, null);
+				GameGUIManager.Instance.ShowBuildingInfo(notice.who.idx, tc.trDummyText, 4);
 			}
 			else
 			{
@@ -90,14 +90,14 @@ public class Actor_Notice_RollMovingDice : Actor
 				{
 					if (InGameManager.Instance.myGold < price)
 					{
-						GameGUIManager.Instance.ShowBuildingInfo(notice.who.idx, tc.trDummyText, 3, null);
+						GameGUIManager.Instance.ShowBuildingInfo(notice.who.idx, tc.trDummyText, 3);
 					}
 				}
 				else
 				{
 					if (InGameManager.Instance.yourGold < price)
 					{
-						GameGUIManager.Instance.ShowBuildingInfo(notice.who.idx, tc.trDummyText, 3, null);
+						GameGUIManager.Instance.ShowBuildingInfo(notice.who.idx, tc.trDummyText, 3);
 					}
 				}
 			}

@@ -48,7 +48,7 @@ public class AnimController : MonoBehaviour
 		spine_renderer.sortingOrder = sortOrder;
 	}
 
-	public void InitAnim(string _baseAnim, bool _baseLoop, int _sortOrder, bool _isRandomPlayer)
+	public void InitAnim(string _baseAnim, bool _baseLoop, int _sortOrder, bool _isRandomPlayer = false)
 	{
 		if (null == skeletonAnim)
 		{

@@ -22,7 +22,7 @@ public class ButtonManager : MonoBehaviour
         bcs.Add(_bc);
     }
 
-    public void ClickCard(ButtonController _bc)
+    public void ClickCard(ButtonController _bc = null)
     {
         foreach(var i in bcs)
         {
@@ -79,7 +79,7 @@ public class ButtonManager : MonoBehaviour
         {
             if(i.cidx == _cidx)
             {
-                if(i.type == SKILL_TYPE.COUPON)
+                if(i.type == DLL_Common.Enums.RewardType.Reward_Pack_Coupon)
                     coupon = true;
 
                 i.turn_skill = false;
@@ -93,7 +93,7 @@ public class ButtonManager : MonoBehaviour
         {
             foreach(var i in bcs)
             {
-                if(i.type == SKILL_TYPE.COUPON)
+                if(i.type == DLL_Common.Enums.RewardType.Reward_Pack_Coupon)
                     continue;
 
                 i.turn_skill = false;

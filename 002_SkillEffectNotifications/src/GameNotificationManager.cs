@@ -2,8 +2,6 @@ using DLL_Common.Protocol.GameRoom;
 using DLL_Common.Protocol.GameRoom.SkillEffectNotifications;
 using DLL_Common.Protocol.GameRoom.Tutorial;
 using DLL_DataTables.InGames;
-using InGame;
-using RandomEvent;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -491,8 +491,8 @@ public class PageController_Lobby_Popup_Profile : PageController
         var containerTopTr = Util.FindChildRecursive(this.gameObject, "Container_Top").transform;
         // Same lookup as above. Container_Top must have at least three children, each holding
         // Sprite_MyPicBg and Sprite_Icon_League.
-        DLL_DataTables.League.LeagueGrade t = ConfigData.theLeagueTable.league_grade.Find(p => p.grade == _res.leagueSeason.lg_grade);
-        if (t != null)
+        DLL_DataTables.League.LeagueGrade lg = ConfigData.theLeagueTable.league_grade.Find(p => p.grade == _res.leagueSeason.lg_grade);
+        if (lg != null)
         {
             // With a known grade, each portrait shows the league icon in place of its background.
             Util.FindChildRecursive(containerTopTr.GetChild(0), "Sprite_MyPicBg").gameObject.SetActive(false);
@@ -503,9 +503,9 @@ public class PageController_Lobby_Popup_Profile : PageController
             Util.FindChildRecursive(containerTopTr.GetChild(1), "Sprite_Icon_League").gameObject.SetActive(true);
             Util.FindChildRecursive(containerTopTr.GetChild(2), "Sprite_Icon_League").gameObject.SetActive(true);
 
-            Util.FindChildRecursive(containerTopTr.GetChild(0), "Sprite_Icon_League").GetComponent<UISprite>().spriteName = t.icon;
-            Util.FindChildRecursive(containerTopTr.GetChild(1), "Sprite_Icon_League").GetComponent<UISprite>().spriteName = t.icon;
-            Util.FindChildRecursive(containerTopTr.GetChild(2), "Sprite_Icon_League").GetComponent<UISprite>().spriteName = t.icon;
+            Util.FindChildRecursive(containerTopTr.GetChild(0), "Sprite_Icon_League").GetComponent<UISprite>().spriteName = lg.icon;
+            Util.FindChildRecursive(containerTopTr.GetChild(1), "Sprite_Icon_League").GetComponent<UISprite>().spriteName = lg.icon;
+            Util.FindChildRecursive(containerTopTr.GetChild(2), "Sprite_Icon_League").GetComponent<UISprite>().spriteName = lg.icon;
         }
         else
         {

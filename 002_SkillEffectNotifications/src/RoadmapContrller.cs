@@ -16,7 +16,7 @@ public class RoadmapContrller : MonoBehaviour {
 	private GameObject pre_task;
 	private Transform trTaskRoot;
 	private float rootDist;
-	private List<Controller_Lobby_Loadmap_Reward3> lsRoadReward = new List<Controller_Lobby_Loadmap_Reward3>();
+	private List<Controller_Popup_Battleboard_Loadmap_Item> lsRoadReward = new List<Controller_Popup_Battleboard_Loadmap_Item>();
 	
 	public void Awake()
 	{
@@ -64,8 +64,8 @@ public class RoadmapContrller : MonoBehaviour {
 		foreach(RoadMapDesc data in data_roadmap_list)
 		{
 			GameObject go = ObjectLoader.Instance.MakeGO("LobbyItem/Lobby_Loadmap_Reward3");
-			Controller_Lobby_Loadmap_Reward3 cc = go.GetComponent<Controller_Lobby_Loadmap_Reward3>();
-			cc.SetRoadmapReward(data.idx);
+			Controller_Popup_Battleboard_Loadmap_Item cc = go.GetComponent<Controller_Popup_Battleboard_Loadmap_Item>();
+			cc.SetRoadmapItem(data.idx, curBbId);
 			Util.AttachTransform(go, trTaskRoot);
 			
 			// Marker x is width × (btpt − start) / (end − start). With width 600, band 1000 to
@@ -83,9 +83,9 @@ public class RoadmapContrller : MonoBehaviour {
 	
 	public void UpdateRoadMap()
 	{
-		foreach(Controller_Lobby_Loadmap_Reward3 item in lsRoadReward)
+		foreach(Controller_Popup_Battleboard_Loadmap_Item item in lsRoadReward)
 		{
-			item.UpdateRoadmapReward();
+			item.UpdateItem();
 		}
 	}
 }

@@ -12,7 +12,6 @@ using DLL_Common.UserAssets;
 using DLL_Common.Enums;
 using DLL_Common.Protocol.GameRoom;
 
-using GameEnum;
 using Newtonsoft.Json;
 using guid = System.Int64;
 
@@ -657,15 +656,15 @@ public class WebSocketGameStateTurnMy : WebSocketGameState
         {
             foreach (MoveDiceBonus.BonusNode node in _res.mdice_bonus.list)
             {
-                if (node.type == (int)EMedalCountType.BossMedal)
+                if (node.type == RewardType.Reward_Medal_Boss)
                 {
                     MonoSingleton<MyUserData>.instance.srvMedal.takenBossMedals += node.value;
                 }
-                if (node.type == (int)EMedalCountType.Combo)
+                if (node.type == RewardType.Reward_Medal_Combo)
                 {
                     MonoSingleton<MyUserData>.instance.srvMedal.combo += node.value;
                 }
-                if (node.type == (int)EMedalCountType.Kill)
+                if (node.type == RewardType.Reward_Medal_Ko)
                 {
                     MonoSingleton<MyUserData>.instance.srvMedal.ko += node.value;
                 }
