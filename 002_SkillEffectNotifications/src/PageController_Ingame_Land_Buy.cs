@@ -3,6 +3,7 @@ using DLL_Common.Protocol.GameRoom;
 
 public class PageController_Ingame_Land_Buy : PageController
 {
+    DeleGenericOneParam<bool> deleBuy;
 
     protected override void Awake()
     {
@@ -31,13 +32,21 @@ public class PageController_Ingame_Land_Buy : PageController
         PageManager.Instance.ClosePage(gameObject.name);
     }
 
+    void SetPageDele(DeleGenericOneParam<bool> _dele)
+    {
+        deleBuy = _dele;
+    }
+
     void OnClickBuy()
     {
+        deleBuy(true);
+        PageManager.Instance.ClosePage(gameObject.name);
     }
 
     void OnClickCancel()
     {
-
+        deleBuy(false);
+        PageManager.Instance.ClosePage(gameObject.name);
     }
 
     public void PageAnimFinish()

@@ -61,6 +61,17 @@ public class UIButton : MonoBehaviour
 	}
 }
 
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+
+	void OnClick()
+	{
+		if (enabled) (target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
 public class UIEventTrigger : MonoBehaviour
 {
 	public List<EventDelegate> onPress = new List<EventDelegate>();

@@ -5,6 +5,7 @@
 //   void Frame(): one frame of Step (1/30) seconds.  int Run(int maxFrames, Func<bool> until = null): frames until
 //   Application.Quit, until() or maxFrames; returns the frames run.  bool Tap(string name): OnPress/OnClick to the active object
 //   of that name (false if none).  string Tree(): the active objects, indented, with their UILabel text.  void Post(Action): main thread.
+//   void Reset(): destroys every object, DontDestroyOnLoad ones too, and drops pending work (a fresh start).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -45,6 +46,17 @@ namespace UnityEngine
 		}
 
 		public static void Post(Action action) { posted.Enqueue(action); }
+
+		public static void Reset()
+		{
+			foreach (GameObject g in roots.ToList()) DestroyNow(g);
+			coroutines.Clear();
+			doomed.Clear();
+			pending.Clear();
+			while (posted.TryDequeue(out _)) { }
+			sceneToLoad = null;
+			Application.quitting = false;
+		}
 
 		public static int Run(int maxFrames, Func<bool> until = null)
 		{

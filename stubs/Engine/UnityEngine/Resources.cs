@@ -1,5 +1,6 @@
-// Stands in for Unity's Resources (text files under Engine.ResourcesRoot; <path>.prefab lists component classes;
-// anything else is missing art: a blank placeholder) and SceneManagement (scenes the host registered).
+// Stands in for Unity's Resources (text files under Engine.ResourcesRoot; <path>.prefab lists component classes,
+// `tag NAME` and `CHILD > METHOD` lines (a button child whose click sends METHOD to the prefab); anything else is
+// missing art: a blank placeholder) and SceneManagement (scenes the host registered).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,6 +56,16 @@ namespace UnityEngine
 			var g = new GameObject(name, false) { placeholder = true, asset = true };
 			foreach (string line in classes.Select(l => l.Trim()).Where(l => l.Length > 0))
 			{
+				if (line.StartsWith("tag ")) { g.tag = line.Substring(4); continue; }
+				if (line.Contains(" > "))
+				{
+					string[] button = line.Split(" > ");
+					var child = new GameObject(button[0], false) { placeholder = true };
+					child.transform.SetParent(g.transform, false);
+					var message = new UIButtonMessage { target = g, functionName = button[1] };
+					child.Attach(message);
+					continue;
+				}
 				Type t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(line)).FirstOrDefault(x => x != null);
 				if (t == null) Debug.LogError("Prefab '" + name + "': no class " + line);
 				else g.Attach((Component)Activator.CreateInstance(t, true));
