@@ -1,5 +1,6 @@
 // Stands in for Unity's built-in components (Animator, renderers, colliders, audio) and plain assets.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -16,15 +17,40 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
+		static readonly List<(Animator animator, int layer, int frame)> ending = new List<(Animator, int, int)>();
 		readonly Dictionary<int, AnimatorStateInfo> layers = new Dictionary<int, AnimatorStateInfo>();
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public float speed = 1f;
+
+		static Animator() { Engine.Ticks += End; }
 
 		public void Play(string stateName) { Play(stateName, 0, 0f); }
 
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
-			layers[layer < 0 ? 0 : layer] = new AnimatorStateInfo { state = stateName.Substring(stateName.LastIndexOf('.') + 1), started = Time.time - normalizedTime * Engine.Step };
+			layer = layer < 0 ? 0 : layer;
+			layers[layer] = new AnimatorStateInfo { state = stateName.Substring(stateName.LastIndexOf('.') + 1), started = Time.time - normalizedTime * Engine.Step };
+			ending.RemoveAll(e => e.animator == this && e.layer == layer);
+			ending.Add((this, layer, Time.frameCount));
+		}
+
+		// A clip ends the frame after its state starts: the events of Animation/<state>.anim ("Method" or "Method argument", a line each)
+		// go to this GameObject, until a new Play on the layer cuts the clip. An event no component here takes goes to the nearest
+		// parent that takes it, as the scene's relay scripts would hand it on.
+		static void End()
+		{
+			foreach (var e in ending.Where(e => e.frame < Time.frameCount).ToList())
+			{
+				if (!ending.Remove(e)) continue;
+				TextAsset clip = Resources.Load<TextAsset>("Animation/" + e.animator.layers[e.layer].state);
+				if (clip == null) continue;
+				foreach (string line in clip.text.Split('\n'))
+				{
+					if (ending.Any(x => x.animator == e.animator && x.layer == e.layer)) break;
+					string[] ev = line.Trim().Split(new[] { ' ' }, 2);
+					for (Transform t = e.animator.transform; ev[0].Length > 0 && t != null && !t.gameObject.Receive(ev[0], ev.Length > 1 ? ev[1] : null); t = t.parent) { }
+				}
+			}
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

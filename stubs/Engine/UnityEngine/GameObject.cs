@@ -106,6 +106,12 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
+			if (!Receive(methodName, value) && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
+		internal bool Receive(string methodName, object value)
+		{
 			bool received = false;
 			if (activeInHierarchy)
 				foreach (Component c in components.ToList())
@@ -120,8 +126,7 @@ namespace UnityEngine
 					}
 					catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 				}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			return received;
 		}
 
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
