@@ -1,4 +1,5 @@
 using DLL_Common;
+using DLL_Common.Enums;
 using DLL_Common.Protocol.Lobby;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -27,7 +28,7 @@ public class MailController : MonoBehaviour
 		SetLabel("Label_Sender", _mail.sender);
 		SetLabel("Label_Message", msg);
 		SetLabel("Label_Time", Util.GetStringTimerUnit_Day(_mail.remainsec));
-		SetLabel("Label_Num", _mail.itm.v2.ToString("N0"));
+		SetLabel("Label_Num", (_mail.itm.type < (int)RewardType.Reward_ITM_CaptainCard ? _mail.itm.v1 : _mail.itm.v2).ToString("N0"));
 
 		UIButton button = Util.FindChildRecursive(gameObject, "Button_Receive").GetComponent<UIButton>();
 		button.onClick.Clear();

@@ -53,6 +53,7 @@ public class WebSocketStateLobby : WebSocketState
 			case LobbyProtocolType.Response_RoadMap_List: SendPage("Popup_Battleboard_Loadmap", "Handle_Response_RoadMap_List", JsonConvert.DeserializeObject<Response_RoadMap_List>(_json)); break;
 			case LobbyProtocolType.Response_RoadMap_TakeReward: Handle_Response_RoadMap_TakeReward(ref _json); break;
 			case LobbyProtocolType.Response_Card_Upgrade: Handle_Response_Card_Upgrade(ref _json); break;
+			case LobbyProtocolType.Response_Deck_Save: Handle_Response_Deck_Save(ref _json); break;
 			case LobbyProtocolType.Response_Shop_CheckDate: Handle_Response_Shop_CheckDate(ref _json); break;
 			case LobbyProtocolType.Response_Shop_DailyCard_Buy: Handle_Response_Shop_DailyCard_Buy(ref _json); break;
 			case LobbyProtocolType.Response_Shop_Dice_Buy: Handle_Response_Shop_Dice_Buy(ref _json); break;
@@ -574,6 +575,25 @@ public class WebSocketStateLobby : WebSocketState
 			LobbyGUIManager.Instance.UpdateCard(Synch(data.crewCardList, _res.synch_crewCard));
 
 		SendPage("Popup_Character_Detail", "Handle_Response_Card_Upgrade", _res);
+	}
+
+	// 바뀐 칸을 덱에 넣고 덱 화면을, 선장이면 로비의 선장도 다시 그린다.
+	private void Handle_Response_Deck_Save(ref string _json)
+	{
+		Response_Deck_Save _res = JsonConvert.DeserializeObject<Response_Deck_Save>(_json);
+		DeckData deck = MyUserData.instance.srvData.deckList[_res.deck_idx - 1].deckdata;
+
+		switch (_res.deckCategory)
+		{
+			case RewardType.Reward_ITM_CaptainCard: deck.captainSlots[_res.cardSlot.idx - 1] = _res.cardSlot; break;
+			case RewardType.Reward_ITM_ShipCard: deck.shipSlots[_res.cardSlot.idx - 1] = _res.cardSlot; break;
+			case RewardType.Reward_ITM_CrewCard: deck.crewSlots[_res.cardSlot.idx - 1] = _res.cardSlot; break;
+			default: deck.mdiceSlots[_res.diceSlot.idx - 1] = _res.diceSlot; break;
+		}
+
+		LobbyGUIManager.Instance.RefreshDeck();
+		if (_res.deckCategory == RewardType.Reward_ITM_CaptainCard)
+			LobbyGUIManager.Instance.UpdateCaptainLobby();
 	}
 
 	public void Request_Dice_Reroll(long _sid)

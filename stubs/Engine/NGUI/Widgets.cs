@@ -109,7 +109,7 @@ public class UIGrid : MonoBehaviour
 	public Sorting sorting = Sorting.None;
 	public Comparison<Transform> onCustomSort;
 	public float cellWidth = 200f, cellHeight = 200f;
-	public int maxPerLine;
+	public int maxPerLine = 1; // as the missing art sets it on the shop's grids (NGUI: 0, one line)
 	public bool repositionNow;
 
 	void Start() { Reposition(); }

@@ -1,5 +1,6 @@
 // Stands in for Unity's Resources (text files under Engine.ResourcesRoot; <path>.prefab lists component classes,
-// `tag NAME` and `CHILD > METHOD` lines (a button child whose click sends METHOD to the prefab); anything else is
+// `tag NAME`, `CHILD > METHOD` lines (a button child whose click sends METHOD to the prefab) and `A/B` lines (a child
+// path the code indexes), `CLASS off` (a component it holds disabled), `PATH = TEXT` (a label's text); anything else is
 // missing art: a blank placeholder) and SceneManagement (scenes the host registered).
 using System;
 using System.Collections.Generic;
@@ -57,6 +58,8 @@ namespace UnityEngine
 			foreach (string line in classes.Select(l => l.Trim()).Where(l => l.Length > 0))
 			{
 				if (line.StartsWith("tag ")) { g.tag = line.Substring(4); continue; }
+				if (line.Contains(" = ")) { string[] kv = line.Split(" = ", 2); g.transform.Find(kv[0]).gameObject.Attach(new UILabel { text = kv[1] }); continue; }
+				if (line.Contains('/')) { g.transform.Find(line); continue; }
 				if (line.Contains(" > "))
 				{
 					string[] button = line.Split(" > ");
@@ -66,9 +69,11 @@ namespace UnityEngine
 					child.Attach(message);
 					continue;
 				}
-				Type t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(line)).FirstOrDefault(x => x != null);
+				string cls = line.Split(' ')[0];
+				Type t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(cls)).FirstOrDefault(x => x != null);
 				if (t == null) Debug.LogError("Prefab '" + name + "': no class " + line);
 				else g.Attach((Component)Activator.CreateInstance(t, true));
+				if (line.EndsWith(" off")) ((Behaviour)g.components.Last()).enabledField = false;
 			}
 			return typeof(Component).IsAssignableFrom(type) ? g.GetComponent(type) : g;
 		}
