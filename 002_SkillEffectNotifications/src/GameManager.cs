@@ -54,6 +54,7 @@ public class GameManager : MonoSingleton<GameManager> {
 
 	public override void Awake()
 	{
+		base.Awake();
 		start_time = DateTime.Now;
 
 		Application.targetFrameRate = MyUserData.instance.targetFrame;

@@ -40,6 +40,7 @@ public class WebSocketGameManager : MonoSingleton< WebSocketGameManager >
     /// </summary>
     public override void Awake()
     {
+        base.Awake();
         state = WebSocketGameStateClose.Instance;
         invoke_queue.Clear();
     }

@@ -20,7 +20,7 @@ namespace DG.Tweening
 		internal float duration, elapsed;
 		internal bool active = true, paused;
 
-		static Tween() { Engine.Ticks += Tick; }
+		static Tween() { Engine.Ticks += Tick; Engine.Cleared += running.Clear; }
 
 		internal Tween() { running.Add(this); }
 

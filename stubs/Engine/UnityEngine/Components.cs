@@ -22,7 +22,7 @@ namespace UnityEngine
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public float speed = 1f;
 
-		static Animator() { Engine.Ticks += End; }
+		static Animator() { Engine.Ticks += End; Engine.Cleared += ending.Clear; }
 
 		public void Play(string stateName) { Play(stateName, 0, 0f); }
 

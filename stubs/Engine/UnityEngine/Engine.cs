@@ -28,7 +28,7 @@ namespace UnityEngine
 		static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static readonly List<Type> filling = new List<Type>();
-		internal static event Action Ticks;
+		internal static event Action Ticks, Cleared;
 		static bool loading;
 		static string sceneToLoad;
 		static AsyncOperation sceneOp;
@@ -54,6 +54,7 @@ namespace UnityEngine
 			doomed.Clear();
 			pending.Clear();
 			while (posted.TryDequeue(out _)) { }
+			Cleared?.Invoke();
 			sceneToLoad = null;
 			Application.quitting = false;
 		}
@@ -214,6 +215,7 @@ namespace UnityEngine
 			if (enable && mb.enabledField && !mb.destroyed && c.gameObject.activeInHierarchy) Call(mb, "OnEnable");
 		}
 
+		// Blank placeholders for a placeholder's null fields; references to the game's own scripts stay null (the scripts set them).
 		static void Fill(Component c)
 		{
 			if (filling.Contains(c.GetType())) return;
@@ -223,7 +225,7 @@ namespace UnityEngine
 				Type ft = f.FieldType;
 				if (f.GetValue(c) != null) continue;
 				if (ft == typeof(GameObject)) f.SetValue(c, Blank(f.Name, c.transform));
-				else if (ft.IsAbstract) continue;
+				else if (ft.IsAbstract || typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != typeof(Engine).Assembly) continue;
 				else if (typeof(Component).IsAssignableFrom(ft)) f.SetValue(c, ft == typeof(Transform) ? Blank(f.Name, c.transform).transform : Blank(f.Name, c.transform).AddComponent(ft));
 				else if (typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
 				else if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType())) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
