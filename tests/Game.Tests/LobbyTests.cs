@@ -87,6 +87,9 @@ public class LobbyTests
         Assert.Equal("6,800", Label("Label_LobbyGold_Num"));
         Assert.Equal(3, MyUserData.instance.srvData.crewCardList.Find(c => c.SID == 31).Cnt);
         Assert.Equal("0/3", Label("Label_Quest_Num"));
+
+        // Each tap turns the next reward card; after the last the page closes and offers the chest's ad.
+        Assert.True(Play.Until(() => { Engine.Tap("Sprite_touch"); Play.Frames(30); return PageManager.Instance.GetCurrentPageName() == "Popup_Show_AD"; }));
     }
 
     [Fact]
