@@ -7,7 +7,6 @@ using UnityEngine;
 /// </summary>
 public partial class CardController
 {
-	// 선장, 배, 선원 목록 카드: 색을 되돌리고 레벨과 다음 레벨까지의 장수를 보인다.
 	public void SetMyCard(CardItem _card)
 	{
 		sid = _card.SID;
@@ -45,7 +44,6 @@ public partial class CardController
 		SetOwned(index);
 	}
 
-	// 가진 카드 모양: 그림, 색, 레벨, 체력(배는 인게임 골드), 스킬 아이콘
 	private void SetOwned(int _id)
 	{
 		UISprite character = Util.FindChildRecursive(gameObject, "Sprite_Character").GetComponent<UISprite>();

@@ -31,7 +31,6 @@ public class Controller_Popup_DailyReward_Daily : MonoBehaviour
 		Util.FindChildRecursive(gameObject, "Sprite_Take").SetActive(_take);
 	}
 
-	// 오늘 출석: 체크 모션을 처음부터
 	public void SetToday()
 	{
 		GetComponentInChildren<Animator>().Play("daily_today_check", 0, 0f);

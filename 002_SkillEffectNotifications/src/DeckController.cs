@@ -124,7 +124,6 @@ public class DeckController : MonoBehaviour
 		Refresh_HP_Gold_Total(MyUserData.instance.deckid - 1);
 	}
 
-	// 빈 칸(card_sid 0)은 비워 둔다.
 	private void SetSlot(GameObject _slot, DeckData.CardSlot _data, string _type)
 	{
 		CardController card = GetSlotCard(_slot);

@@ -65,7 +65,6 @@ public class DiceManager : MonoBehaviour
 		effect_you = SetDice(dice_you, _id, _opt);
 	}
 
-	// 주사위 눈 그림을 입히고, 옵션 이펙트 이름을 돌려준다.
 	private string SetDice(DiceController_Animator[] _dice, int _id, eDiceOpt _opt)
 	{
 		MoveDiceDesc desc = ConfigData.theDiceDataTable.movedice_list.Find(p => p.idx == _id);

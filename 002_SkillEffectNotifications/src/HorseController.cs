@@ -251,7 +251,6 @@ public class HorseController : MonoBehaviour
 		anim.Play("start_scale", 0, 0f);
 	}
 
-	// 떨어지는 모션이 끝나면 시작 페이지로 알린다.
 	public void Start_Fall()
 	{
 		Play("start_fall", () => GameGUIManager.Instance.SendMessage("OnCompleteCaptainFall", SendMessageOptions.DontRequireReceiver));

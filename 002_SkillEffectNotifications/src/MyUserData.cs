@@ -51,7 +51,6 @@ public class MyUserData : MonoSingleton<MyUserData>
 		return cdType;
 	}
 
-	// 연동 로그인을 지우고 게스트로 시작한다.
 	public void RemoveIntergration()
 	{
 		cdType = CDType.Guest;

@@ -43,7 +43,6 @@ public class SDKManager
 		GameManager.instance.CountryCode = RegionInfo.CurrentRegion.TwoLetterISORegionName;
 	}
 
-	// 기기 id 를 한 번 만들어 PlayerPrefs 에 둔다.
 	public IEnumerator CreateGUID()
 	{
 		if (string.IsNullOrEmpty(PlayerPrefs.GetString("GUID")))
@@ -92,15 +91,5 @@ public class SDKManager
 	public void AppRate()
 	{
 		PageManager.Instance.OpenPage("Popup_Rate_Star", string.Empty);
-	}
-
-	public void InitLocalPush()
-	{
-		PushSDK.CancelAllLocal();
-	}
-
-	public void SetLocalPush(string _title, string _message, int _afterSec)
-	{
-		PushSDK.ScheduleLocal(_title, _message, _afterSec);
 	}
 }

@@ -25,7 +25,6 @@ public class SoundController : MonoBehaviour
 		StartCoroutine(Fade(1f, false));
 	}
 
-	// 다 줄어들면 오브젝트를 지운다.
 	public void PlayFadeOut()
 	{
 		StopAllCoroutines();

@@ -80,7 +80,6 @@ public class TileController : MonoBehaviour
 		lbCombo.text = _combo > 1 ? _combo.ToString() : string.Empty;
 	}
 
-	// 건물 부수기. 부서지는 모션이 끝나면 건물에 알린다.
 	public void Break(CompleteSubNotification _dele)
 	{
 		SetCombo(0);

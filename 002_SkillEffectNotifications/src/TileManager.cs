@@ -81,7 +81,6 @@ public class TileManager : MonoBehaviour
 
 	#region 건물
 
-	// 빈 타일은 1단계 건설, 1단계면 2단계(요새)로 업그레이드
 	public void SetBuildTile(Notice_ReplyFortressBuildAsk_Build _notice, DeleGenericNoParam _dele)
 	{
 		TileController tc = GetTileController(_notice.whereTileIdx);
@@ -186,7 +185,6 @@ public class TileManager : MonoBehaviour
 		tc.Break(_dele);
 	}
 
-	// _uid 의 건물을 모두 부수고, 마지막 건물이 부서지면 _dele
 	public void AllDestroyBuild(long _uid, DeleGenericNoParam _dele)
 	{
 		List<TileController> list = lsTiles.FindAll(p => p.level > 0 && p.owner == _uid);

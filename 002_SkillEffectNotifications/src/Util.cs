@@ -58,7 +58,6 @@ public static class Util
 		return _key;
 	}
 
-	// Transform.Find 먼저, 없으면 자식들을 차례로 깊이 탐색
 	public static Transform FindChildRecursive(Transform _tr, string _name)
 	{
 		Transform found = _tr.Find(_name);
@@ -107,7 +106,6 @@ public static class Util
 	{
 		EventDelegate.Parameter param = new EventDelegate.Parameter();
 		param.obj = _obj;
-		param.expectedType = _type;
 		return param;
 	}
 

@@ -31,7 +31,6 @@ public class WebSocketGameStateReady : WebSocketGameState
 
     public override void Close() { }
 
-    // 로비에서 받은 매칭의 방 주소로 접속한다.
     public void JoinGame()
     {
         WebSocketGameManager.instance.Connect(WebSocketGameManager.instance.gamematch.rCntIf);

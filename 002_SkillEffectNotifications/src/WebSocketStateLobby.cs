@@ -89,7 +89,6 @@ public class WebSocketStateLobby : WebSocketState
 		WebSocketManager.instance.SendBinData(_type, _send);
 	}
 
-	// 페이지 이름으로 찾아 메시지 이름의 메서드에 응답을 넘긴다.
 	private void SendPage(string _page, string _message, object _res)
 	{
 		PageManager.Instance.GetPageGameObject(_page).SendMessage(_message, _res, SendMessageOptions.DontRequireReceiver);
@@ -147,7 +146,6 @@ public class WebSocketStateLobby : WebSocketState
 			MyUserData.instance.srvData.fcPack.GEM = _fcPack.GEM;
 	}
 
-	// 같은 SID 는 바꾸고 없던 카드는 더한다.
 	private T Synch<T>(List<T> _list, T _card) where T : CardItem
 	{
 		int index = _list.FindIndex(p => p.SID == _card.SID);
@@ -539,7 +537,6 @@ public class WebSocketStateLobby : WebSocketState
 		Send(LobbyProtocolType.Request_RoadMap_TakeReward, _send);
 	}
 
-	// 받은 보상 번호를 보상 목록에 더한다.
 	private void Handle_Response_RoadMap_TakeReward(ref string _json)
 	{
 		Response_RoadMap_TakeReward _res = JsonConvert.DeserializeObject<Response_RoadMap_TakeReward>(_json);
@@ -577,7 +574,6 @@ public class WebSocketStateLobby : WebSocketState
 		SendPage("Popup_Character_Detail", "Handle_Response_Card_Upgrade", _res);
 	}
 
-	// 바뀐 칸을 덱에 넣고 덱 화면을, 선장이면 로비의 선장도 다시 그린다.
 	private void Handle_Response_Deck_Save(ref string _json)
 	{
 		Response_Deck_Save _res = JsonConvert.DeserializeObject<Response_Deck_Save>(_json);
@@ -700,7 +696,6 @@ public class WebSocketStateLobby : WebSocketState
 		Send(LobbyProtocolType.Request_Nickname_Change, _send);
 	}
 
-	// 바꾼 이름을 계정에 넣고 바꿀 수 있는 횟수를 하나 줄인다.
 	private void Handle_Response_Nickname_Change(ref string _json)
 	{
 		Response_Nickname_Change _res = JsonConvert.DeserializeObject<Response_Nickname_Change>(_json);

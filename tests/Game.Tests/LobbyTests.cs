@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using DLL_Common.Protocol.Lobby;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -234,6 +237,20 @@ public class LobbyTests
         int lobbyPort = int.Parse(MessageManager.instance.lobbyuri.Split(':')[1]);
         Assert.Equal("127.0.0.1:" + (lobbyPort + 1), WebSocketGameManager.instance.gamematch.rCntIf);
         Assert.False(WebSocketManager.instance.IsLobbyState());
+    }
+
+    [Fact]
+    public void A_pending_lobby_tutorial_pops_up_and_closing_it_completes_the_step()
+    {
+        JObject scenario = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenario.json")));
+        JArray checkIn = (JArray)scenario["lobby"]["Request_CheckIn"];
+        checkIn[0]["reply"]["tuto_list"][2]["bDone"] = false;
+        using var server = Play.Start(new JObject { ["lobby"] = new JObject { ["Request_CheckIn"] = checkIn } }.ToString());
+        Assert.True(Play.Until(() => PageManager.Instance.GetCurrentPageName() == "Popup_Tutorial"));
+        Assert.Equal(Util.GetCaption("tuto_t_31"), Text(Page("Popup_Tutorial"), "Label_Title"));
+
+        PageManager.Instance.ClosePage("Popup_Tutorial");
+        Assert.True(Play.Until(() => MyUserData.instance.srvData.tuto_list[2].bDone));
     }
 
     [Fact]

@@ -2,7 +2,6 @@ namespace DLL_Common.Adventure
 {
     public enum AdventureDone
     {
-        none = 0,
         clear = 1,
     }
 
@@ -14,7 +13,6 @@ namespace DLL_Common.Adventure
 
     public enum AdventureSlot
     {
-        None = 0,
         Last = 1,
     }
 

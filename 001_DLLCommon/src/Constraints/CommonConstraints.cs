@@ -39,8 +39,6 @@ namespace DLL_Common.Constraints
 
         public static int ConvertGoldIntoGem(int needGold)
         {
-            if (needGold <= 0)
-                return 0;
             return (int)Math.Ceiling(needGold / (double)GoldPerGem);
         }
     }

@@ -9,7 +9,7 @@ namespace DG.Tweening
 
 	public delegate void TweenCallback<in T>(T value);
 
-	public enum Ease { Unset, Linear, OutQuad, InOutQuad }
+	public enum Ease { Linear, OutQuad, InOutQuad }
 
 	public abstract class Tween
 	{
@@ -55,7 +55,7 @@ namespace DG.Tweening
 	{
 		public static T SetEase<T>(this T t, Ease ease) where T : Tween
 		{
-			if (t != null) t.ease = ease == Ease.Unset ? Ease.OutQuad : ease;
+			if (t != null) t.ease = ease;
 			return t;
 		}
 

@@ -26,8 +26,6 @@ public abstract class UITweener : MonoBehaviour
 		else OnUpdate(mFactor, false);
 	}
 
-	public void AddOnFinished(EventDelegate.Callback del) { onFinished.Add(new EventDelegate(del)); }
-
 	public void AddOnFinished(EventDelegate del) { onFinished.Add(del); }
 
 	public void PlayForward() { Play(true); }
@@ -76,8 +74,6 @@ public class TweenAlpha : UITweener
 		float a = from + (to - from) * f;
 		UIWidget w = gameObject.Own<UIWidget>();
 		if (w != null) w.alpha = a;
-		UIPanel p = gameObject.Own<UIPanel>();
-		if (p != null) p.alpha = a;
 	}
 }
 
@@ -85,11 +81,9 @@ public class TweenVolume : UITweener
 {
 	public float from = 1f, to = 1f;
 
-	public float value
+	protected override void OnUpdate(float f, bool isFinished)
 	{
-		get { AudioSource s = gameObject.Own<AudioSource>(); return s != null ? s.volume : 0f; }
-		set { AudioSource s = gameObject.Own<AudioSource>(); if (s != null) s.volume = value; }
+		AudioSource s = gameObject.Own<AudioSource>();
+		if (s != null) s.volume = from + (to - from) * f;
 	}
-
-	protected override void OnUpdate(float f, bool isFinished) { value = from + (to - from) * f; }
 }

@@ -40,7 +40,6 @@ public class UIPanel : MonoBehaviour
 {
 	public int depth;
 	public int sortingOrder;
-	public float alpha = 1f;
 	public Vector2 clipOffset;
 
 	public void Refresh() { }

@@ -3,10 +3,7 @@ using System;
 
 namespace Spine
 {
-	public class Animation
-	{
-		public string Name { get; internal set; }
-	}
+	public class Animation { }
 
 	public class SkeletonData
 	{
@@ -20,12 +17,12 @@ namespace Spine
 
 	public class EventData
 	{
-		public string Name { get; internal set; }
+		public string Name { get; }
 	}
 
 	public class Event
 	{
-		public EventData Data { get; internal set; }
+		public EventData Data { get; }
 	}
 
 	public class TrackEntry

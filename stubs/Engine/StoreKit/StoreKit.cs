@@ -3,7 +3,7 @@ using System;
 
 namespace SA.IOSNative.StoreKit
 {
-	public enum PurchaseState { Purchased, Failed, Restored, Deferred }
+	public enum PurchaseState { Failed }
 
 	public class Error
 	{

@@ -77,7 +77,7 @@ namespace UnityEngine
 	{
 		public struct MainModule
 		{
-			public float duration { get; set; }
+			public float duration { get; }
 		}
 
 		public MainModule main { get; } = new MainModule();
@@ -123,14 +123,8 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		public TextAsset(string text, byte[] bytes)
-		{
-			this.text = text;
-			this.bytes = bytes;
-		}
+		public TextAsset(string text) { this.text = text; }
 
 		public string text { get; }
-
-		public byte[] bytes { get; }
 	}
 }

@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -44,8 +43,7 @@ namespace UnityEngine
 			if (data != null)
 			{
 				if (!type.IsAssignableFrom(typeof(TextAsset))) return null;
-				byte[] bytes = File.ReadAllBytes(data);
-				return new TextAsset(Encoding.UTF8.GetString(bytes), bytes) { name = Path.GetFileName(path) };
+				return new TextAsset(File.ReadAllText(data)) { name = Path.GetFileName(path) };
 			}
 			if (type == typeof(TextAsset)) return null;
 			if (type == typeof(Object) || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject)) return Asset(Path.GetFileName(path), new string[0], type);

@@ -52,6 +52,6 @@ namespace UnityEngine
 
 	public class AssetBundleRequest : AsyncOperation
 	{
-		public Object asset { get; internal set; }
+		public Object asset { get; }
 	}
 }
