@@ -208,6 +208,94 @@ public class GameTests
     }
 
     [Fact]
+    public void Paying_the_toll_instead_of_the_siege_moves_my_gold_to_the_fortress_owner()
+    {
+        JObject game = Example();
+        var toll = new { bNeedAck = true, nSeq = 28, giver = new { uid = 1, curHP = 22, curGold = 70 }, receiver = new { uid = 2, curHP = 30, curGold = 90 }, toll = 20 };
+        game["Reply_SiegeWarAsk"][0]["push"][0] = JObject.FromObject(new { type = "Notice_ReplySiegeWarAsk_PayToll", body = toll });
+        for (int i = 0; i < 3; i++) ((JArray)game["Ack_NoticeRead"]).RemoveAt(27);
+        using var server = Start(game);
+        ToSiegeWar();
+        Click("Button_TurnEnd");
+        Until(() => !WebSocketGameManager.instance.IsMyTurn());
+        Assert.Equal(70, InGameManager.Instance.myGold);
+        Assert.Equal("90", Label("other/Label_Gold"));
+        Assert.Equal(2L, Tile(5).owner);
+    }
+
+    [Fact]
+    public void The_others_fortress_fires_on_my_captain_landing_there_before_the_siege()
+    {
+        JObject game = Example();
+        var acks = (JArray)game["Ack_NoticeRead"];
+        acks.Insert(27, acks[26].DeepClone());
+        var fire = new { bNeedAck = true, nSeq = 28, fortress = new { owner = 2, tileidx = 5, lv = 1, st = 150 }, target = new { idx = 1 }, fort_dmg = 3, target_hp = 19 };
+        acks[26]["push"][0] = JObject.FromObject(new { type = "Notice_FortressAttackInvader", body = fire });
+        using var server = Start(game);
+        ToRound3();
+        Roll();
+        Until(() => Page() == "popup_battle_Tile");
+        Until(() => Page() == "popup_use_skill_attack");
+        Assert.Equal("19", Label("me/Label_HP"));
+        Assert.Equal(19, InGameManager.Instance.myHealth);
+    }
+
+    [Fact]
+    public void The_skill_ask_counts_down_and_my_card_answers_it_with_the_skill()
+    {
+        JObject game = Example();
+        game["Ack_NoticeRead"][2] = JObject.FromObject(new { push = new[] { new { type = "Notice_UsingSkillAsk", body = new { who = 1, timeoutsec = 10 } } } });
+        using var server = Enter(game);
+        Until(() => Page() == "popup_use_skill");
+        Assert.Equal("10", Label("Label_TurnNum", PageManager.Instance.GetPageGameObject("popup_use_skill")));
+        ButtonController card = GameGUIManager.Instance.buttonManager.bcs.First(b => b.cidx == 1001);
+        Tap(card);
+        Tap(card);
+        Until(() => Label("other/Label_HP") == "33");
+        Assert.Equal("", Page());
+        Assert.False(InGameManager.Instance.canSkill);
+    }
+
+    [Fact]
+    public void A_double_readies_my_dice_again_and_the_second_roll_moves_on()
+    {
+        JObject game = Example();
+        JToken first = Body(game, "Request_RollMovingDice", 0), again = first.DeepClone();
+        first["rmdResult"] = JObject.FromObject(new { resultNoLis = new[] { 2, 2 }, bTwinkle = true, destTileIdx = 4 });
+        first["pos_anchor"] = 4;
+        again["rmdResult"] = JObject.FromObject(new { resultNoLis = new[] { 1, 2 }, destTileIdx = 7 });
+        for (int i = 0; i < 3; i++)
+        {
+            ((JArray)first["notilist"]).RemoveAt(4);
+            ((JArray)again["notilist"]).RemoveAt(0);
+        }
+        ((JArray)game["Request_RollMovingDice"]).Insert(1, new JObject { ["push"] = new JArray(new JObject { ["type"] = "Notice_RollMovingDice", ["body"] = again }) });
+        ((JArray)game["Ack_NoticeRead"]).Insert(5, JObject.FromObject(new { push = new[] { new { type = "Notice_RollMovingDiceByDoubleAsk", body = new { ownerUID = 1 } } } }));
+        using var server = Start(game);
+        UseSkill(1001);
+        Roll();
+        Until(() => Horse(true).nowTileIndex == 4 && RollReady());
+        Roll();
+        Until(() => Page() == "Popup_purchase");
+        Assert.Equal(7, Horse(true).nowTileIndex);
+        Assert.Equal("1", Label("Dice_Me_1/Label_Num", DiceManager.Instance.gameObject));
+    }
+
+    [Fact]
+    public void My_ships_skill_at_once_on_a_marked_tile_warps_my_captain_there()
+    {
+        JObject game = Example();
+        Body(game, "Request_JoinGame", 0)["playerinfolist"][0]["deck"]["shipSlots"][0]["card_idx"] = 2002;
+        var warp = new { bNeedAck = true, nSeq = 4, who = 1, cidx = 2002, totile = 3 };
+        game["Request_UsingShipSkillAtOnce"] = JArray.FromObject(new[] { new { push = new[] { new { type = "Notice_WarpMovingAtOnce", body = warp } } } });
+        using var server = Start(game);
+        Tap(GameGUIManager.Instance.buttonManager.bcs.First(b => b.cidx == 2002));
+        Tap(Tile(3));
+        Until(() => Horse(true).nowTileIndex == 3 && RollReady());
+        Assert.Equal(Util.GetCaption("cd_s_2002"), Label("Label_ShipSkill", PageManager.Instance.GetPageGameObject("Ingame_ShipSkill")));
+    }
+
+    [Fact]
     public void A_warp_offers_its_tiles_and_my_pick_moves_my_captain_there()
     {
         using var server = Start();
