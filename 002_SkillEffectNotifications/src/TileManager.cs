@@ -129,7 +129,7 @@ public class TileManager : MonoBehaviour
 	public void SetChangeOwnerTile(long _uid, int _seq, CompleteSubNotification _dele = null)
 	{
 		TileController tc = GetTileController(_seq);
-		if (tc == null || tc.level < 1)
+		if (tc.level < 1)
 		{
 			if (_dele != null)
 				_dele();
@@ -177,7 +177,7 @@ public class TileManager : MonoBehaviour
 	public void DestroyBuild(int _seq, CompleteSubNotification _dele)
 	{
 		TileController tc = GetTileController(_seq);
-		if (tc == null || tc.level < 1)
+		if (tc.level < 1)
 		{
 			_dele();
 			return;
