@@ -55,11 +55,12 @@ public class MessageManager : MonoSingleton< MessageManager >
         request.ContentLength = byteArray.Length;
 
         bool exception = false;
+        WebResponse webResponse = null;
 
         try
         {
-            // The flag turns a failed request-stream write into the generic error popup, so the
-            // iterator does not throw.
+            // The flag turns a failed request-stream write or connection into the generic error
+            // popup, so the iterator does not throw.
             exception = false;
 
             using (Stream dataStream = request.GetRequestStream())
@@ -67,6 +68,7 @@ public class MessageManager : MonoSingleton< MessageManager >
                 dataStream.Write(byteArray, 0, byteArray.Length);
                 dataStream.Close();
             }
+            webResponse = request.GetResponse();
         }
         catch ( Exception )
         {
@@ -77,7 +79,7 @@ public class MessageManager : MonoSingleton< MessageManager >
         {
             Response_CheckServiceStatus _res;
 
-            using (WebResponse response = request.GetResponse())
+            using (WebResponse response = webResponse)
             {
                 using (StreamReader reader = new StreamReader(response.GetResponseStream()))
                 {

@@ -1473,6 +1473,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         // Gold and the local card are updated before the server answers. The upgrade-response
         // handler reads the already reduced count as its new value.
         MonoSingleton<MyUserData>.instance.srvData.fcPack.GOLD.free_cur -= cardUpgradePrice;
+        LobbyGUIManager.Instance.SetGold();
 
         int cardCount = MonoSingleton<MyUserData>.instance.srvData.captainCardList.Count;
         for (int count = 0; count < cardCount; count++)

@@ -168,6 +168,7 @@ public class LobbyTests
         Assert.True(Play.Until(() => Text(Deck, "Label_Total_HP") == "40"));
         Assert.Equal(2, MyUserData.instance.srvData.captainCardList[0].Lv);
         Assert.Equal(6400, MyUserData.instance.srvData.fcPack.GOLD.Currency);
+        Assert.Equal("6,400", Label("Label_LobbyGold_Num"));
         PageManager.Instance.ClosePage("Popup_Character_Detail");
 
         Tap(Under(Card(3003), "Button"));
@@ -289,6 +290,14 @@ public class LobbyTests
         Assert.Equal("title", SceneManager.GetActiveScene().name);
         Assert.Equal(string.Empty, MessageManager.instance.lobbyuri);
         Assert.Null(WebSocketManager.instance.state);
+    }
+
+    [Fact]
+    public void With_no_server_listening_the_title_shows_the_error_popup()
+    {
+        Play.Start().DisposeAsync().AsTask().Wait();
+        Assert.True(Play.Until(() => PageManager.Instance.GetCurrentPageName() == "Popup_Common0"));
+        Assert.Equal(Util.GetCaption("caption_system_0005"), Label("Label_description"));
     }
 
     [Fact]
