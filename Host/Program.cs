@@ -1,7 +1,8 @@
 // The start: does Unity's part for the game's scripts and no more.
 // dotnet run --project Host -- [--server URL] [--frames N]
 // URL: --server, else env GAME_SERVER_URL, else http://127.0.0.1:8080/. Loads "title" and runs frames (30 a second)
-// until Application.Quit or N frames. Standard input stands in for the touch screen: click NAME, tree, quit.
+// until Application.Quit or N frames. Standard input stands in for the touch screen: click PATH, type PATH TEXT, back, tree,
+// quit (PATH: an object's last names, Parent/Child, each NAME or NAME[N], the Nth active sibling of that name).
 using System;
 using System.IO;
 using System.Threading;
@@ -36,6 +37,12 @@ static void Touch(string command)
 	{
 		if (!Engine.Tap(command.Substring(6).Trim())) Console.WriteLine("no active object " + command.Substring(6).Trim());
 	}
+	else if (command.StartsWith("type "))
+	{
+		string[] input = command.Substring(5).Trim().Split(' ', 2);
+		if (!Engine.TypeText(input[0], input.Length > 1 ? input[1] : "")) Console.WriteLine("no active input " + input[0]);
+	}
+	else if (command == "back") Engine.KeyUp(KeyCode.Escape);
 	else if (command == "tree") Console.Write(Engine.Tree());
 	else if (command == "quit") Application.Quit();
 }

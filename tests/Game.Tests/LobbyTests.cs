@@ -41,7 +41,7 @@ public class LobbyTests
         Engine.Tap("Button_Me");
         Assert.True(Play.Until(() => !Under(Page("Popup_Profile"), "Loading").activeSelf));
         Engine.Tap("Button_Check_Nickname1");
-        Util.FindChildRecursive(Under(Page("Popup_Profile"), "Button_Edit_Nickname2"), "Label_ID").GetComponent<UILabel>().text = nick;
+        Assert.True(Engine.TypeText("Button_Edit_Nickname2", nick));
         Tap(Under(Page("Popup_Profile"), "Button_OK"));
         Play.Frames(2);
         Tap(Under(Under(Page("Popup_Common0"), "Container_Button2"), "Button_OK"));

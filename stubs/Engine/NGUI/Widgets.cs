@@ -1,6 +1,7 @@
 // Stands in for NGUI's widgets and containers: the state scripts set and read; taps arrive as the OnClick message.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -98,7 +99,18 @@ public class UIToggle : MonoBehaviour
 public class UIInput : MonoBehaviour
 {
 	public string defaultText;
-	public string value = "";
+	string typed = "";
+
+	// What typing leaves: the value, shown on the input's label (the first under it), or defaultText while it is empty.
+	public string value
+	{
+		get { return typed; }
+		set
+		{
+			typed = value ?? "";
+			foreach (UILabel label in GetComponentsInChildren<UILabel>(true).Take(1)) label.text = typed.Length > 0 ? typed : defaultText;
+		}
+	}
 }
 
 public class UIGrid : MonoBehaviour

@@ -64,7 +64,9 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		public static bool GetKeyUp(KeyCode key) { return false; }
+		internal static KeyCode? up;
+
+		public static bool GetKeyUp(KeyCode key) { return up == key; }
 	}
 
 	public struct NetworkPlayer

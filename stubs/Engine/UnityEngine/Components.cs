@@ -1,5 +1,6 @@
 // Stands in for Unity's built-in components (Animator, renderers, colliders, audio) and plain assets.
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace UnityEngine
@@ -7,17 +8,17 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal string state;
-		internal float started;
+		internal float started, length;
 
 		public bool IsName(string name) { return state != null && (name == state || name.EndsWith("." + state)); }
 
-		// A state's clip is art that is not shipped: it lasts one frame.
-		public float normalizedTime { get { return state == null ? 0f : (Time.time - started) / Engine.Step; } }
+		// A state's clip is art that is not shipped: it lasts its clip file's length, else one frame.
+		public float normalizedTime { get { return state == null ? 0f : (Time.time - started) / length; } }
 	}
 
 	public class Animator : Behaviour
 	{
-		static readonly List<(Animator animator, int layer, int frame)> ending = new List<(Animator, int, int)>();
+		static readonly List<(Animator animator, int layer, int frame, float due)> ending = new List<(Animator, int, int, float)>();
 		readonly Dictionary<int, AnimatorStateInfo> layers = new Dictionary<int, AnimatorStateInfo>();
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public float speed = 1f;
@@ -29,26 +30,32 @@ namespace UnityEngine
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
 			layer = layer < 0 ? 0 : layer;
-			layers[layer] = new AnimatorStateInfo { state = stateName.Substring(stateName.LastIndexOf('.') + 1), started = Time.time - normalizedTime * Engine.Step };
+			string state = stateName.Substring(stateName.LastIndexOf('.') + 1);
+			string length = Clip(state)?.text.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("length "));
+			float seconds = length == null ? Engine.Step : float.Parse(length.Substring(7), CultureInfo.InvariantCulture);
+			layers[layer] = new AnimatorStateInfo { state = state, length = seconds, started = Time.time - normalizedTime * seconds };
 			ending.RemoveAll(e => e.animator == this && e.layer == layer);
-			ending.Add((this, layer, Time.frameCount));
+			ending.Add((this, layer, Time.frameCount, length == null ? 0f : Time.time + seconds * (1f - normalizedTime)));
 		}
 
-		// A clip ends the frame after its state starts: the events of Animation/<state>.anim ("Method" or "Method argument", a line each)
-		// go to this GameObject, until a new Play on the layer cuts the clip. An event no component here takes goes to the nearest
-		// parent that takes it, as the scene's relay scripts would hand it on.
+		static TextAsset Clip(string state) { return Resources.Load<TextAsset>("Animation/" + state); }
+
+		// A clip ends the frame after its state starts, or once it has played its file's `length SECONDS`: the events of
+		// Animation/<state>.anim ("Method" or "Method argument", a line each) go to this GameObject, until a new Play on the layer
+		// cuts the clip. An event no component here takes goes to the nearest parent that takes it, as the scene's relay
+		// scripts would hand it on.
 		static void End()
 		{
-			foreach (var e in ending.Where(e => e.frame < Time.frameCount).ToList())
+			foreach (var e in ending.Where(e => e.frame < Time.frameCount && Time.time >= e.due).ToList())
 			{
 				if (!ending.Remove(e)) continue;
-				TextAsset clip = Resources.Load<TextAsset>("Animation/" + e.animator.layers[e.layer].state);
+				TextAsset clip = Clip(e.animator.layers[e.layer].state);
 				if (clip == null) continue;
 				foreach (string line in clip.text.Split('\n'))
 				{
 					if (ending.Any(x => x.animator == e.animator && x.layer == e.layer)) break;
 					string[] ev = line.Trim().Split(new[] { ' ' }, 2);
-					for (Transform t = e.animator.transform; ev[0].Length > 0 && t != null && !t.gameObject.Receive(ev[0], ev.Length > 1 ? ev[1] : null); t = t.parent) { }
+					for (Transform t = e.animator.transform; ev[0].Length > 0 && ev[0] != "length" && t != null && !t.gameObject.Receive(ev[0], ev.Length > 1 ? ev[1] : null); t = t.parent) { }
 				}
 			}
 		}

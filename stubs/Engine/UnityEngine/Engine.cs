@@ -3,8 +3,11 @@
 //   void RegisterScene(string name, Action build): build() makes the scene's root objects when it loads; build index = order registered.
 //   GameObject SceneObject(string name, params Type[] components): a placeholder root object; Awake runs after build returns.
 //   void Frame(): one frame of Step (1/30) seconds.  int Run(int maxFrames, Func<bool> until = null): frames until
-//   Application.Quit, until() or maxFrames; returns the frames run.  bool Tap(string name): OnPress/OnClick to the active object
-//   of that name (false if none).  string Tree(): the active objects, indented, with their UILabel text.  void Post(Action): main thread.
+//   Application.Quit, until() or maxFrames; returns the frames run.  bool Tap(string path): OnPress/OnClick to the active object
+//   at that path (false if none).  bool TypeText(string path, string text): the UIInput there or under it holds text, as typing
+//   leaves it.  void KeyUp(KeyCode key): the key is up for the next frame's updates.  A path is an object's last names,
+//   `Parent/Child`, each NAME or NAME[N] (the Nth active sibling of that name, from 1); the first active object it fits.
+//   string Tree(): the active objects, indented, with their UILabel text.  void Post(Action): main thread.
 //   void Reset(): destroys every object, DontDestroyOnLoad ones too, and drops pending work (a fresh start).
 using System;
 using System.Collections.Concurrent;
@@ -81,6 +84,7 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 			Ticks?.Invoke();
 			Each("LateUpdate");
+			Input.up = null;
 			while (doomed.Count > 0)
 			{
 				Object[] now = doomed.ToArray();
@@ -90,14 +94,42 @@ namespace UnityEngine
 			if (sceneToLoad != null) LoadNow();
 		}
 
-		public static bool Tap(string name)
+		public static bool Tap(string path)
 		{
-			GameObject g = ActiveObjects().FirstOrDefault(o => o.name == name);
+			GameObject g = Find(path);
 			if (g == null || g.components.OfType<Collider>().Any() && !g.components.OfType<Collider>().Any(c => c.enabled)) return false;
 			g.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			g.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			g.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 			return true;
+		}
+
+		public static bool TypeText(string path, string text)
+		{
+			UIInput input = Find(path)?.GetComponentsInChildren<UIInput>().FirstOrDefault();
+			if (input == null) return false;
+			input.value = text;
+			return true;
+		}
+
+		public static void KeyUp(KeyCode key) { Input.up = key; }
+
+		static GameObject Find(string path)
+		{
+			string[] names = path.Split('/');
+			return ActiveObjects().FirstOrDefault(g => Fits(g, names, names.Length - 1));
+		}
+
+		static bool Fits(GameObject g, string[] names, int i)
+		{
+			if (i < 0) return true;
+			if (g == null) return false;
+			string name = names[i];
+			int open = name.LastIndexOf('['), n = 0;
+			if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out n)) name = name.Substring(0, open);
+			if (g.name != name) return false;
+			if (n > 0 && (g.transform.parent == null ? roots : g.transform.parent.children.Select(t => t.gameObject)).Where(o => o.name == name && o.activeInHierarchy).ElementAtOrDefault(n - 1) != g) return false;
+			return Fits(g.transform.parent?.gameObject, names, i - 1);
 		}
 
 		public static string Tree()
