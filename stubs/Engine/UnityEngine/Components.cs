@@ -38,7 +38,8 @@ namespace UnityEngine
 			ending.Add((this, layer, Time.frameCount, length == null ? 0f : Time.time + seconds * (1f - normalizedTime)));
 		}
 
-		static TextAsset Clip(string state) { return Resources.Load<TextAsset>("Animation/" + state); }
+		// Animation/<object>/<clip>.anim is this object's own clip of that name, where another controller has one by the same name.
+		TextAsset Clip(string state) { return Resources.Load<TextAsset>("Animation/" + gameObject.name + "/" + state) ?? Resources.Load<TextAsset>("Animation/" + state); }
 
 		// A clip ends the frame after its state starts, or once it has played its file's `length SECONDS`: the events of
 		// Animation/<state>.anim ("Method" or "Method argument", a line each) go to this GameObject, until a new Play on the layer
@@ -49,7 +50,7 @@ namespace UnityEngine
 			foreach (var e in ending.Where(e => e.frame < Time.frameCount && Time.time >= e.due).ToList())
 			{
 				if (!ending.Remove(e)) continue;
-				TextAsset clip = Clip(e.animator.layers[e.layer].state);
+				TextAsset clip = e.animator.Clip(e.animator.layers[e.layer].state);
 				if (clip == null) continue;
 				foreach (string line in clip.text.Split('\n'))
 				{

@@ -1,7 +1,7 @@
 // Stands in for Unity's Resources (text files under Engine.ResourcesRoot; <path>.prefab lists component classes,
-// `tag NAME`, `CHILD > METHOD` lines (a button child whose click sends METHOD to the prefab) and `A/B` lines (a child
-// path the code indexes), `CLASS off` (a component it holds disabled), `PATH = TEXT` (a label's text); anything else is
-// missing art: a blank placeholder) and SceneManagement (scenes the host registered).
+// `tag NAME`, `CHILD > METHOD` lines (a button child whose click sends METHOD to the prefab, or to its nearest parent
+// that takes it) and `A/B` lines (a child path the code indexes), `CLASS off` (a component it holds disabled), `PATH = TEXT`
+// (a label's text), `PATH : CLASS` (a component on a child); anything else is missing art: a blank placeholder) and SceneManagement (scenes the host registered).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,7 +57,10 @@ namespace UnityEngine
 			{
 				if (line.StartsWith("tag ")) { g.tag = line.Substring(4); continue; }
 				if (line.Contains(" = ")) { string[] kv = line.Split(" = ", 2); g.transform.Find(kv[0]).gameObject.Attach(new UILabel { text = kv[1] }); continue; }
-				if (line.Contains('/')) { g.transform.Find(line); continue; }
+				string cls = line.Split(' ')[0];
+				GameObject holder = g;
+				if (line.Contains(" : ")) { string[] pc = line.Split(" : ", 2); holder = g.transform.Find(pc[0]).gameObject; cls = pc[1]; }
+				else if (line.Contains('/')) { g.transform.Find(line); continue; }
 				if (line.Contains(" > "))
 				{
 					string[] button = line.Split(" > ");
@@ -67,11 +70,10 @@ namespace UnityEngine
 					child.Attach(message);
 					continue;
 				}
-				string cls = line.Split(' ')[0];
 				Type t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(cls)).FirstOrDefault(x => x != null);
 				if (t == null) Debug.LogError("Prefab '" + name + "': no class " + line);
-				else g.Attach((Component)Activator.CreateInstance(t, true));
-				if (line.EndsWith(" off")) ((Behaviour)g.components.Last()).enabledField = false;
+				else holder.Attach((Component)Activator.CreateInstance(t, true));
+				if (line.EndsWith(" off")) ((Behaviour)holder.components.Last()).enabledField = false;
 			}
 			return typeof(Component).IsAssignableFrom(type) ? g.GetComponent(type) : g;
 		}
