@@ -4,6 +4,7 @@
 // until Application.Quit or N frames. Standard input stands in for the touch screen: click PATH, type PATH TEXT, back, tree,
 // quit (PATH: an object's last names, Parent/Child, each NAME or NAME[N], the Nth active sibling of that name).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -61,6 +62,7 @@ public static class Scenes
 		{
 			Engine.SceneObject("LobbyManager", typeof(LobbyManager));
 			Engine.SceneObject("LobbyGUIManager", typeof(LobbyGUIManager));
+			Engine.SceneObject("SoundManager", typeof(SoundManager)).GetComponent<SoundManager>().listMainBGM = new List<string> { "Sound/BGM/BGM_1", "Sound/BGM/BGM_1" };
 		});
 		Engine.RegisterScene("main", () =>
 		{

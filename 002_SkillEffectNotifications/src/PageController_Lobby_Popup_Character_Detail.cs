@@ -1961,6 +1961,21 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
     float baseMax;
     float addMax;
 
+    void Handle_Response_Dice_Reroll(DLL_Common.Protocol.Lobby.Response_Dice_Reroll _res)
+    {
+        afterBaseOptValue = _res.opts.base_list[0].value;
+        afterAddOptValue = _res.opts.add_list[0].value;
+
+        baseMax = ConfigData.theDiceOptsClientDataTable.opt_range_list.Find(
+            delegate (DLL_DataTables.UserAssets.OptCaptionDesc p) { return p.dice_opt == _res.opts.base_list[0].dice_opt; }
+        ).max;
+        addMax = ConfigData.theDiceOptsClientDataTable.opt_range_list.Find(
+            delegate (DLL_DataTables.UserAssets.OptCaptionDesc p) { return p.dice_opt == _res.opts.add_list[0].dice_opt; }
+        ).max;
+
+        AfterReroll();
+    }
+
     void AfterReroll()
     {
         // Turns the current gauge fraction back into a value so the label can count from it. A max
@@ -1970,7 +1985,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
 
         // Gauges and labels tween together over 0.3 s to the new value over the max. A new value
         // of 24 on a max of 30 moves the gauge to 0.8.
-        Tweener t = DOVirtual.Float(slider1.value, (float)afterBaseOptValue / baseMax, 0.3f, OptionBaseProgress).SetEase(Ease.Linear);
+        Tweener t = DOVirtual.Float(slider1.value, (float)afterBaseOptValue / baseMax, 0.3f, OptionBaseProgress).SetEase(Ease.Linear).OnComplete(CompleteProgree);
         Tweener t1 = DOVirtual.Float(slider2.value, (float)afterAddOptValue / addMax, 0.3f, OptionAddProgress).SetEase(Ease.Linear);
 
         Tweener t2 = DOVirtual.Float(fBaseOpt, (float)afterBaseOptValue, 0.3f, OptionBaseText).SetEase(Ease.Linear);

@@ -57,6 +57,7 @@ public class WebSocketStateLobby : WebSocketState
 			case LobbyProtocolType.Response_Shop_CheckDate: Handle_Response_Shop_CheckDate(ref _json); break;
 			case LobbyProtocolType.Response_Shop_DailyCard_Buy: Handle_Response_Shop_DailyCard_Buy(ref _json); break;
 			case LobbyProtocolType.Response_Shop_Dice_Buy: Handle_Response_Shop_Dice_Buy(ref _json); break;
+			case LobbyProtocolType.Response_Dice_Reroll: Handle_Response_Dice_Reroll(ref _json); break;
 			case LobbyProtocolType.Response_BonusChests_OpenFree: Handle_Response_BonusChests_OpenFree(ref _json); break;
 			case LobbyProtocolType.Response_BonusChests_OpenByGem: Handle_Response_BonusChests_OpenByGem(ref _json); break;
 			case LobbyProtocolType.Response_BonusChests_OpenGamePoint: Handle_Response_BonusChests_OpenGamePoint(ref _json); break;
@@ -597,6 +598,16 @@ public class WebSocketStateLobby : WebSocketState
 		Request_Dice_Reroll _send = new Request_Dice_Reroll();
 		_send.dice_sid = _sid;
 		Send(LobbyProtocolType.Request_Dice_Reroll, _send);
+	}
+
+	// 새 옵션을 그 주사위(opts.mdiceidx)에 넣는다.
+	private void Handle_Response_Dice_Reroll(ref string _json)
+	{
+		Response_Dice_Reroll _res = JsonConvert.DeserializeObject<Response_Dice_Reroll>(_json);
+		UpdateAssets(_res.updateinfo);
+
+		MyUserData.instance.srvData.diceList.Find(p => p.ID == _res.opts.mdiceidx).opts = _res.opts;
+		SendPage("Popup_Character_Detail", "Handle_Response_Dice_Reroll", _res);
 	}
 	#endregion
 

@@ -96,6 +96,42 @@ public class LobbyTests
     }
 
     [Fact]
+    public void The_free_chest_opens_once_its_time_is_up_and_not_before()
+    {
+        JToken checkIn = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenario.json")))["lobby"]["Request_CheckIn"];
+        checkIn[0]["reply"]["BCC"]["freeBC"]["list"][0]["next_dt"] = "2020-01-01T09:00:00";
+        using var server = Play.Start(new JObject { ["lobby"] = new JObject { ["Request_CheckIn"] = checkIn } }.ToString());
+        Assert.True(Lobby());
+        Assert.True(Engine.Tap("Button_Freechest_Open"));
+        Assert.True(Play.Until(() => Label("Label_Item_Num") == "x100"));
+        Assert.Equal("6,600", Label("Label_LobbyGold_Num"));
+
+        Engine.Tap("Button_Freechest_Open");
+        Play.Frames(2);
+        Assert.Equal("Popup_Common0", PageManager.Instance.GetCurrentPageName());
+        Assert.Equal(Util.GetCaption("error_35"), Label("Label_description"));
+    }
+
+    [Fact]
+    public void A_treasure_box_bought_in_the_shop_opens_with_its_rewards()
+    {
+        using var server = Play.Start();
+        Assert.True(Lobby());
+        Engine.Tap("Toggle_Shop");
+        Assert.True(Play.Until(() => GameObject.Find("Container_Chest")?.transform.childCount == 2));
+        Tap(GameObject.Find("Container_Chest").transform.GetChild(0).GetChild(0).gameObject);
+        Play.Frames(2);
+        Assert.Equal("Wooden Chest", Text(Page("Popup_Box"), "Label_Name"));
+        Assert.Equal("30", Text(Page("Popup_Box"), "Label_Num"));
+
+        Engine.Tap("Button_Buy");
+        Assert.True(Play.Until(() => PageManager.Instance.GetCurrentPageName() == "Popup_Gacha"));
+        Assert.True(Play.Until(() => Label("Label_Item_Num") == "x200"));
+        Assert.Equal("290", Label("Label_Gem_Num"));
+        Assert.Equal(4, MyUserData.instance.srvData.crewCardList.Find(c => c.SID == 32).Cnt);
+    }
+
+    [Fact]
     public void Watching_the_free_gem_ad_adds_gems_and_restarts_its_timer()
     {
         using var server = Play.Start();
@@ -177,6 +213,24 @@ public class LobbyTests
         Assert.True(Play.Until(() => Text(Deck, "Label_Total_HP") == "41"));
         Assert.Equal(33, MyUserData.instance.srvData.deckList[0].deckdata.crewSlots[1].card_sid);
         Assert.Equal(3003, Under(Deck, "Slot_Crew_2").GetComponentInChildren<CardController>().index);
+    }
+
+    [Fact]
+    public void A_die_rerolls_from_its_detail_page_and_shows_the_new_options()
+    {
+        using var server = Play.Start();
+        Assert.True(Lobby());
+        Tap(Under(Card(4002), "Button"));
+        Tap(Under(Card(4002), "Button_Info"));
+        Assert.True(Play.Until(() => PageManager.Instance.GetCurrentPageName() == "Popup_Character_Detail"));
+        GameObject dice = Under(Page("Popup_Character_Detail"), "Text_Dice");
+        Assert.Equal("5", Text(Under(dice, "Container_Skill_0"), "Label_SkillNum"));
+
+        Tap(dice.transform.Find("Button_Reroll").gameObject);
+        Assert.True(Play.Until(() => Text(Under(dice, "Container_Skill_0"), "Label_SkillNum") == "17"));
+        Assert.True(Play.Until(() => Text(Under(dice, "Container_Skill_1"), "Label_SkillNum") == "2"));
+        Assert.Equal("240", Label("Label_Gem_Num"));
+        Assert.Equal(17, MyUserData.instance.srvData.diceList.Find(d => d.SID == 42).opts.base_list[0].value);
     }
 
     [Fact]
@@ -263,6 +317,27 @@ public class LobbyTests
         Assert.Equal("BGM_1(Clone)", bgm.name);
         Assert.True(Play.Until(() => bgm.GetComponent<AudioSource>().volume == 1f, 5));
         Assert.True(bgm.GetComponent<AudioSource>().loop);
+    }
+
+    [Fact]
+    public void The_options_switch_music_and_effects_off_and_on_again()
+    {
+        using var server = Play.Start();
+        Assert.True(Lobby());
+        Engine.Tap("Button_Option");
+        Engine.Tap("Toggle_BGM");
+        Engine.Tap("Toggle_SFX");
+        Play.Frames(2);
+        Assert.Null(GameObject.Find("BGM_1(Clone)"));
+        Assert.Equal(0, PlayerPrefs.GetInt("SFX", 1));
+
+        Tap(Under(Page("Popup_Option"), "Button_Close"));
+        Engine.Tap("Button_Option");
+        Assert.False(Under(Page("Popup_Option"), "Toggle_BGM").GetComponent<UIToggle>().value);
+        Engine.Tap("Toggle_BGM");
+        Engine.Tap("Toggle_SFX");
+        Assert.True(Play.Until(() => GameObject.Find("BGM_1(Clone)") != null));
+        Assert.Equal(1, PlayerPrefs.GetInt("SFX", 0));
     }
 
     [Fact]

@@ -41,6 +41,8 @@ namespace UnityEngine
 
 		public static string GetString(string key, string defaultValue = "") { return prefs.TryGetValue(key, out string v) ? v : defaultValue; }
 
+		public static void SetInt(string key, int value) { prefs[key] = value.ToString(); }
+
 		public static void SetString(string key, string value) { prefs[key] = value; }
 
 		public static void Save() { }

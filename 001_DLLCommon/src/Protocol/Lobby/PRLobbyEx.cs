@@ -29,6 +29,12 @@ namespace DLL_Common.Protocol.Lobby
         public long dice_sid;
     }
 
+    public class Response_Dice_Reroll : ResponseHeader
+    {
+        public DiceRerollAbility opts;
+        public AssetsUpdatePackByRewarding updateinfo = new AssetsUpdatePackByRewarding();
+    }
+
     public class Request_Nickname_Change : ClientRequestHeader
     {
         public string nick;
