@@ -1384,6 +1384,7 @@ public class InGameManager : MonoBehaviour
         // becomes the key.
         dicEffect.Add(_notice.efseqid, _trap);
         SoundManager.Instance.PlayEffect_ID("EF_1015", false);
+        _dele();
     }
 
     /// <summary>
