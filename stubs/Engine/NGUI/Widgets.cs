@@ -66,11 +66,10 @@ public class UIButtonMessage : MonoBehaviour
 	public GameObject target;
 	public string functionName;
 
-	// A prefab's button: the message goes to its target or, if nothing there takes it, to the nearest parent that does,
-	// as the scene's relay scripts would hand it on.
+	// A prefab's button: the message goes to its target or, if nothing there takes it, to the nearest parent that does.
 	void OnClick()
 	{
-		for (Transform t = (target != null ? target : gameObject).transform; enabled && t != null && !t.gameObject.Receive(functionName, gameObject); t = t.parent) { }
+		if (enabled) (target != null ? target : gameObject).Relay(functionName, gameObject);
 	}
 }
 

@@ -56,7 +56,7 @@ namespace UnityEngine
 				{
 					if (ending.Any(x => x.animator == e.animator && x.layer == e.layer)) break;
 					string[] ev = line.Trim().Split(new[] { ' ' }, 2);
-					for (Transform t = e.animator.transform; ev[0].Length > 0 && ev[0] != "length" && t != null && !t.gameObject.Receive(ev[0], ev.Length > 1 ? ev[1] : null); t = t.parent) { }
+					if (ev[0].Length > 0 && ev[0] != "length") e.animator.gameObject.Relay(ev[0], ev.Length > 1 ? ev[1] : null);
 				}
 			}
 		}

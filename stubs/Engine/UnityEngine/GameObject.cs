@@ -106,6 +106,13 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Receive(methodName, value); }
 
+		// The message goes to this object or, if nothing here takes it, to the nearest parent that does, as the scene's relay
+		// scripts would hand it on (clip events, prefab buttons).
+		internal void Relay(string methodName, object value)
+		{
+			for (Transform t = transform; t != null && !t.gameObject.Receive(methodName, value); t = t.parent) { }
+		}
+
 		internal bool Receive(string methodName, object value)
 		{
 			bool received = false;
