@@ -476,7 +476,10 @@ public class WebSocketStateLobby : WebSocketState
 		else
 		{
 			LobbyGUIManager.Instance.Update_AD();
-			PageManager.Instance.OpenPageParam("Popup_Gacha", _res);
+			if (_res.view_type == ViewAdType.OpenChestFree)
+				LobbyGUIManager.Instance.SetFree_Box();
+			if (_res.assetsUpdates.rcvinfos.Count > 0)
+				PageManager.Instance.OpenPageParam("Popup_Gacha", _res);
 		}
 	}
 	#endregion

@@ -132,9 +132,15 @@ public class LobbyTests
     }
 
     [Fact]
-    public void Watching_the_free_gem_ad_adds_gems_and_restarts_its_timer()
+    public void Watching_the_free_gem_ad_adds_gems_and_the_free_chest_ad_moves_the_chests_timer()
     {
-        using var server = Play.Start();
+        JToken lobby = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenario.json")))["lobby"];
+        JToken bcc = lobby["Request_CheckIn"][0]["reply"]["BCC"].DeepClone();
+        bcc["freeBC"]["list"][0]["rct_dt"] = "2020-01-01T09:10:00";
+        bcc["freeBC"]["list"][0]["next_dt"] = "2020-01-01T09:25:00";
+        JToken ads = lobby["Request_ViewAd_Take"];
+        ads[1] = new JObject { ["reply"] = new JObject { ["view_type"] = "OpenChestFree", ["assetsUpdates"] = new JObject { ["BCC"] = bcc } } };
+        using var server = Play.Start(new JObject { ["lobby"] = new JObject { ["Request_ViewAd_Take"] = ads } }.ToString());
         Assert.True(Lobby());
         Assert.Equal("3", Label("Label_Free"));
         Engine.Tap("Button_Free");
@@ -142,6 +148,12 @@ public class LobbyTests
         Play.Frames(2);
         Assert.Equal("2", Label("Label_Free"));
         Assert.Equal(600, MyUserData.instance.srvData.viewad_list[0].remainsec);
+
+        Assert.Equal("00:30:00", Label("Label_Time"));
+        Engine.Tap("Button_Freechest");
+        Assert.True(Play.Until(() => Label("Label_Time") == "00:15:00"));
+        Play.Frames(5);
+        Assert.Equal("", PageManager.Instance.GetCurrentPageName());
     }
 
     [Fact]
