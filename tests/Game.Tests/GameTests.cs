@@ -393,7 +393,10 @@ public class GameTests
         Assert.True(tutorial.goTutorial.activeSelf);
         Assert.Equal(1001, GameGUIManager.Instance.roll.btRoll.GetComponent<UIPanel>().depth);
 
+        GameObject prompt = tutorial.goTutorial.transform.Find("Popup_Tutorial_End").gameObject;
+        Assert.False(prompt.activeSelf);
         Tap(tutorial.goTutorial.transform.Find("Skip").GetChild(0));
+        Assert.True(prompt.activeSelf);
         Click("Button_Cancel");
         Until(() => SceneManager.GetActiveScene().name == "lobby");
     }
