@@ -128,6 +128,8 @@ public class DeckController : MonoBehaviour
 	{
 		CardController card = GetSlotCard(_slot);
 		card.gameObject.SetActive(_data.card_sid > 0);
+		card.type = _type;
+		card.seq = _data.idx;
 		if (_data.card_sid > 0)
 			card.SetMyDeck(_data, this, _type);
 	}
@@ -136,7 +138,16 @@ public class DeckController : MonoBehaviour
 	{
 		CardController card;
 		if (!slotCards.TryGetValue(_slot, out card))
+		{
 			slotCards[_slot] = card = MakeCard(_slot.transform, null);
+			// 선원 칸은 비어 있어도(카드가 꺼져 있어도) 칸의 버튼으로 카드를 받는다.
+			if (slots_crew.Contains(_slot))
+			{
+				EventDelegate ed = new EventDelegate(this, "OnClickDeckMyCard");
+				ed.parameters[0] = Util.MakeParameter(card, typeof(CardController));
+				Util.FindChildRecursive(_slot, "Button_Slot").GetComponent<UIButton>().onClick.Add(ed);
+			}
+		}
 		return card;
 	}
 

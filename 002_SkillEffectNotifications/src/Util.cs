@@ -58,14 +58,23 @@ public static class Util
 		return _key;
 	}
 
+	// 바로 아래 자식부터, 다음은 자식마다 그 아래를 찾는다. 어디에도 없을 때만 Find 에 맡긴다.
 	public static Transform FindChildRecursive(Transform _tr, string _name)
 	{
-		Transform found = _tr.Find(_name);
-		if (found != null)
-			return found;
+		Transform found = FindDescendant(_tr, _name);
+		return found != null ? found : _tr.Find(_name);
+	}
+
+	private static Transform FindDescendant(Transform _tr, string _name)
+	{
 		for (int i = 0; i < _tr.childCount; i++)
 		{
-			found = FindChildRecursive(_tr.GetChild(i), _name);
+			if (_tr.GetChild(i).name == _name)
+				return _tr.GetChild(i);
+		}
+		for (int i = 0; i < _tr.childCount; i++)
+		{
+			Transform found = FindDescendant(_tr.GetChild(i), _name);
 			if (found != null)
 				return found;
 		}

@@ -321,6 +321,32 @@ public class LobbyTests
     }
 
     [Fact]
+    public void The_deck_tutorial_leads_a_crew_card_into_the_empty_third_slot()
+    {
+        JObject scenario = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenario.json")));
+        JArray checkIn = (JArray)scenario["lobby"]["Request_CheckIn"];
+        checkIn[0]["reply"]["tuto_list"][3]["bDone"] = false;
+        JArray save = (JArray)scenario["lobby"]["Request_Deck_Save"];
+        save[0]["reply"]["cardSlot"]["idx"] = 3;
+        using var server = Play.Start(new JObject { ["lobby"] = new JObject { ["Request_CheckIn"] = checkIn, ["Request_Deck_Save"] = save } }.ToString());
+        Assert.True(Lobby());
+        Engine.Tap("Toggle_Deck");
+        Tutorial_Controller tutorial = LobbyGUIManager.Instance.tutorial;
+        Assert.True(Play.Until(() => tutorial.goTutorial.activeSelf));
+        Assert.False(tutorial.goTutorial.transform.Find("Skip").gameObject.activeSelf);
+
+        // The card, its Use, the third slot.
+        for (int i = 0; i < 3; i++)
+        {
+            Engine.Tap("Finger");
+            Play.Frames(5);
+        }
+        Assert.True(Play.Until(() => MyUserData.instance.srvData.tuto_list[3].bDone));
+        Assert.Equal("43", Label("Label_Total_HP"));
+        Assert.False(tutorial.goTutorial.activeSelf);
+    }
+
+    [Fact]
     public void Lobby_music_fades_in_from_the_bgm_prefab()
     {
         using var server = Play.Start();
