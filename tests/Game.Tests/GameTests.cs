@@ -68,7 +68,7 @@ public class GameTests
     }
 
     // The example's game section, for a test to change.
-    static JObject Example() { return (JObject)JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenario.json")))["game"]; }
+    static JObject Example() { return (JObject)Play.Example()["game"]; }
 
     static SubNotificationDesc Desc(GameRoomProtocolType type, object body) { return new SubNotificationDesc { t_idx = type, jsondata = JsonConvert.SerializeObject(body) }; }
 

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using DLL_Common.Protocol.Lobby;
@@ -27,6 +25,14 @@ public class LobbyTests
     static string Label(string name) { return GameObject.Find(name)?.GetComponent<UILabel>().text; }
 
     static GameObject Card(int id) { return Deck.GetComponentsInChildren<CardController>().First(c => c.index == id).gameObject; }
+
+    // The card's detail page, through its select panel's Info.
+    static void OpenDetail(int id)
+    {
+        Tap(Under(Card(id), "Button"));
+        Tap(Under(Card(id), "Button_Info"));
+        Assert.True(Play.Until(() => PageManager.Instance.GetCurrentPageName() == "Popup_Character_Detail"));
+    }
 
     static bool Lobby()
     {
@@ -98,7 +104,7 @@ public class LobbyTests
     [Fact]
     public void The_free_chest_opens_once_its_time_is_up_and_not_before()
     {
-        JToken checkIn = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenario.json")))["lobby"]["Request_CheckIn"];
+        JToken checkIn = Play.Example()["lobby"]["Request_CheckIn"];
         checkIn[0]["reply"]["BCC"]["freeBC"]["list"][0]["next_dt"] = "2020-01-01T09:00:00";
         using var server = Play.Start(new JObject { ["lobby"] = new JObject { ["Request_CheckIn"] = checkIn } }.ToString());
         Assert.True(Lobby());
@@ -134,7 +140,7 @@ public class LobbyTests
     [Fact]
     public void Watching_the_free_gem_ad_adds_gems_and_the_free_chest_ad_moves_the_chests_timer()
     {
-        JToken lobby = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenario.json")))["lobby"];
+        JToken lobby = Play.Example()["lobby"];
         JToken bcc = lobby["Request_CheckIn"][0]["reply"]["BCC"].DeepClone();
         bcc["freeBC"]["list"][0]["rct_dt"] = "2020-01-01T09:10:00";
         bcc["freeBC"]["list"][0]["next_dt"] = "2020-01-01T09:25:00";
@@ -209,9 +215,7 @@ public class LobbyTests
     {
         using var server = Play.Start();
         Assert.True(Lobby());
-        Tap(Under(Card(1001), "Button"));
-        Tap(Under(Card(1001), "Button_Info"));
-        Assert.True(Play.Until(() => PageManager.Instance.GetCurrentPageName() == "Popup_Character_Detail"));
+        OpenDetail(1001);
         Tap(Under(Under(Page("Popup_Character_Detail"), "Botton_1"), "Button_Upgrade"));
         Assert.True(Play.Until(() => Text(Deck, "Label_Total_HP") == "40"));
         Assert.Equal(2, MyUserData.instance.srvData.captainCardList[0].Lv);
@@ -232,9 +236,7 @@ public class LobbyTests
     {
         using var server = Play.Start();
         Assert.True(Lobby());
-        Tap(Under(Card(4002), "Button"));
-        Tap(Under(Card(4002), "Button_Info"));
-        Assert.True(Play.Until(() => PageManager.Instance.GetCurrentPageName() == "Popup_Character_Detail"));
+        OpenDetail(4002);
         GameObject dice = Under(Page("Popup_Character_Detail"), "Text_Dice");
         Assert.Equal("5", Text(Under(dice, "Container_Skill_0"), "Label_SkillNum"));
 
@@ -309,7 +311,7 @@ public class LobbyTests
     [Fact]
     public void A_pending_lobby_tutorial_pops_up_and_closing_it_completes_the_step()
     {
-        JObject scenario = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenario.json")));
+        JObject scenario = Play.Example();
         JArray checkIn = (JArray)scenario["lobby"]["Request_CheckIn"];
         checkIn[0]["reply"]["tuto_list"][2]["bDone"] = false;
         using var server = Play.Start(new JObject { ["lobby"] = new JObject { ["Request_CheckIn"] = checkIn } }.ToString());
@@ -323,7 +325,7 @@ public class LobbyTests
     [Fact]
     public void The_deck_tutorial_leads_a_crew_card_into_the_empty_third_slot()
     {
-        JObject scenario = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenario.json")));
+        JObject scenario = Play.Example();
         JArray checkIn = (JArray)scenario["lobby"]["Request_CheckIn"];
         checkIn[0]["reply"]["tuto_list"][3]["bDone"] = false;
         JArray save = (JArray)scenario["lobby"]["Request_Deck_Save"];

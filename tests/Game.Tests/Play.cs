@@ -23,7 +23,7 @@ static class Play
     public static WebApplication Start(string changes = null)
     {
         Engine.Reset();
-        JObject scenario = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenario.json")));
+        JObject scenario = Example();
         if (changes != null)
             foreach (var channel in JObject.Parse(changes).Properties())
                 foreach (var entry in ((JObject)channel.Value).Properties())
@@ -36,6 +36,9 @@ static class Play
         SceneManager.LoadSceneAsync("title");
         return server;
     }
+
+    /// <summary>The example scenario (stubs/GameServer/scenario.json), for a test to change.</summary>
+    public static JObject Example() { return JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenario.json"))); }
 
     /// <summary>Runs frames until done() or the time is up; network replies arrive in real time.</summary>
     public static bool Until(Func<bool> done, int seconds = 20)
