@@ -98,7 +98,7 @@ public class ActorManager : MonoBehaviour {
         }
         else
         {
-            Util.AttachTransform(go, trRootActor);
+            Util.AttachTransform(go, tran);
         }
 
         go.GetComponent<Actor>().SetNotice<T>( noti );
