@@ -51,7 +51,7 @@ public class Actor_Notice_ReplyFortressBuildAsk_Build : Actor
 
     void CompleteComboNotice()
     {
-        if (tc.combo > before_combo)
+        if (null != tc && tc.combo > before_combo)
         {
 
             FortressComboInfo fci = notice.fortressComboInfoList.Find(p => p.idx == tc.seq);
