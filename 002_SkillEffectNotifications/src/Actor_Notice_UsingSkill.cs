@@ -122,6 +122,10 @@ public class Actor_Notice_UsingSkill : Actor
 			{
 				PageManager.Instance.OpenPageParam<FortressComboInfo>("Ingame_Combo", mydestFortressComboInfo, CompleteComboPage);
 			}
+			else
+			{
+				CompleteComboPage();
+			}
 		}
 		else
 		{
