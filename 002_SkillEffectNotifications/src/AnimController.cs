@@ -75,7 +75,7 @@ public class AnimController : MonoBehaviour
 		if (null == skeletonAnim) return;
 		if (null == skeletonAnim.state.Data.SkeletonData.FindAnimation(_name)) return;
 
-		current_entry.time = 0;
+		if (null != current_entry) current_entry.time = 0;
 		current_entry = skeletonAnim.state.SetAnimation(1, _name, _isLoop);
 
 	}
