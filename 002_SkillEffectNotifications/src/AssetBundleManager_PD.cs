@@ -34,7 +34,14 @@ public class AssetBundleManager_PD : MonoBehaviour {
 
 		yield return www;
 
+		if (!string.IsNullOrEmpty(www.error))
+		{
+			www.Dispose();
+			yield break;
+		}
+
 		dicAssetBundle.Add(_bundleName, www.assetBundle);
+		www.Dispose();
 
 		yield return null;
 	}

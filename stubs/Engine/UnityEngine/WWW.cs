@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : YieldInstruction
+	public class WWW : YieldInstruction, IDisposable
 	{
 		static readonly HttpClient http = new HttpClient();
 
@@ -42,6 +42,8 @@ namespace UnityEngine
 		public AssetBundle assetBundle { get { return isDone && error == null ? new AssetBundle() : null; } }
 
 		internal override bool KeepWaiting { get { return !isDone; } }
+
+		public void Dispose() { }
 	}
 
 	// A downloaded bundle's content is art that is not shipped: it holds no assets.
