@@ -339,9 +339,12 @@ public class AttachEffect_Fortress : AttachEffect
 	public override void Finish(CompleteSubNotification _dele)
 	{
 		Debug.Log("Finish");
-		Tweener t = DOVirtual.Float(slider.value, 0f, 0.1f, OnProgressbar).SetEase(Ease.Linear);
-		t.ForceInit();
-		t.OnComplete(OnFinished);
+		if (slider.value > 0f)
+		{
+			Tweener t = DOVirtual.Float(slider.value, 0f, 0.1f, OnProgressbar).SetEase(Ease.Linear);
+			t.ForceInit();
+			t.OnComplete(OnFinished);
+		}
 
 		dele_finish = _dele;
 		runFinish = true;
