@@ -346,9 +346,9 @@ public class BuildingController : MonoBehaviour
 		deleBreakBuild = _dele;
 
 		string animStr = string.Empty;
-		bool my = (owner == MonoSingleton<MyUserData>.instance.srvData.accPrimeIf.uid);
+		bool blue = (owner == MonoSingleton<MyUserData>.instance.srvData.accPrimeIf.uid) != GameGUIManager.Instance.red_my_color;
 
-		if (my)
+		if (blue)
 		{
 			if (level == 1)
 			{
@@ -388,9 +388,9 @@ public class BuildingController : MonoBehaviour
 	public void SetClearBuild()
 	{
 		string animStr = string.Empty;
-		bool my = (owner == MonoSingleton<MyUserData>.instance.srvData.accPrimeIf.uid);
+		bool blue = (owner == MonoSingleton<MyUserData>.instance.srvData.accPrimeIf.uid) != GameGUIManager.Instance.red_my_color;
 
-		if (my)
+		if (blue)
 		{
 			if (level == 1)
 			{
