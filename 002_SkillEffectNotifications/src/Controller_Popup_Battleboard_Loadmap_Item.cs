@@ -237,7 +237,7 @@ public class Controller_Popup_Battleboard_Loadmap_Item : MonoBehaviour
 
 	private void OnClickRoadItem()
 	{ 
-		if (index == 0)
+		if (index == 0 || !ConfigData.theRoadMapDataTable.dic_roadmap.ContainsKey(index))
 			return;
 
 		if (cur_state == 3)
