@@ -95,7 +95,7 @@ public class GameGUIManager : MonoBehaviour {
 
 	/// <summary>
 	/// Builds the in-match UI. If an Ingame_Player object already exists it is reused as ui, and
-	/// the animators and round labels are looked up only when the UI is created here.
+	/// the animators and round labels are looked up in either case.
 	/// </summary>
 	private void Awake() {
 		isLoadedGUI = false;
@@ -111,24 +111,24 @@ public class GameGUIManager : MonoBehaviour {
 			ui.transform.localPosition = Vector3.zero;
 			ui.transform.localScale = Vector3.one;
 			ui.name = "Ingame_Player";
-
-			animGUI = Util.FindChildRecursive(ui, "Ingame_Player").GetComponent<Animator>();
-			animQuake = Util.FindChildRecursive(gameObject, "MapRoot").GetComponent<Animator>();
-
-			animROUND = Util.FindChildRecursive(ui, "Round").GetComponent<Animator>();
-			lbROUND = Util.FindChildRecursive(animROUND.gameObject, "Label_RoundNum").GetComponent<UILabel>();
-			lbROUND.text = "1";
-
-			animROUND_Warning = Util.FindChildRecursive(ui, "RoundWarning").GetComponent<Animator>();
-			lbROUND_Warning_F = Util.FindChildRecursive(animROUND_Warning.transform, "Label_RoundNum_warning").GetComponent<UILabel>();
-			lbROUND_Warning_B = Util.FindChildRecursive(animROUND_Warning.transform, "Label_RoundNum_warning_W").GetComponent<UILabel>();
-			
-			lbROUND.enabled = true;
-			lbROUND_Warning_F.enabled = false;
-			lbROUND_Warning_B.enabled = false;
 		} else {
 			ui = GameObject.Find("Ingame_Player");
 		}
+
+		animGUI = Util.FindChildRecursive(ui, "Ingame_Player").GetComponent<Animator>();
+		animQuake = Util.FindChildRecursive(gameObject, "MapRoot").GetComponent<Animator>();
+
+		animROUND = Util.FindChildRecursive(ui, "Round").GetComponent<Animator>();
+		lbROUND = Util.FindChildRecursive(animROUND.gameObject, "Label_RoundNum").GetComponent<UILabel>();
+		lbROUND.text = "1";
+
+		animROUND_Warning = Util.FindChildRecursive(ui, "RoundWarning").GetComponent<Animator>();
+		lbROUND_Warning_F = Util.FindChildRecursive(animROUND_Warning.transform, "Label_RoundNum_warning").GetComponent<UILabel>();
+		lbROUND_Warning_B = Util.FindChildRecursive(animROUND_Warning.transform, "Label_RoundNum_warning_W").GetComponent<UILabel>();
+		
+		lbROUND.enabled = true;
+		lbROUND_Warning_F.enabled = false;
+		lbROUND_Warning_B.enabled = false;
 
 		// The network warning is the tenth child of the UI's first child, so reordering that
 		// prefab's children changes which object this toggles.
@@ -399,7 +399,9 @@ public class GameGUIManager : MonoBehaviour {
 		this.tilelistKey = _tileListKey;
 
 		var map_list = ConfigData.theBattleBoardDataTable.map_list.Find(p => p.tilelist_key == _tileListKey);
-		this.boss_id = map_list.boss_id;
+		if (null != map_list) {
+			this.boss_id = map_list.boss_id;
+		}
 
 		// Boss ids 1 to 5 each have their own ambient sound, and any other id falls back to the
 		// sound for boss 1.
@@ -1780,7 +1782,7 @@ public class GameGUIManager : MonoBehaviour {
 	/// </summary>
 	private void SetTargetMark(List<int> skill, int _maxTilesCount, int range, string _mark_s, string _mark_b, bool _isTuto = false) {
 		for(int k = 0; k < 32; k++) {
-			if(0 < (range & (1 << k))) {
+			if(0 != (range & (1 << k))) {
 				// The offset is always taken from my captain's tile, even when the list came from
 				// "Enemy" targets, because the range is drawn around the caster.
 				int idx = myHorseController.nowTileIndex + (k - 15);
