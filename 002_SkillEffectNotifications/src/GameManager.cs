@@ -298,6 +298,7 @@ public class GameManager : MonoSingleton<GameManager> {
 
 		System.GC.Collect();
 		Resources.UnloadUnusedAssets();
+		state_notice = NoticeState.complete;
 	}
 
 	public void PlayFreeBoxTimer( int _completeTime)

@@ -430,5 +430,7 @@ public class LobbyTests
         Tap(Under(Under(Page("Popup_Common0"), "Container_Button1"), "Button_OK"));
         Assert.True(Play.Until(() => SceneManager.GetActiveScene().name == "title"));
         Assert.Null(MyUserData.instance.srvData);
+        GameManager.instance.AddNotice("Storm ahead");
+        Assert.True(Play.Until(() => PageManager.Instance.GetCurrentPageName() == "Lobby_notice", 3));
     }
 }
