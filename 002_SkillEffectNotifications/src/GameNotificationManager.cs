@@ -601,12 +601,12 @@ public class GameNotificationManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the global flag matters here; whether the queue actually stalls is decided by the
-    /// CompleteNoti call that follows in ProcessSubNotification.
+    /// The entry's own flag decides whether the global flag is raised; whether the queue actually
+    /// stalls is decided by the CompleteNoti call that follows in ProcessSubNotification.
     /// </summary>
     private void Handle_Wait_Notice(ref string _json, bool _wait)
     {
-        wait = true;
+        wait = _wait;
     }
 
     /// <summary>
