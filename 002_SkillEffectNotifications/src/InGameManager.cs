@@ -458,10 +458,11 @@ public class InGameManager : MonoBehaviour
         BattleBoardTile _tile = ConfigData.theBattleBoardDataTable.tileList.Find(p => p.kidx == _notice.bbidx && p.fortbuildtype == BattleBoardTileFortBuildType.Atk);
         // The low-health warning threshold comes from the level-1 MethodSet building cost of this
         // board's cannon tile. If either the tile or its cost row is missing, the threshold
-        // becomes 3 and the method returns.
+        // becomes 3.
         if (_tile == null)
         {
             iWarningHp = 3;
+            GameGUIManager.Instance.InitHealth(myHealth, yourHealth);
             return;
         }
 
@@ -469,14 +470,13 @@ public class InGameManager : MonoBehaviour
         if (_cost == null)
         {
             iWarningHp = 3;
+            GameGUIManager.Instance.InitHealth(myHealth, yourHealth);
             return;
         }
 
         // A cost row with costvalue 4, for example, makes 4 the threshold passed to every later
         // SetWarning call.
         iWarningHp = _cost.costvalue;
-        // The early returns above end the method first, so this call runs only when both table
-        // lookups succeed.
         GameGUIManager.Instance.InitHealth(myHealth, yourHealth);
     }
 
@@ -595,7 +595,7 @@ public class InGameManager : MonoBehaviour
     /// </summary>
     public void CaptainHit_You(string _effect, DeleGenericOneParam<SNotice_SEN_Captain_HP_Damage_2> _dele, SNotice_SEN_Captain_HP_Damage_2 _notice, bool playHit = true, bool slow = false)
     {
-        GameGUIManager.Instance.CaptainHit_You(_effect, _dele, _notice, slow, false);
+        GameGUIManager.Instance.CaptainHit_You(_effect, _dele, _notice, playHit, slow);
     }
 
 
