@@ -259,7 +259,7 @@ public class PageController_Ingame_GameOver : PageController
 
     void DisplayBounty(float value)
     {
-        lbBounty.text = '+' + value.ToString("0");
+        lbBounty.text = (value < 0 ? "" : "+") + value.ToString("0");
     }
 
     void DisplayKO(float value)
