@@ -71,7 +71,7 @@ public class PageController_Ingame_Use_Skill : PageController
 			twRotation.PlayForward();
 		}
 		// The timer sound starts once the count drops below 3.
-		if (sec < 3)
+		if (sec >= 0 && sec < 3)
 		{
 			SoundManager.Instance.PlayEffectTimer_On("EF_1068");
 		}
