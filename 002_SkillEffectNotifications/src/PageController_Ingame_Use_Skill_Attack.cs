@@ -96,7 +96,7 @@ public class PageController_Ingame_Use_Skill_Attack : PageController
 			twRotation.ResetToBeginning();
 			twRotation.PlayForward();
 		}
-		if (sec < 3)
+		if (sec >= 0 && sec < 3)
 		{
 			SoundManager.Instance.PlayEffectTimer_On("EF_1068");
 		}
