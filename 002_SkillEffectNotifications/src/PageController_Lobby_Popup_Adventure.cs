@@ -377,6 +377,8 @@ public class PageController_Lobby_Popup_Adventure : PageController
     /// </summary>
     void RemoveGridItem()
     {
+        rewardSlot = null;
+
         int gridChildCount = trDummyLast.childCount;
         if (gridChildCount > 0)
         {
@@ -490,7 +492,10 @@ public class PageController_Lobby_Popup_Adventure : PageController
         {
             MonoSingleton<MyUserData>.instance.srvAdventure.adventure_list.Add(_task); // ÇöŔç żˇłÄ ľĆŔĚĹŰŔ» ¸®˝şĆ®żˇĽ­ Ăß°ˇ.
 
-            rewardSlot.SetSlot(_task, this, true); // ČÄ¸í ±âÄ§ ľČ ż­ľîÁú ¶§±îÁö disabled. ł»şÎŔűŔ¸·Î ´ŮŔ˝˝˝·Ô Ăł¸®ÇŘµÎ°í µĄŔĚĹÍ´Â Ăß°ˇµÉ ¶§±îÁö.
+            if (rewardSlot != null)
+            {
+                rewardSlot.SetSlot(_task, this, true); // ČÄ¸í ±âÄ§ ľČ ż­ľîÁú ¶§±îÁö disabled. ł»şÎŔűŔ¸·Î ´ŮŔ˝˝˝·Ô Ăł¸®ÇŘµÎ°í µĄŔĚĹÍ´Â Ăß°ˇµÉ ¶§±îÁö.
+            }
         }
     }
 
