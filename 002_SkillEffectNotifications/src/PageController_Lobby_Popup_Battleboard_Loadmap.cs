@@ -110,7 +110,7 @@ public class PageController_Lobby_Popup_Battleboard_Loadmap : PageController
 
 		private void SetBattleborad(int _index)
 		{
-			for(int i=0;i<this.maxPage;i++)
+			for(int i=0;i<this.maxPage && i<trBossRoot.childCount;i++)
 			{
 				trBossRoot.GetChild (i).gameObject.SetActive (false);
 			}
