@@ -212,11 +212,11 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
 
         // Turns the buy effects off so they don't replay the next time a container is shown.
         Util.FindChildRecursive(goCaptain, "FX_card_buy").gameObject.SetActive(false);
-        Util.FindChildRecursive(goCaptain, "FX_card_buy").gameObject.SetActive(false);
+        Util.FindChildRecursive(goCaptain, "FX_card_buy_10").gameObject.SetActive(false);
         Util.FindChildRecursive(goShip, "FX_card_buy").gameObject.SetActive(false);
-        Util.FindChildRecursive(goShip, "FX_card_buy").gameObject.SetActive(false);
+        Util.FindChildRecursive(goShip, "FX_card_buy_10").gameObject.SetActive(false);
         Util.FindChildRecursive(goCrew, "FX_card_buy").gameObject.SetActive(false);
-        Util.FindChildRecursive(goCrew, "FX_card_buy").gameObject.SetActive(false);
+        Util.FindChildRecursive(goCrew, "FX_card_buy_10").gameObject.SetActive(false);
     }
 
     void SetPageData(int _dailyOrderID)
@@ -1363,6 +1363,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         }
         else
         {
+            Util.FindChildRecursive(progress.gameObject, "Foreground_red").SetActive(false);
             lbUprgrade0.text = value.ToString();
             lbUpgrade1.text = value.ToString();
         }
@@ -1577,7 +1578,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         LobbyGUIManager.Instance.SetGold();
 
         // The bulk option uses the second item of the order, with its own price and effects. The
-        // buy count is the order's remaining count, sent in CompleteBuyDailyAllCard.
+        // buy count is the capped count shown on the button, sent in CompleteBuyDailyAllCard.
         buyEffectName = "FX_card_buy_10";
         buySoundName = "EF_1070";
         DeleGenericNoParam dele_result = new DeleGenericNoParam(CompleteBuyDailyAllCard);
@@ -1586,8 +1587,11 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
 
     void CompleteBuyDailyAllCard()
     {
-        // Buys everything left in the daily order rather than a fixed amount.
-        WebSocketStateLobby.Instance.Request_Shop_DailyCard_Buy(MonoSingleton<MyUserData>.instance.srvShop.theDailyCardCorner.innerList[dailyOrderID].BCI.remaincnt, MonoSingleton<MyUserData>.instance.srvShop.theDailyCardCorner.innerList[dailyOrderID].itmList[1].SICODE, MonoSingleton<MyUserData>.instance.srvShop.theDailyCardCorner.innerList[dailyOrderID].order_id);
+        // Buys as many as the daily order holds and the player can still take, rather than a fixed amount.
+        int remain_count = Util.GetRemainCardCount(MonoSingleton<MyUserData>.instance.srvShop.theDailyCardCorner.innerList[dailyOrderID].itmList[0].itm.v1);
+        int daily_count = MonoSingleton<MyUserData>.instance.srvShop.theDailyCardCorner.innerList[dailyOrderID].BCI.remaincnt;
+        int buy_count = remain_count < daily_count ? remain_count : daily_count;
+        WebSocketStateLobby.Instance.Request_Shop_DailyCard_Buy(buy_count, MonoSingleton<MyUserData>.instance.srvShop.theDailyCardCorner.innerList[dailyOrderID].itmList[1].SICODE, MonoSingleton<MyUserData>.instance.srvShop.theDailyCardCorner.innerList[dailyOrderID].order_id);
     }
 
     void OnClickBuyDice()
