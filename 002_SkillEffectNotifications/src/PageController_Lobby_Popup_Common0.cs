@@ -92,8 +92,8 @@ public class PageController_Lobby_Popup_Common0 : PageController
 
 	public void SetTitle (string _result)
 	{
-		lbTitle.text = Util.GetCaption ("caption_all_133");
-		lbTitleB.text = Util.GetCaption ("caption_all_133");
+		lbTitle.text = _result;
+		lbTitleB.text = _result;
 	}
 
 	/// <summary>

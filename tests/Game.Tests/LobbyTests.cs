@@ -401,6 +401,7 @@ public class LobbyTests
         using var server = Play.Start(@"{""http"":{""LogIn"":[{""reply"":{""rt"":46}}]}}");
         Assert.True(Play.Until(() => PageManager.Instance.GetCurrentPageName() == "Popup_Common0"));
         Assert.Equal(Util.GetCaption("caption_system_0023"), Label("Label_description"));
+        Assert.Equal(Util.GetCaption("caption_system_0010"), Label("Label_Title"));
         Play.Frames(30);
         Assert.Equal("title", SceneManager.GetActiveScene().name);
         Assert.Equal(string.Empty, MessageManager.instance.lobbyuri);
