@@ -547,7 +547,7 @@ public class PageController_Lobby_Popup_Profile : PageController
         Util.FindChildRecursive(this.gameObject, "Label_High").transform.GetChild(0).GetComponent<UILabel>().text = "0";
         Util.FindChildRecursive(this.gameObject, "Label_Low").transform.GetChild(0).GetComponent<UILabel>().text = "0";
 
-        Util.FindChildRecursive(this.gameObject, "Label_Leaderboard").GetComponent<UILabel>().text = string.Format(Util.GetCaption("deck_lock_crew"), MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.bbid);
+        Util.FindChildRecursive(this.gameObject, "Label_Leaderboard").GetComponent<UILabel>().text = Util.GetCaption(string.Format("bb_n2_{0:00}", MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.bbid));
         Transform tf = Util.FindChildRecursive(this.gameObject, "Mask_other_captain").transform;
         for (int i = 0; i < tf.childCount; i++)
         {
