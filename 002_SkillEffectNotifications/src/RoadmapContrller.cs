@@ -37,6 +37,10 @@ public class RoadmapContrller : MonoBehaviour {
 	public void Init()
 	{
 		// UpdateRoadMap refreshes only the markers added by the latest Init.
+		foreach(Controller_Popup_Battleboard_Loadmap_Item item in lsRoadReward)
+		{
+			Destroy(item.gameObject);
+		}
 		lsRoadReward.Clear();
 		
 		// bbid picks the band, and btpt is the player's points within it.
@@ -44,7 +48,7 @@ public class RoadmapContrller : MonoBehaviour {
 		int curBT = MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.btpt;
 		
 		BattleBoardGradeInfo battleBoard = ConfigData.theRankGame_RankRules_DataTable.bb_grade_list.Find(delegate(BattleBoardGradeInfo p) { return (p.gradeidx == curBbId); });
-		// For an unknown band, the labels, markers and bar are left as they were.
+		// For an unknown band, the labels and bar are left as they were.
 		if(battleBoard == null) return;
 		
 		List<RoadMapDesc> data_roadmap_list = ConfigData.theRoadMapDataTable.roadmap_list.FindAll(delegate(RoadMapDesc p) { return (p.bbid == curBbId); });
