@@ -493,6 +493,7 @@ public class ShopController : MonoBehaviour {
 
 		if (deleClickQuickGO != null)
 			deleClickQuickGO();
+		deleClickQuickGO = null;
 	}
 
 	IEnumerator NewCardTimer(int _time)
