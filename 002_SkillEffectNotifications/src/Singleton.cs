@@ -21,7 +21,7 @@ public abstract class Singleton<T> where T : class, new()
         }
         set
         {
-            if (_instance != null)
+            if (_instance != value)
             {
                 _instance = value;
             }
