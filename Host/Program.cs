@@ -62,7 +62,7 @@ public static class Scenes
 		{
 			Engine.SceneObject("LobbyManager", typeof(LobbyManager));
 			Engine.SceneObject("LobbyGUIManager", typeof(LobbyGUIManager));
-			Engine.SceneObject("SoundManager", typeof(SoundManager)).GetComponent<SoundManager>().listMainBGM = new List<string> { "Sound/BGM/BGM_1", "Sound/BGM/BGM_1" };
+			Engine.SceneObject("SoundManager", typeof(SoundManager)).GetComponent<SoundManager>().listMainBGM = new List<string> { "Sound/BGM/BGM_1" };
 		});
 		Engine.RegisterScene("main", () =>
 		{

@@ -89,8 +89,6 @@ public class SoundManager : MonoBehaviour
         int index = UnityEngine.Random.Range(0, listMainBGM.Count);
         bool isLoop = true;
 
-		index = 1;
-
 		string bgmFullName = listMainBGM[index];
 		int parserIndex = bgmFullName.IndexOf("/");
 		string bgmName = bgmFullName.Substring(parserIndex + 1, bgmFullName.Length - parserIndex - 1);
@@ -98,7 +96,7 @@ public class SoundManager : MonoBehaviour
 
 		if (mainBGMGO == null)
 		{
-			GameObject go = Resources.Load(listMainBGM[0],(typeof(GameObject))) as GameObject;			
+			GameObject go = Resources.Load(listMainBGM[index],(typeof(GameObject))) as GameObject;			
 			mainBGMGO = (GameObject)GameObject.Instantiate(go, Vector3.zero, Quaternion.identity);
 		}
 
@@ -360,7 +358,7 @@ public class SoundManager : MonoBehaviour
             effectName = desc.filename1;
 
         int overEffectIndex = -1;
-        float overEefereceTime = 0;
+        float overEefereceTime = -1f;
         int overEffect = -1;
 
 		if (!EffectClipDic.ContainsKey(effectName))
@@ -486,10 +484,13 @@ public class SoundManager : MonoBehaviour
 		if (acOriginal == null)
 			return;
 
-		StartCoroutine(ProcessLoopAudio(acOriginal, _time));
+		if (loopAudioRoutine != null)
+			StopCoroutine(loopAudioRoutine);
+		loopAudioRoutine = StartCoroutine(ProcessLoopAudio(acOriginal, _time));
 	}
 
     AudioSource audioLoop;
+    Coroutine loopAudioRoutine;
 
     IEnumerator ProcessLoopAudio(AudioClip _clip, float _time)
     {

@@ -75,6 +75,8 @@ namespace UnityEngine
 			return co;
 		}
 
+		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+
 		public void StopCoroutine(string methodName) { Engine.coroutines.ForEach(c => { if (c.owner == this && c.methodName == methodName) c.done = true; }); }
 
 		public void StopAllCoroutines() { Engine.coroutines.ForEach(c => { if (c.owner == this) c.done = true; }); }
