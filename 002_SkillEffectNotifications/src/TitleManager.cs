@@ -212,7 +212,10 @@ public class TitleManager : MonoBehaviour {
             PageManager.Instance.OpenPage("Popup_Common0", Util.GetCaption("caption_system_0005"));
             PageManager.Instance.GetPageGameObject("Popup_Common0").SendMessage("SetTitle",Util.GetCaption("caption_system_0010"), SendMessageOptions.DontRequireReceiver);
             PageManager.Instance.GetPageGameObject("Popup_Common0").GetComponent<PageController_Lobby_Popup_Common0>().SetButton(Util.GetCaption("caption_system_0011"), string.Empty);
+            StopCoroutine("ProcessLoading");
         }
+
+        www.Dispose();
 
         yield return null;
     }

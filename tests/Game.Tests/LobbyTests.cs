@@ -409,6 +409,15 @@ public class LobbyTests
     }
 
     [Fact]
+    public void A_missing_asset_list_shows_the_popup_and_signs_in_no_further()
+    {
+        using var server = Play.Start(@"{""http"":{""CheckStatus"":[{""reply"":{""rt"":0,""cdnurlfull"":""http://${host}/"",""filelist_filename"":""missing.json""}}]}}");
+        Assert.True(Play.Until(() => PageManager.Instance.GetCurrentPageName() == "Popup_Common0"));
+        Assert.Equal(Util.GetCaption("caption_system_0005"), Label("Label_description"));
+        Assert.False(Play.Until(() => MessageManager.instance.lobbyuri != string.Empty, 3));
+    }
+
+    [Fact]
     public void With_no_server_listening_the_title_shows_the_error_popup()
     {
         Play.Start().DisposeAsync().AsTask().Wait();
