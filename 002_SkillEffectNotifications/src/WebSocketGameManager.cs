@@ -328,7 +328,8 @@ public class WebSocketGameManager : MonoSingleton< WebSocketGameManager >
     void OnClosed(BestHTTP.WebSocket.WebSocket ws, UInt16 code, string message)
     {
         Util.Log(string.Format("OnClosed : {0}", message), LogOption.error, "00FFFF");
-        ws = null;
+        if (webSocket == ws)
+            webSocket = null;
     }
 
     void OnError(BestHTTP.WebSocket.WebSocket ws, Exception ex)
