@@ -88,7 +88,7 @@ public class ActorManager : MonoBehaviour {
 
     public void PlayActor<T>( string _name , T noti)
     {
-        GameObject go = Instantiate(registeredActorsDic[_name]) as GameObject;
+        GameObject go = Instantiate(registeredActorsDic[_name]);
         go.name = _name;
         lsActiveActor.Add(go);
 

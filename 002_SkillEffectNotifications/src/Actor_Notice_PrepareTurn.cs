@@ -99,7 +99,7 @@ public class Actor_Notice_PrepareTurn : Actor
             GameGUIManager.Instance.buttonManager.ResetMyTurn();
         }
         
-        this.CompleteNotification(((Notice_PrepareTurn)notice).bNeedAck, ((Notice_PrepareTurn)notice).nSeq);
+        this.CompleteNotification(notice.bNeedAck, notice.nSeq);
 
     }
 }

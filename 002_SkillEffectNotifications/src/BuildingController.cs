@@ -280,7 +280,7 @@ public class BuildingController : MonoBehaviour
 		TileController tileCont = TileManager.Instance.GetTileController(_notice.whereTileIdx);
 
 		this.power = tileCont.att2;
-		this.lbPreAtt.text = this.lbAtt.text.ToString();
+		this.lbPreAtt.text = this.lbAtt.text;
 		this.lbAtt.text = tileCont.att2.ToString();
 		this.lbAtt.color = Color.white;
 
@@ -323,7 +323,7 @@ public class BuildingController : MonoBehaviour
 	public void SetBuildLevel2(bool _my, int _att, CompleteSubNotification _dele)
 	{
 		this.power = _att;
-		this.lbPreAtt.text = this.lbAtt.text.ToString();
+		this.lbPreAtt.text = this.lbAtt.text;
 		this.lbAtt.text = _att.ToString();
 		this.lbAtt.color = Color.white;
 
@@ -545,7 +545,7 @@ public class BuildingController : MonoBehaviour
 
 		this.power = this.chgPower;
 
-		this.lbPreAtt.text = this.lbAtt.text.ToString();
+		this.lbPreAtt.text = this.lbAtt.text;
 		this.lbAtt.text = this.power.ToString();
 		this.lbAtt.color = this.colorAtt;
 	}

@@ -220,7 +220,7 @@ public class GameManager : MonoSingleton<GameManager> {
 	{
 		if( "title" == SceneManager.GetActiveScene().name )
 		{
-			UIRoot uiroot = (UIRoot)GameObject.FindObjectOfType<UIRoot>();
+			UIRoot uiroot = GameObject.FindObjectOfType<UIRoot>();
 			Util.FindChildRecursive(uiroot.gameObject , "Tutorial_Maching" ).SetActive( true );
 		}
 	}

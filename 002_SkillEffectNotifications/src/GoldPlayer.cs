@@ -69,7 +69,7 @@ public class GoldPlayer : MonoBehaviour
 		int i = 0;
 		while (i < count)
 		{
-			GameObject goEffect = UnityEngine.Object.Instantiate(this.pre_gold) as GameObject;
+			GameObject goEffect = UnityEngine.Object.Instantiate(this.pre_gold);
 			goEffect.GetComponent<TestRewardAnimation>().target = _trEnd;
 			if (i == 0)
 			{

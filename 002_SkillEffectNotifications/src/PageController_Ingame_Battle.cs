@@ -123,19 +123,19 @@ public class PageController_Ingame_Battle : PageControllerPopupYesNo
 
 	public void SetDice()
 	{
-		GameObject go_me = GameObject.Instantiate (GameGUIManager.Instance.pre_battle_dice) as GameObject;
+		GameObject go_me = GameObject.Instantiate (GameGUIManager.Instance.pre_battle_dice);
 		Transform tr_me = Util.FindChildRecursive (this.gameObject, "Dummy_Me").transform;
 		Util.AttachTransform (go_me, tr_me);
 
-		GameObject go_me2 = GameObject.Instantiate (GameGUIManager.Instance.pre_battle_dice) as GameObject;
+		GameObject go_me2 = GameObject.Instantiate (GameGUIManager.Instance.pre_battle_dice);
 		Transform tr_me2 = Util.FindChildRecursive (this.gameObject, "Dummy_Me_2").transform;
 		Util.AttachTransform (go_me2, tr_me2);
 
-		GameObject go_you = GameObject.Instantiate (GameGUIManager.Instance.pre_battle_dice) as GameObject;
+		GameObject go_you = GameObject.Instantiate (GameGUIManager.Instance.pre_battle_dice);
 		Transform tr_you = Util.FindChildRecursive (this.gameObject, "Dummy_You").transform;
 		Util.AttachTransform (go_you, tr_you);
 
-		GameObject go_you2 = GameObject.Instantiate (GameGUIManager.Instance.pre_battle_dice) as GameObject;
+		GameObject go_you2 = GameObject.Instantiate (GameGUIManager.Instance.pre_battle_dice);
 		Transform tr_you2 = Util.FindChildRecursive (this.gameObject, "Dummy_You_2").transform;
 		Util.AttachTransform (go_you2, tr_you2);
 

@@ -44,7 +44,7 @@ public class PageController_Lobby_Popup_Battleboard_Loadmap : PageController
 			this.maxPage = ConfigData.theBattleBoardDataTable.boardList.Count;
 
 			this.trBossRoot = this.comp.GetGameObject ("Mask_other_captain").transform;
-			this.trGrid = ((UIGrid)this.comp.GetGrid ("Grid_Reward")).transform;
+			this.trGrid = this.comp.GetGrid ("Grid_Reward").transform;
 		}
 
 

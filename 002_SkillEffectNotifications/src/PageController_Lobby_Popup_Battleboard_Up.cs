@@ -47,7 +47,7 @@ public class PageController_Lobby_Popup_Battleboard_Up : PageController
 
 			if( cur_bbid == 0 )
 			{
-				cur_bbid = (int)MonoSingleton<MyUserData>.instance.bbupgrade;
+				cur_bbid = MonoSingleton<MyUserData>.instance.bbupgrade;
 				MonoSingleton<MyUserData>.instance.bbupgrade = 0;
 
 				SetDisplay();
@@ -72,7 +72,7 @@ public class PageController_Lobby_Popup_Battleboard_Up : PageController
 			{
 				foreach( CaptainCardDesc cap in caps )
 				{
-					GameObject card = GameObject.Instantiate (pre_card) as GameObject;
+					GameObject card = GameObject.Instantiate (pre_card);
 					Util.AttachTransform (card, grid_char.transform);
 					card.GetComponent<Controller_Popup_Congratuation_LeagueEnd_Card> ().InitCard (cap);
 				}
@@ -84,7 +84,7 @@ public class PageController_Lobby_Popup_Battleboard_Up : PageController
 			{
 				foreach( ShipCardDesc ship in ships )
 				{
-					GameObject card = GameObject.Instantiate (pre_card) as GameObject;
+					GameObject card = GameObject.Instantiate (pre_card);
 					Util.AttachTransform (card, grid_char.transform);
 					card.GetComponent<Controller_Popup_Congratuation_LeagueEnd_Card> ().InitCard (ship);
 				}
@@ -96,7 +96,7 @@ public class PageController_Lobby_Popup_Battleboard_Up : PageController
 			{
 				foreach( CrewCardDesc crew in crews )
 				{
-					GameObject card = GameObject.Instantiate (pre_card) as GameObject;
+					GameObject card = GameObject.Instantiate (pre_card);
 					Util.AttachTransform (card, grid_char.transform);
 					card.GetComponent<Controller_Popup_Congratuation_LeagueEnd_Card> ().InitCard (crew);
 				}

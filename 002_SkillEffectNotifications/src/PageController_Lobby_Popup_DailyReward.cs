@@ -117,7 +117,7 @@ public class PageController_Lobby_Popup_DailyReward : PageController
 			List<AttendanceDesc> list = ConfigData.theAttendanceTable.attendance_list.FindAll (p => p.board_idx == _boardidx);
 			foreach (AttendanceDesc desc in list) 
 			{
-				GameObject daily = MonoBehaviour.Instantiate(pre_daily) as GameObject;
+				GameObject daily = MonoBehaviour.Instantiate(pre_daily);
 				Util.AttachTransform(daily, grid.transform);
 				
 				Controller_Popup_DailyReward_Daily dailyController = daily.GetComponent<Controller_Popup_DailyReward_Daily>();

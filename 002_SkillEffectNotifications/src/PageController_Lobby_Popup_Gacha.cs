@@ -708,7 +708,7 @@ public class PageController_Lobby_Popup_Gacha : PageController
         }
 
         string path = "UI/Ingame/Unit/Captain/Spine/Captain_" + _id;
-        goSpineImg = ObjectLoader.Instance.MakeGO(path) as GameObject;
+        goSpineImg = ObjectLoader.Instance.MakeGO(path);
         if (goSpineImg == null)
             return;
 

@@ -75,7 +75,7 @@ public class PageController_Lobby_Popup_Mailbox : PageController
     {
         foreach (var mail in _res.mails)
         {
-            GameObject go = Instantiate(pre_mail) as GameObject;
+            GameObject go = Instantiate(pre_mail);
             Util.AttachTransform(go, trRootMail);
             // Turning the row off and on runs its OnDisable/OnEnable after it is parented.
             go.SetActive(false);

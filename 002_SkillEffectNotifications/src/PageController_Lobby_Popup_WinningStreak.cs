@@ -20,7 +20,7 @@ public class PageController_Lobby_Popup_WinningStreak : PageController
 		
 		foreach(RankGame_WinStreak_RewardInfo item in ConfigData.theRankGame_RankRules_DataTable.winstreak_reward_list)
 		{
-			GameObject go = GameObject.Instantiate(go_winningStreak_slot) as GameObject;
+			GameObject go = GameObject.Instantiate(go_winningStreak_slot);
 			Util.AttachTransform(go, targetGrid.transform);
 			Controller_Frame_WinningStreak_slot wss = go.GetComponent<Controller_Frame_WinningStreak_slot>();
 			wss.SetItem(item);

@@ -23,7 +23,7 @@ public class TitleManager : MonoBehaviour {
         {
             Debug.LogWarning("GameManager MAKE");
             GameObject go = Resources.Load("GameManager") as GameObject;
-            GameObject newGmMain = (GameObject)GameObject.Instantiate(go);
+            GameObject newGmMain = GameObject.Instantiate(go);
             newGmMain.name = "GameManager";
         }
 

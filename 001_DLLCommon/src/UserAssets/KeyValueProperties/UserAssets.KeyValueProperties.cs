@@ -19,7 +19,7 @@ namespace DLL_Common.UserAssets.KeyValueProperties
 
         public int      remainsec
         {
-            get => (int)((TimeSpan)(end_dt - cur_dt)).TotalSeconds;
+            get => (int)(end_dt - cur_dt).TotalSeconds;
         }
 
         public MiniBanner ToClient()
