@@ -28,7 +28,7 @@ public class Actor : MonoBehaviour {
             ackData.grid = MonoSingleton<WebSocketGameManager>.instance.gamematch.rID;
             ackData.uid = MonoSingleton<MessageManager>.instance.guestLogInResponse.uId;
             ackData.nSeq = _seq;
-            MonoSingleton<WebSocketGameManager>.instance.SendBinData(107, ackData);
+            MonoSingleton<WebSocketGameManager>.instance.SendBinData(GameRoomProtocolType.Ack_NoticeRead, ackData);
         }
         ActorManager.Instance.CompleteActiveActor( this.gameObject ); 
 		UnityEngine.Object.Destroy( this.gameObject );

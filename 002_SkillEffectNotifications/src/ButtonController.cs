@@ -192,7 +192,7 @@ public class ButtonController : MonoBehaviour
 				CommonErrorResponse commonErrorResponse = new CommonErrorResponse();
 				commonErrorResponse.reqn = 0;
 				commonErrorResponse.emsg = null;
-				commonErrorResponse.rt = 7;
+				commonErrorResponse.rt = (int)Enums.ErrorCode.NotYourTurn;
 				InGameManager.Instance.OnCanNotUseSkill(commonErrorResponse.rt);
 			}
 			GameGUIManager.Instance.SetSkillRangeOff();

@@ -309,19 +309,19 @@ public class PageController_Lobby_Popup_Gacha : PageController
     {
         can_ad = _res.canViewAd;
 
-        if (_res.chidx == 1)
+        if (_res.chidx == (int)GamePointBonusChestType.KO)
         {
             gp_type = GamePointBonusChestType.KO;
             ad_type = ViewAdType.OpenChestKo;
         }
             
-        if (_res.chidx == 2)
+        if (_res.chidx == (int)GamePointBonusChestType.SlayerBoss)
         {
             gp_type = GamePointBonusChestType.SlayerBoss;
             ad_type = ViewAdType.OpenChestBoss;
         }
 
-        if (_res.chidx == 3)
+        if (_res.chidx == (int)GamePointBonusChestType.Combo)
         {
             gp_type = GamePointBonusChestType.Combo;
             ad_type = ViewAdType.OpenChestCombo;
@@ -346,19 +346,19 @@ public class PageController_Lobby_Popup_Gacha : PageController
     {
         can_ad = _res.canViewAd;
 
-        if (_res.chidx == 1)
+        if (_res.chidx == (int)GamePointBonusChestType.KO)
         {
             gp_type = GamePointBonusChestType.KO;
             ad_type = ViewAdType.OpenChestKo;
         }
 
-        if (_res.chidx == 2)
+        if (_res.chidx == (int)GamePointBonusChestType.SlayerBoss)
         {
             gp_type = GamePointBonusChestType.SlayerBoss;
             ad_type = ViewAdType.OpenChestBoss;
         }
 
-        if (_res.chidx == 3)
+        if (_res.chidx == (int)GamePointBonusChestType.Combo)
         {
             gp_type = GamePointBonusChestType.Combo;
             ad_type = ViewAdType.OpenChestCombo;

@@ -15,6 +15,7 @@ using System;
 using DLL_Common;
 using Newtonsoft.Json;
 using DLL_Common.Protocol.GameRoom;
+using DLL_Common.Enums;
 
 /// <summary>
 /// State object used while the opponent acts. It overrides Open, Close and BinaryReceived from
@@ -605,15 +606,15 @@ public class WebSocketGameStateTurnOther : WebSocketGameState
         {
             foreach (var item in notice.mdice_bonus.list)
             {
-                if ((int)item.type == 4001)
+                if (item.type == RewardType.Reward_Medal_Boss)
                 {
                     MonoSingleton<MyUserData>.instance.srvMedal.takenBossMedals += item.value;
                 }
-                if ((int)item.type == 4002)
+                if (item.type == RewardType.Reward_Medal_Combo)
                 {
                     MonoSingleton<MyUserData>.instance.srvMedal.combo += item.value;
                 }
-                if ((int)item.type == 4003)
+                if (item.type == RewardType.Reward_Medal_Ko)
                 {
                     MonoSingleton<MyUserData>.instance.srvMedal.ko += item.value;
                 }

@@ -490,7 +490,7 @@ public class GameTests
     public void An_error_frame_shows_its_caption_and_a_lost_room_leads_back_to_the_lobby()
     {
         JObject game = Example();
-        game["Request_UsingSkill"][0] = JObject.FromObject(new { type = "ErrorResponse", reply = new { rt = 7 } });
+        game["Request_UsingSkill"][0] = JObject.FromObject(new { type = "ErrorResponse", reply = new { rt = (int)ErrorCode.NotYourTurn } });
         game["Request_RollMovingDice"][0] = JObject.FromObject(new { type = "ErrorResponse", reply = new { rt = (int)ErrorCode.NoSuchGameRoom } });
         using var server = Start(game);
         ButtonController card = GameGUIManager.Instance.buttonManager.bcs.First(b => b.cidx == 1001);

@@ -59,7 +59,7 @@ namespace DLL_Common.Shops
     /// </summary>
     public class DailyCardCorner
     {
-        public static int ShopID = 6;
+        public static int ShopID = (int)ShopCorner.DailyCard;
         /// <summary>
         /// DailyCardInnerList의 order_id, 여기 문자열에서 , 로 분류되는 값은 List<DailyCardInnerList>의 순서 인덱스로 활용되고, 순서 덧붙이는 과정은 react_dt순으로 정렬하여 별도 작업함.
         /// </summary>

@@ -7,7 +7,7 @@ namespace DLL_Common.Shops
 {
     public class TreasureBox : ShopItemIDDesc
     {
-        public ItemCommonDesc itm = new ItemCommonDesc {@type=2006 };
+        public ItemCommonDesc itm = new ItemCommonDesc {@type=(int)RewardType.Reward_Pack_TCBox };
         public PriceInfo price = new PriceInfo();        
     }
 

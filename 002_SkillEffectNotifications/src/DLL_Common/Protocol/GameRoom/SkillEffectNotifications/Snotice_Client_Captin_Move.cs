@@ -7,7 +7,7 @@ namespace DLL_Common.Protocol.GameRoom.SkillEffectNotifications
 
         public Snotice_Client_Captin_Move()
         {
-            pID = 0;
+            pID = (int)GameRoomProtocolType.Captain_Move;
         }
     }
 }
