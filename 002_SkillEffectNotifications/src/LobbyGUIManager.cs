@@ -118,9 +118,9 @@ public class LobbyGUIManager : MonoBehaviour
 				LobbyGUIManager._instance = (UnityEngine.Object.FindObjectOfType(typeof(LobbyGUIManager)) as LobbyGUIManager);
 				if (!LobbyGUIManager._instance)
 				{
-					GameObject gameObject = new GameObject();
-					gameObject.name = "LobbyGUIManager";
-					LobbyGUIManager._instance = (gameObject.AddComponent(typeof(LobbyGUIManager)) as LobbyGUIManager);
+					GameObject goContainer = new GameObject();
+					goContainer.name = "LobbyGUIManager";
+					LobbyGUIManager._instance = (goContainer.AddComponent(typeof(LobbyGUIManager)) as LobbyGUIManager);
 				}
 			}
 			return LobbyGUIManager._instance;
@@ -164,37 +164,37 @@ public class LobbyGUIManager : MonoBehaviour
 		this.trMain = Util.FindChildRecursive(this.tran, "MainPanel");
 		this.lbGold = Util.FindChildRecursive(this.goCommon, "Label_LobbyGold_Num").GetComponent<UILabel>();
 		this.lbGem = Util.FindChildRecursive(this.goCommon, "Label_Gem_Num").GetComponent<UILabel>();
-		EventDelegate value = null;
-		UIButton component = Util.FindChildRecursive(this.trCommon, "Toggle_Start").GetComponent<UIButton>();
-		UIButton component2 = Util.FindChildRecursive(this.trCommon, "Toggle_Lobby").GetComponent<UIButton>();
-		UIButton component3 = Util.FindChildRecursive(this.trCommon, "Toggle_Shop").GetComponent<UIButton>();
-		UIButton component4 = Util.FindChildRecursive(this.trCommon, "Toggle_Deck").GetComponent<UIButton>();
-		component.onClick.Clear();
-		component4.onClick.Clear();
-		component2.onClick.Clear();
-		component3.onClick.Clear();
-		value = new EventDelegate(this, "OnClickStart");
-		component.onClick.Add(value);
-		value = new EventDelegate(this, "OnClickDeck");
-		component4.onClick.Add(value);
-		value = new EventDelegate(this, "OnClickLobby");
-		component2.onClick.Add(value);
-		value = new EventDelegate(this, "OnClickShop");
-		component3.onClick.Add(value);
-		value = new EventDelegate(this, "OnClickShop_Gold");
-		Util.FindChildRecursive(this.trCommon, "Button_LobbyGold").GetComponent<UIButton>().onClick.Add(value);
-		value = new EventDelegate(this, "OnClickShop_Gem");
-		Util.FindChildRecursive(this.trCommon, "Button_Gem").GetComponent<UIButton>().onClick.Add(value);
+		EventDelegate eventClick = null;
+		UIButton btStart = Util.FindChildRecursive(this.trCommon, "Toggle_Start").GetComponent<UIButton>();
+		UIButton btLobby = Util.FindChildRecursive(this.trCommon, "Toggle_Lobby").GetComponent<UIButton>();
+		UIButton btShop = Util.FindChildRecursive(this.trCommon, "Toggle_Shop").GetComponent<UIButton>();
+		UIButton btDeck = Util.FindChildRecursive(this.trCommon, "Toggle_Deck").GetComponent<UIButton>();
+		btStart.onClick.Clear();
+		btDeck.onClick.Clear();
+		btLobby.onClick.Clear();
+		btShop.onClick.Clear();
+		eventClick = new EventDelegate(this, "OnClickStart");
+		btStart.onClick.Add(eventClick);
+		eventClick = new EventDelegate(this, "OnClickDeck");
+		btDeck.onClick.Add(eventClick);
+		eventClick = new EventDelegate(this, "OnClickLobby");
+		btLobby.onClick.Add(eventClick);
+		eventClick = new EventDelegate(this, "OnClickShop");
+		btShop.onClick.Add(eventClick);
+		eventClick = new EventDelegate(this, "OnClickShop_Gold");
+		Util.FindChildRecursive(this.trCommon, "Button_LobbyGold").GetComponent<UIButton>().onClick.Add(eventClick);
+		eventClick = new EventDelegate(this, "OnClickShop_Gem");
+		Util.FindChildRecursive(this.trCommon, "Button_Gem").GetComponent<UIButton>().onClick.Add(eventClick);
 		this.centerComp = Util.FindChildRecursive(this.trMain, "UIGrid").GetComponent<UICenterOnChildStep>();
 		this.centerComp.onCenter = new UICenterOnChildStep.OnCenterCallback(this.OnCenterPage);
-		value = new EventDelegate(this, "OnClickRums");
-		Util.FindChildRecursive(this.goCommon, "Button_Rum").GetComponent<UIButton>().onClick.Add(value);
-		value = new EventDelegate(this, "OnClickOption");
-		Util.FindChildRecursive(this.goCommon, "Button_Option").GetComponent<UIButton>().onClick.Add(value);
-		value = new EventDelegate(this, "OnClickMailbox");
-		Util.FindChildRecursive(this.goCommon, "Button_Message").GetComponent<UIButton>().onClick.Add(value);
-		value = new EventDelegate(this, "OnClickMiniNoti");
-		Util.FindChildRecursive(this.goCommon, "Adventure_notice_button").GetComponent<UIButton>().onClick.Add(value);
+		eventClick = new EventDelegate(this, "OnClickRums");
+		Util.FindChildRecursive(this.goCommon, "Button_Rum").GetComponent<UIButton>().onClick.Add(eventClick);
+		eventClick = new EventDelegate(this, "OnClickOption");
+		Util.FindChildRecursive(this.goCommon, "Button_Option").GetComponent<UIButton>().onClick.Add(eventClick);
+		eventClick = new EventDelegate(this, "OnClickMailbox");
+		Util.FindChildRecursive(this.goCommon, "Button_Message").GetComponent<UIButton>().onClick.Add(eventClick);
+		eventClick = new EventDelegate(this, "OnClickMiniNoti");
+		Util.FindChildRecursive(this.goCommon, "Adventure_notice_button").GetComponent<UIButton>().onClick.Add(eventClick);
 		Util.FindChildRecursive(this.goLobby, "Label_ID").GetComponent<UILabel>().text = MonoSingleton<MyUserData>.instance.srvData.accPrimeIf.nick;
 		Util.FindChildRecursive(this.goLobby, "Label_Bounty_Num").GetComponent<UILabel>().text = MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.btpt.ToString();
 		DLL_DataTables.League.LeagueGrade leagueGrade = ConfigData.theLeagueTable.league_grade.Find((DLL_DataTables.League.LeagueGrade p) => p.grade == MonoSingleton<MyUserData>.instance.srvData.leagueSummary.lg_grade);
@@ -212,69 +212,69 @@ public class LobbyGUIManager : MonoBehaviour
 		Util.FindChildRecursive(this.goLobby, "Label_Bounty_Num").GetComponent<UILabel>().text = MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.btpt.ToString();
 		Util.FindChildRecursive(Util.FindChildRecursive(this.goLobby, "Button_Battleboard"), "Label_Leaderboard").GetComponent<UILabel>().text = Util.GetCaption("caption_battleboard");
 		Util.FindChildRecursive(Util.FindChildRecursive(this.goLobby, "Button_Battleboard"), "Label_Leaderboard_Num").GetComponent<UILabel>().text = MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.bbid.ToString();
-		Transform transform = Util.FindChildRecursive(Util.FindChildRecursive(this.goLobby, "Button_Battleboard"), "Mask_other_captain").transform;
-		int childCount = transform.childCount;
+		Transform trMaskCaptain = Util.FindChildRecursive(Util.FindChildRecursive(this.goLobby, "Button_Battleboard"), "Mask_other_captain").transform;
+		int childCount = trMaskCaptain.childCount;
 		for (int i = 0; i < childCount; i++)
 		{
-			transform.GetChild(i).gameObject.SetActive(false);
+			trMaskCaptain.GetChild(i).gameObject.SetActive(false);
 		}
-		int num = MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.bbid;
-		if (num > childCount)
+		int bbid = MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.bbid;
+		if (bbid > childCount)
 		{
-			num = childCount;
+			bbid = childCount;
 		}
-		transform.GetChild(num - 1).gameObject.SetActive(true);
-		GameObject gameObject = Util.FindChildRecursive(this.goLobby, "Point_-");
-		GameObject gameObject2 = Util.FindChildRecursive(this.goLobby, "Point_Down");
-		GameObject gameObject3 = Util.FindChildRecursive(this.goLobby, "Point_Up");
-		gameObject.SetActive(false);
-		gameObject2.SetActive(false);
-		gameObject3.SetActive(false);
+		trMaskCaptain.GetChild(bbid - 1).gameObject.SetActive(true);
+		GameObject goPointNone = Util.FindChildRecursive(this.goLobby, "Point_-");
+		GameObject goPointDown = Util.FindChildRecursive(this.goLobby, "Point_Down");
+		GameObject goPointUp = Util.FindChildRecursive(this.goLobby, "Point_Up");
+		goPointNone.SetActive(false);
+		goPointDown.SetActive(false);
+		goPointUp.SetActive(false);
 		if (MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.btpt_chg == 0)
 		{
-			gameObject.SetActive(true);
-			Util.FindChildRecursive(gameObject, "Label_-Num").GetComponent<UILabel>().text = MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.btpt_chg.ToString();
+			goPointNone.SetActive(true);
+			Util.FindChildRecursive(goPointNone, "Label_-Num").GetComponent<UILabel>().text = MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.btpt_chg.ToString();
 		}
 		if (MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.btpt_chg < 0)
 		{
-			gameObject2.SetActive(true);
-			Util.FindChildRecursive(gameObject2, "Label_UpNum").GetComponent<UILabel>().text = MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.btpt_chg.ToString();
+			goPointDown.SetActive(true);
+			Util.FindChildRecursive(goPointDown, "Label_UpNum").GetComponent<UILabel>().text = MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.btpt_chg.ToString();
 		}
 		if (MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.btpt_chg > 0)
 		{
-			gameObject3.SetActive(true);
-			Util.FindChildRecursive(gameObject3, "Label_UpNum").GetComponent<UILabel>().text = MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.btpt_chg.ToString();
+			goPointUp.SetActive(true);
+			Util.FindChildRecursive(goPointUp, "Label_UpNum").GetComponent<UILabel>().text = MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.btpt_chg.ToString();
 		}
 		Util.FindChildRecursive(this.goLobby, "Label_VictoryNum").GetComponent<UILabel>().text = MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.srt_cur.ToString();
-		value = new EventDelegate(this, "OnClickBattleboard");
-		Util.FindChildRecursive(this.goLobby, "Button_Battleboard").GetComponent<UIButton>().onClick.Add(value);
-		value = new EventDelegate(this, "OnClickProfile");
-		Util.FindChildRecursive(this.goLobby, "Button_Me").GetComponent<UIButton>().onClick.Add(value);
-		value = new EventDelegate(this, "OnClickAdventure");
-		Util.FindChildRecursive(this.goLobby, "Button_Adventure").GetComponent<UIButton>().onClick.Add(value);
-		value = new EventDelegate(this, "OnClickLeaderboard");
-		Util.FindChildRecursive(this.goLobby, "Button_Leaderboard").GetComponent<UIButton>().onClick.Add(value);
+		eventClick = new EventDelegate(this, "OnClickBattleboard");
+		Util.FindChildRecursive(this.goLobby, "Button_Battleboard").GetComponent<UIButton>().onClick.Add(eventClick);
+		eventClick = new EventDelegate(this, "OnClickProfile");
+		Util.FindChildRecursive(this.goLobby, "Button_Me").GetComponent<UIButton>().onClick.Add(eventClick);
+		eventClick = new EventDelegate(this, "OnClickAdventure");
+		Util.FindChildRecursive(this.goLobby, "Button_Adventure").GetComponent<UIButton>().onClick.Add(eventClick);
+		eventClick = new EventDelegate(this, "OnClickLeaderboard");
+		Util.FindChildRecursive(this.goLobby, "Button_Leaderboard").GetComponent<UIButton>().onClick.Add(eventClick);
 		this.timer = Util.FindChildRecursive(this.goLobby, "Label_Time").AddComponent<Timer>();
 		this.SetFreeChestAD();
-		value = new EventDelegate(this, "OnClickReward_KO");
-		Util.FindChildRecursive(this.goLobby, "Button_Ko").GetComponent<UIButton>().onClick.Add(value);
-		value = new EventDelegate(this, "OnClickReward_SlayerBoss");
-		Util.FindChildRecursive(this.goLobby, "Button_Boss").GetComponent<UIButton>().onClick.Add(value);
-		value = new EventDelegate(this, "OnClickReward_Combo");
-		Util.FindChildRecursive(this.goLobby, "Button_Combo").GetComponent<UIButton>().onClick.Add(value);
-		value = new EventDelegate(this, "OnClick_Forum");
-		Util.FindChildRecursive(this.goLobby, "Button_Forum").GetComponent<UIButton>().onClick.Add(value);
+		eventClick = new EventDelegate(this, "OnClickReward_KO");
+		Util.FindChildRecursive(this.goLobby, "Button_Ko").GetComponent<UIButton>().onClick.Add(eventClick);
+		eventClick = new EventDelegate(this, "OnClickReward_SlayerBoss");
+		Util.FindChildRecursive(this.goLobby, "Button_Boss").GetComponent<UIButton>().onClick.Add(eventClick);
+		eventClick = new EventDelegate(this, "OnClickReward_Combo");
+		Util.FindChildRecursive(this.goLobby, "Button_Combo").GetComponent<UIButton>().onClick.Add(eventClick);
+		eventClick = new EventDelegate(this, "OnClick_Forum");
+		Util.FindChildRecursive(this.goLobby, "Button_Forum").GetComponent<UIButton>().onClick.Add(eventClick);
 		this.SetFreeGemAD();
-		value = new EventDelegate(this, "OnClickReward_DailyCheck");
-		Util.FindChildRecursive(this.goLobby, "Button_Daily").GetComponent<UIButton>().onClick.Add(value);
+		eventClick = new EventDelegate(this, "OnClickReward_DailyCheck");
+		Util.FindChildRecursive(this.goLobby, "Button_Daily").GetComponent<UIButton>().onClick.Add(eventClick);
 		this.deck = this.goDeck.GetComponent<DeckController>();
 		this.deck.SetDisplay();
 		this.shop = this.goShop.GetComponent<ShopController>();
 		this.fcPlayer = base.gameObject.AddComponent<FCPlayer>();
-		GameObject go = Util.FindChildRecursive(this.goLobby, "Button_Roadmap");
-		value = new EventDelegate(this, "OnClickRoadmap");
-		go.GetComponent<UIButton>().onClick.Add(value);
-		this.roadmap = go.AddComponent<RoadmapContrller>();
+		GameObject goRoadmap = Util.FindChildRecursive(this.goLobby, "Button_Roadmap");
+		eventClick = new EventDelegate(this, "OnClickRoadmap");
+		goRoadmap.GetComponent<UIButton>().onClick.Add(eventClick);
+		this.roadmap = goRoadmap.AddComponent<RoadmapContrller>();
 		this.roadmap.Init();
 		this.trMain.GetChild(0).BroadcastMessage("InitScrollView", SendMessageOptions.DontRequireReceiver);
 		this.trMain.SendMessage("InitScrollState", SendMessageOptions.DontRequireReceiver);
@@ -319,20 +319,20 @@ public class LobbyGUIManager : MonoBehaviour
 			PageManager.Instance.OpenPage("Popup_Battleboard_Up", string.Empty, null);
 		}
 		this.deck_tuto = false;
-		DLL_Common.UserAssets.TutorialInfo tutorialInfo = MonoSingleton<MyUserData>.instance.srvData.tuto_list.Find((DLL_Common.UserAssets.TutorialInfo p) => p.tuto_step == 4);
-		if (tutorialInfo != null && !tutorialInfo.bDone)
+		DLL_Common.UserAssets.TutorialInfo deckTutoInfo = MonoSingleton<MyUserData>.instance.srvData.tuto_list.Find((DLL_Common.UserAssets.TutorialInfo p) => p.tuto_step == 4);
+		if (deckTutoInfo != null && !deckTutoInfo.bDone)
 		{
 			this.deck_tuto = true;
 		}
-		bool flag = false;
-		DLL_Common.UserAssets.TutorialInfo tutorialInfo2 = MonoSingleton<MyUserData>.instance.srvData.tuto_list.Find((DLL_Common.UserAssets.TutorialInfo p) => p.tuto_step == 3);
-		if (tutorialInfo2 != null && !tutorialInfo2.bDone)
+		bool lobbyTuto = false;
+		DLL_Common.UserAssets.TutorialInfo lobbyTutoInfo = MonoSingleton<MyUserData>.instance.srvData.tuto_list.Find((DLL_Common.UserAssets.TutorialInfo p) => p.tuto_step == 3);
+		if (lobbyTutoInfo != null && !lobbyTutoInfo.bDone)
 		{
-			flag = true;
+			lobbyTuto = true;
 		}
-		if (flag)
+		if (lobbyTuto)
 		{
-			PageManager.Instance.OpenPageParam<DLL_Common.UserAssets.TutorialInfo>("Popup_Tutorial", tutorialInfo2, new DelegateClose(this.CompleteLobbyTutorial));
+			PageManager.Instance.OpenPageParam<DLL_Common.UserAssets.TutorialInfo>("Popup_Tutorial", lobbyTutoInfo, new DelegateClose(this.CompleteLobbyTutorial));
 		}
 		else if (MonoSingleton<GameManager>.instance.FromTitle)
 		{
@@ -358,16 +358,16 @@ public class LobbyGUIManager : MonoBehaviour
 		}
 		if (MonoSingleton<MyUserData>.instance.srvData.banner != null)
 		{
-			GameObject gameObject = ObjectLoader.Instance.MakeGO(MonoSingleton<MyUserData>.instance.srvData.banner.bundle, MonoSingleton<MyUserData>.instance.srvData.banner.prefab);
-			if (null == gameObject)
+			GameObject goBanner = ObjectLoader.Instance.MakeGO(MonoSingleton<MyUserData>.instance.srvData.banner.bundle, MonoSingleton<MyUserData>.instance.srvData.banner.prefab);
+			if (null == goBanner)
 			{
 				return;
 			}
-			Util.AttachTransform(gameObject, this.trDummyBanner);
-			GameObject gameObject2 = Util.FindChildRecursive(gameObject, "Label_Time");
-			if (null != gameObject2)
+			Util.AttachTransform(goBanner, this.trDummyBanner);
+			GameObject goBannerTime = Util.FindChildRecursive(goBanner, "Label_Time");
+			if (null != goBannerTime)
 			{
-				this.lbBannerTimer = gameObject2.GetComponent<UILabel>();
+				this.lbBannerTimer = goBannerTime.GetComponent<UILabel>();
 				if (MonoSingleton<MyUserData>.instance.srvData.banner.isExpire)
 				{
 					base.StopCoroutine("BannerTimer");
@@ -378,11 +378,10 @@ public class LobbyGUIManager : MonoBehaviour
 					this.lbBannerTimer.text = Util.GetCaption("caption_pack_time_one");
 				}
 			}
-			UIButton component = gameObject.GetComponent<UIButton>();
-			if (component != null)
+			UIButton btBanner = goBanner.GetComponent<UIButton>();
+			if (btBanner != null)
 			{
-				EventDelegate value = new EventDelegate(this, "OnClickMiniBanner");
-				component.onClick.Add(value);
+				btBanner.onClick.Add(new EventDelegate(this, "OnClickMiniBanner"));
 			}
 		}
 	}
@@ -497,9 +496,9 @@ public class LobbyGUIManager : MonoBehaviour
 	{
 		this.SetGold();
 		this.SetGem();
-		foreach (DLL_DataTables.Rewards.BonusChests_GamePointChestDesc current in ConfigData.theBonusChestsDataTable.gpChest_List)
+		foreach (DLL_DataTables.Rewards.BonusChests_GamePointChestDesc chestDesc in ConfigData.theBonusChestsDataTable.gpChest_List)
 		{
-			this.SetReward_Box(current.chidx);
+			this.SetReward_Box(chestDesc.chidx);
 		}
 		this.RefreshShopDailyCard();
 		this.RefreshShopPackage();
@@ -536,27 +535,27 @@ public class LobbyGUIManager : MonoBehaviour
 	public void UpdateCaptainLobby()
 	{
 		int dataID = Util.GetCardID_SID(DLL_Common.Enums.RewardType.Reward_ITM_CaptainCard, MonoSingleton<MyUserData>.instance.srvData.deckList[MonoSingleton<MyUserData>.instance.deckid - 1].deckdata.captainSlots[0].card_sid);
-		GameObject gameObject = ObjectLoader.Instance.MakeGO("UI/Ingame/Unit/Captain/Spine/Captain_" + dataID.ToString());
-		Transform transform = Util.FindChildRecursive(this.goLobby, "Captain_Dummy").transform;
-		Transform transform2 = Util.FindChildRecursive(transform, dataID.ToString());
-		int childCount = transform.childCount;
+		GameObject goCaptain = ObjectLoader.Instance.MakeGO("UI/Ingame/Unit/Captain/Spine/Captain_" + dataID.ToString());
+		Transform trCaptainDummy = Util.FindChildRecursive(this.goLobby, "Captain_Dummy").transform;
+		Transform trCaptainSlot = Util.FindChildRecursive(trCaptainDummy, dataID.ToString());
+		int childCount = trCaptainDummy.childCount;
 		for (int i = 0; i < childCount; i++)
 		{
-			Transform child = transform.GetChild(i);
+			Transform child = trCaptainDummy.GetChild(i);
 			if (child.childCount > 0)
 			{
 				ObjectLoader.Instance.Unload(child.GetChild(0).gameObject);
 			}
 		}
-		if (transform2 == null)
+		if (trCaptainSlot == null)
 		{
-			Util.AttachTransform(gameObject, transform);
+			Util.AttachTransform(goCaptain, trCaptainDummy);
 		}
 		else
 		{
-			Util.AttachTransform(gameObject, transform2);
+			Util.AttachTransform(goCaptain, trCaptainSlot);
 		}
-		gameObject.GetComponent<AnimController>().InitAnim("idle", true, 2, true);
+		goCaptain.GetComponent<AnimController>().InitAnim("idle", true, 2, true);
 	}
 
 	public void UpdateNewCard_Dot()
@@ -782,15 +781,15 @@ public class LobbyGUIManager : MonoBehaviour
 
 	public void Update_AD()
 	{
-		DLL_Common.UserAssets.ViewAdInfo viewAdInfo = MonoSingleton<MyUserData>.instance.srvData.viewad_list.Find((DLL_Common.UserAssets.ViewAdInfo p) => p.type == DLL_Common.UserAssets.ViewAdType.FreeGem);
-		if (viewAdInfo != null)
+		DLL_Common.UserAssets.ViewAdInfo gemAdInfo = MonoSingleton<MyUserData>.instance.srvData.viewad_list.Find((DLL_Common.UserAssets.ViewAdInfo p) => p.type == DLL_Common.UserAssets.ViewAdType.FreeGem);
+		if (gemAdInfo != null)
 		{
-			this.timer_slider.SetTimer(viewAdInfo.type, viewAdInfo.remaincnt, viewAdInfo.remainsec, viewAdInfo.maxsec, viewAdInfo.timesec);
+			this.timer_slider.SetTimer(gemAdInfo.type, gemAdInfo.remaincnt, gemAdInfo.remainsec, gemAdInfo.maxsec, gemAdInfo.timesec);
 		}
-		DLL_Common.UserAssets.ViewAdInfo viewAdInfo2 = MonoSingleton<MyUserData>.instance.srvData.viewad_list.Find((DLL_Common.UserAssets.ViewAdInfo p) => p.type == DLL_Common.UserAssets.ViewAdType.OpenChestFree);
-		if (viewAdInfo2 != null)
+		DLL_Common.UserAssets.ViewAdInfo chestAdInfo = MonoSingleton<MyUserData>.instance.srvData.viewad_list.Find((DLL_Common.UserAssets.ViewAdInfo p) => p.type == DLL_Common.UserAssets.ViewAdType.OpenChestFree);
+		if (chestAdInfo != null)
 		{
-			this.timer_ad_chest.SetTimer(viewAdInfo2.type, viewAdInfo2.remaincnt, viewAdInfo2.remainsec, viewAdInfo2.maxsec, viewAdInfo2.timesec);
+			this.timer_ad_chest.SetTimer(chestAdInfo.type, chestAdInfo.remaincnt, chestAdInfo.remainsec, chestAdInfo.maxsec, chestAdInfo.timesec);
 		}
 	}
 
@@ -975,9 +974,9 @@ public class LobbyGUIManager : MonoBehaviour
 
 	public void SetReward_Box_All()
 	{
-		foreach (DLL_DataTables.Rewards.BonusChests_GamePointChestDesc current in ConfigData.theBonusChestsDataTable.gpChest_List)
+		foreach (DLL_DataTables.Rewards.BonusChests_GamePointChestDesc chestDesc in ConfigData.theBonusChestsDataTable.gpChest_List)
 		{
-			this.SetReward_Box(current.chidx);
+			this.SetReward_Box(chestDesc.chidx);
 		}
 	}
 
@@ -988,20 +987,20 @@ public class LobbyGUIManager : MonoBehaviour
 
 	public void SetReward_Box(int _chidx)
 	{
-		int num = 0;
+		int newMedalCount = 0;
 		if (MonoSingleton<MyUserData>.instance.srvMedal != null)
 		{
 			if (_chidx == 1)
 			{
-				num = MonoSingleton<MyUserData>.instance.srvMedal.ko;
+				newMedalCount = MonoSingleton<MyUserData>.instance.srvMedal.ko;
 			}
 			if (_chidx == 2)
 			{
-				num = MonoSingleton<MyUserData>.instance.srvMedal.takenBossMedals;
+				newMedalCount = MonoSingleton<MyUserData>.instance.srvMedal.takenBossMedals;
 			}
 			if (_chidx == 3)
 			{
-				num = MonoSingleton<MyUserData>.instance.srvMedal.combo;
+				newMedalCount = MonoSingleton<MyUserData>.instance.srvMedal.combo;
 			}
 		}
 		GameObject root = null;
@@ -1019,16 +1018,16 @@ public class LobbyGUIManager : MonoBehaviour
 		}
 		DLL_Common.UserAssets.GamePointBonusChests.ChestNode chest = MonoSingleton<MyUserData>.instance.srvData.BCC.gpBC.list.Find((DLL_Common.UserAssets.GamePointBonusChests.ChestNode p) => p.chidx == _chidx);
 		DLL_DataTables.Rewards.BonusChests_RewardDesc rewardDesc = ConfigData.theBonusChestsDataTable.getRewardDesc(_chidx, chest.bbid, chest.tcbox_idx);
-		int num2 = chest.cnt - num;
+		int curPoint = chest.cnt - newMedalCount;
 		int needpoint = rewardDesc.needpoint;
-		float num3 = (float)num2 / (float)needpoint;
-		if (num2 < 1 || needpoint < 1)
+		float progress = (float)curPoint / needpoint;
+		if (curPoint < 1 || needpoint < 1)
 		{
-			num3 = 0f;
+			progress = 0f;
 		}
-		UIProgressBar component = Util.FindChildRecursive(root, "Progress Bar").GetComponent<UIProgressBar>();
-		component.value = num3;
-		if (num3 >= 1f)
+		UIProgressBar progressBar = Util.FindChildRecursive(root, "Progress Bar").GetComponent<UIProgressBar>();
+		progressBar.value = progress;
+		if (progress >= 1f)
 		{
 			if (_chidx == 1)
 			{
@@ -1042,84 +1041,84 @@ public class LobbyGUIManager : MonoBehaviour
 			{
 				this.anim_lobby.Play("open_able_idle", 2, 0f);
 			}
-			component.transform.GetChild(3).gameObject.SetActive(true);
+			progressBar.transform.GetChild(3).gameObject.SetActive(true);
 			Util.FindChildRecursive(root, "Label_Quest_Num").GetComponent<UILabel>().text = Util.GetCaption("chest_point_available");
 		}
 		else
 		{
-			component.transform.GetChild(3).gameObject.SetActive(false);
-			Util.FindChildRecursive(root, "Label_Quest_Num").GetComponent<UILabel>().text = num2.ToString() + "/" + needpoint.ToString();
+			progressBar.transform.GetChild(3).gameObject.SetActive(false);
+			Util.FindChildRecursive(root, "Label_Quest_Num").GetComponent<UILabel>().text = curPoint.ToString() + "/" + needpoint.ToString();
 		}
-		DLL_DataTables.DropContainers.TCBoxPrimeInfo tCBoxPrimeInfo = ConfigData.theTCBoxDataTable.tcbox_list.Find((DLL_DataTables.DropContainers.TCBoxPrimeInfo p) => p.tcbox_idx == chest.tcbox_idx);
-		if (tCBoxPrimeInfo != null)
+		DLL_DataTables.DropContainers.TCBoxPrimeInfo tcBoxInfo = ConfigData.theTCBoxDataTable.tcbox_list.Find((DLL_DataTables.DropContainers.TCBoxPrimeInfo p) => p.tcbox_idx == chest.tcbox_idx);
+		if (tcBoxInfo != null)
 		{
-			Util.FindChildRecursive(root, "Sprite_Icon_Rewardbox0").GetComponent<UISprite>().spriteName = tCBoxPrimeInfo.icon;
+			Util.FindChildRecursive(root, "Sprite_Icon_Rewardbox0").GetComponent<UISprite>().spriteName = tcBoxInfo.icon;
 		}
 	}
 
 	public void SetDisplayMedal_KO(float value)
 	{
-		GameObject go = Util.FindChildRecursive(this.goLobby, "Button_Ko");
+		GameObject goKo = Util.FindChildRecursive(this.goLobby, "Button_Ko");
 		DLL_Common.UserAssets.GamePointBonusChests.ChestNode chest = MonoSingleton<MyUserData>.instance.srvData.BCC.gpBC.list.Find((DLL_Common.UserAssets.GamePointBonusChests.ChestNode p) => p.chidx == 1);
 		DLL_DataTables.Rewards.BonusChests_RewardDesc rewardDesc = ConfigData.theBonusChestsDataTable.getRewardDesc(1, chest.bbid, chest.tcbox_idx);
 		int needpoint = rewardDesc.needpoint;
-		float value2 = value / (float)needpoint;
-		UIProgressBar component = Util.FindChildRecursive(go, "Progress Bar").GetComponent<UIProgressBar>();
-		component.value = value2;
-		if (value2 >= 1f)
+		float progress = value / needpoint;
+		UIProgressBar progressBar = Util.FindChildRecursive(goKo, "Progress Bar").GetComponent<UIProgressBar>();
+		progressBar.value = progress;
+		if (progress >= 1f)
 		{
 			this.anim_lobby.Play("open_able_idle", 3, 0f);
-			component.transform.GetChild(3).gameObject.SetActive(true);
-			component.transform.GetChild(0).GetComponent<UILabel>().text = Util.GetCaption("chest_point_available");
+			progressBar.transform.GetChild(3).gameObject.SetActive(true);
+			progressBar.transform.GetChild(0).GetComponent<UILabel>().text = Util.GetCaption("chest_point_available");
 		}
 		else
 		{
-			component.transform.GetChild(3).gameObject.SetActive(false);
-			component.transform.GetChild(0).GetComponent<UILabel>().text = value.ToString("0") + "/" + needpoint.ToString();
+			progressBar.transform.GetChild(3).gameObject.SetActive(false);
+			progressBar.transform.GetChild(0).GetComponent<UILabel>().text = value.ToString("0") + "/" + needpoint.ToString();
 		}
 	}
 
 	public void SetDisplayMedal_BOSS(float value)
 	{
-		GameObject go = Util.FindChildRecursive(this.goLobby, "Button_Boss");
+		GameObject goBoss = Util.FindChildRecursive(this.goLobby, "Button_Boss");
 		DLL_Common.UserAssets.GamePointBonusChests.ChestNode chest = MonoSingleton<MyUserData>.instance.srvData.BCC.gpBC.list.Find((DLL_Common.UserAssets.GamePointBonusChests.ChestNode p) => p.chidx == 2);
 		DLL_DataTables.Rewards.BonusChests_RewardDesc rewardDesc = ConfigData.theBonusChestsDataTable.getRewardDesc(2, chest.bbid, chest.tcbox_idx);
 		int needpoint = rewardDesc.needpoint;
-		float value2 = value / (float)needpoint;
-		UIProgressBar component = Util.FindChildRecursive(go, "Progress Bar").GetComponent<UIProgressBar>();
-		component.value = value2;
-		if (value2 >= 1f)
+		float progress = value / needpoint;
+		UIProgressBar progressBar = Util.FindChildRecursive(goBoss, "Progress Bar").GetComponent<UIProgressBar>();
+		progressBar.value = progress;
+		if (progress >= 1f)
 		{
 			this.anim_lobby.Play("open_able_idle", 4, 0f);
-			component.transform.GetChild(3).gameObject.SetActive(true);
-			component.transform.GetChild(0).GetComponent<UILabel>().text = Util.GetCaption("chest_point_available");
+			progressBar.transform.GetChild(3).gameObject.SetActive(true);
+			progressBar.transform.GetChild(0).GetComponent<UILabel>().text = Util.GetCaption("chest_point_available");
 		}
 		else
 		{
-			component.transform.GetChild(3).gameObject.SetActive(false);
-			component.transform.GetChild(0).GetComponent<UILabel>().text = value.ToString("0") + "/" + needpoint.ToString();
+			progressBar.transform.GetChild(3).gameObject.SetActive(false);
+			progressBar.transform.GetChild(0).GetComponent<UILabel>().text = value.ToString("0") + "/" + needpoint.ToString();
 		}
 	}
 
 	public void SetDisplayMedal_COMBO(float value)
 	{
-		GameObject go = Util.FindChildRecursive(this.goLobby, "Button_Combo");
+		GameObject goCombo = Util.FindChildRecursive(this.goLobby, "Button_Combo");
 		DLL_Common.UserAssets.GamePointBonusChests.ChestNode chest = MonoSingleton<MyUserData>.instance.srvData.BCC.gpBC.list.Find((DLL_Common.UserAssets.GamePointBonusChests.ChestNode p) => p.chidx == 3);
 		DLL_DataTables.Rewards.BonusChests_RewardDesc rewardDesc = ConfigData.theBonusChestsDataTable.getRewardDesc(3, chest.bbid, chest.tcbox_idx);
 		int needpoint = rewardDesc.needpoint;
-		float value2 = value / (float)needpoint;
-		UIProgressBar component = Util.FindChildRecursive(go, "Progress Bar").GetComponent<UIProgressBar>();
-		component.value = value2;
-		if (value2 >= 1f)
+		float progress = value / needpoint;
+		UIProgressBar progressBar = Util.FindChildRecursive(goCombo, "Progress Bar").GetComponent<UIProgressBar>();
+		progressBar.value = progress;
+		if (progress >= 1f)
 		{
 			this.anim_lobby.Play("open_able_idle", 2, 0f);
-			component.transform.GetChild(3).gameObject.SetActive(true);
-			component.transform.GetChild(0).GetComponent<UILabel>().text = Util.GetCaption("chest_point_available");
+			progressBar.transform.GetChild(3).gameObject.SetActive(true);
+			progressBar.transform.GetChild(0).GetComponent<UILabel>().text = Util.GetCaption("chest_point_available");
 		}
 		else
 		{
-			component.transform.GetChild(3).gameObject.SetActive(false);
-			component.transform.GetChild(0).GetComponent<UILabel>().text = value.ToString("0") + "/" + needpoint.ToString();
+			progressBar.transform.GetChild(3).gameObject.SetActive(false);
+			progressBar.transform.GetChild(0).GetComponent<UILabel>().text = value.ToString("0") + "/" + needpoint.ToString();
 		}
 	}
 
@@ -1245,12 +1244,12 @@ public class LobbyGUIManager : MonoBehaviour
 		this.sb.Remove(0, this.sb.Length);
 		this.sb.Append("Toggle_");
 		this.sb.Append(go.name);
-		UIToggle component = Util.FindChildRecursive(this.trCommon, this.sb.ToString()).GetComponent<UIToggle>();
-		if (!component.value)
+		UIToggle toggle = Util.FindChildRecursive(this.trCommon, this.sb.ToString()).GetComponent<UIToggle>();
+		if (!toggle.value)
 		{
 			SoundManager.Instance.PlayEffect_ID("EF_47", false);
 		}
-		component.Set(true, true);
+		toggle.Set(true, true);
 		if (go.name.Equals("Shop"))
 		{
 			WebSocketStateLobby.Instance.Request_Shop_Enter();
