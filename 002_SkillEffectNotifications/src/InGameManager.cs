@@ -108,9 +108,9 @@ public class InGameManager : MonoBehaviour
                 _instance = FindObjectOfType(typeof(InGameManager)) as InGameManager;
                 if (!_instance)
                 {
-                    var obj = new GameObject();
-                    obj.name = "InGameManager";
-                    _instance = obj.AddComponent(typeof(InGameManager)) as InGameManager;
+                    var _go = new GameObject();
+                    _go.name = "InGameManager";
+                    _instance = _go.AddComponent(typeof(InGameManager)) as InGameManager;
                 }
             }
             return _instance;
@@ -289,18 +289,18 @@ public class InGameManager : MonoBehaviour
         SetGoldYou(_player.curGold);
 
         // 남은 선원의 수
-        var __idx = 0;
+        var _unusedCrewCount = 0;
         // Counts the opponent's crew cards that are still unused. For five crews with two used
         // this gives 3, which is shown as their remaining deck size.
         foreach (var _crew in _player.cardinfos[0].crews)
         {
             if (_crew.bUsed == false)
             {
-                __idx++;
+                _unusedCrewCount++;
             }
         }
-        Debug.Log(__idx);
-        GameGUIManager.Instance.SetCrewDeckCountYou(__idx);
+        Debug.Log(_unusedCrewCount);
+        GameGUIManager.Instance.SetCrewDeckCountYou(_unusedCrewCount);
 
         // 방어 횟수
         GameGUIManager.Instance.ShowPassCard_Other(_player.passcnt, true);
@@ -1240,12 +1240,12 @@ public class InGameManager : MonoBehaviour
     {
         // SendMessage carries a single argument, so the skill id and the target sequence are
         // packed into one ShipTarget.
-        ShipTarget _t = new ShipTarget();
-        _t.sid = _sid;
-        _t.seq = _seq;
+        ShipTarget _shipTarget = new ShipTarget();
+        _shipTarget.sid = _sid;
+        _shipTarget.seq = _seq;
         // The handler name is spelled ShipTraget, and the receiving method on the mode object must
         // use the same spelling.
-        rull.SendMessage("Request_UsingSkill_ShipTraget", _t, SendMessageOptions.DontRequireReceiver);
+        rull.SendMessage("Request_UsingSkill_ShipTraget", _shipTarget, SendMessageOptions.DontRequireReceiver);
     }
 
     /// <summary>
@@ -1644,11 +1644,11 @@ public class InGameManager : MonoBehaviour
         // The effect definition must exist and every target id must be in dicEffect, otherwise
         // these lines throw. The target objects are not destroyed here; only a finish animation is
         // played on each.
-        var _e = ConfigData.theRules_SkillEffects_DataTable.effectlist.Find(p => p.efidx == _notice.efidx);
-        foreach (var i in _notice.targets)
+        var _effectRule = ConfigData.theRules_SkillEffects_DataTable.effectlist.Find(p => p.efidx == _notice.efidx);
+        foreach (var _efseqid in _notice.targets)
         {
             // 해제 이펙트 출력
-            Util.ShowSkillEffect(_e.eft_script_finish, dicEffect[i].transform, 55, CompleteRemove_Active_Common, true);
+            Util.ShowSkillEffect(_effectRule.eft_script_finish, dicEffect[_efseqid].transform, 55, CompleteRemove_Active_Common, true);
         }
     }
 
@@ -1716,19 +1716,19 @@ public class InGameManager : MonoBehaviour
     public void SNotice_SEN_Cantain_HP_Damage_DOT(SNotice_SEN_Cantain_HP_Damage_DOT _notice, DeleGenericNoParam _dele)
     {
         // The hit effect name comes from the effect definition, which must exist for this efidx.
-        var _e = ConfigData.theRules_SkillEffects_DataTable.effectlist.Find(p => p.efidx == _notice.efidx);
+        var _effectRule = ConfigData.theRules_SkillEffects_DataTable.effectlist.Find(p => p.efidx == _notice.efidx);
 
         if (_notice.who == MyUserData.instance.srvData.accPrimeIf.uid)
         {
             Instance.SetHealthMeDown(_notice.post_hp, _notice.dotdmg);
             // The hit plays only for nonzero damage; the last flag is true when health has reached
             // zero.
-            Instance.CaptainHit_Me(_e.eft_script_finish, _dele, _notice.dotdmg != 0, _notice.post_hp <= 0);
+            Instance.CaptainHit_Me(_effectRule.eft_script_finish, _dele, _notice.dotdmg != 0, _notice.post_hp <= 0);
         }
         else
         {
             Instance.SetHealthYouDown(_notice.post_hp, _notice.dotdmg);
-            Instance.CaptainHit_You(_e.eft_script_finish, _dele, _notice.dotdmg != 0, _notice.post_hp <= 0);
+            Instance.CaptainHit_You(_effectRule.eft_script_finish, _dele, _notice.dotdmg != 0, _notice.post_hp <= 0);
         }
     }
 
@@ -1775,7 +1775,7 @@ public class InGameManager : MonoBehaviour
     /// <param name="_dele"></param>
     public void SNotice_SEN_Direction_Blizzard(SNotice_SEN_Direction_Blizzard _notice, DeleGenericNoParam _dele)
     {
-        var _e = ConfigData.theRules_SkillEffects_DataTable.effectlist.Find(p => p.efidx == _notice.efidx);
+        var _effectRule = ConfigData.theRules_SkillEffects_DataTable.effectlist.Find(p => p.efidx == _notice.efidx);
 
         //팝업을 띄우고 연출.
         PageManager.Instance.OpenPage("Ingame_Skill_Legend", string.Empty, null);
@@ -1783,7 +1783,7 @@ public class InGameManager : MonoBehaviour
         var _controller = PageManager.Instance.GetPageGameObject("Ingame_Skill_Legend").GetComponent<PageController_Ingame_Skill_Legend>();
         // The prepare-stage effect name from the definition is played, and the delegate goes to
         // the controller.
-        _controller.PlayLegendSkill(_e.eft_script_finish_prepare, _dele);
+        _controller.PlayLegendSkill(_effectRule.eft_script_finish_prepare, _dele);
     }
 
     public void SNotice_TakeDamageByPass(SNotice_TakeDamageByPass _notice, DeleGenericNoParam _dele)

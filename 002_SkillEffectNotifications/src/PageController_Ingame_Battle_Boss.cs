@@ -125,27 +125,27 @@ public class PageController_Ingame_Battle_Boss : PageController
 
 	public void SetDice()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(GameGUIManager.Instance.pre_battle_dice);
-		Util.AttachTransform(gameObject, Util.FindChildRecursive(base.gameObject, "Dummy_Me").transform);
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(GameGUIManager.Instance.pre_battle_dice);
-		Util.AttachTransform(gameObject2, Util.FindChildRecursive(base.gameObject, "Dummy_Me_2").transform);
-		GameObject gameObject3 = UnityEngine.Object.Instantiate(GameGUIManager.Instance.pre_battle_dice);
-		Util.AttachTransform(gameObject3, Util.FindChildRecursive(base.gameObject, "Dummy_Boss").transform);
-		GameObject gameObject4 = UnityEngine.Object.Instantiate(GameGUIManager.Instance.pre_battle_dice);
-		Util.AttachTransform(gameObject4, Util.FindChildRecursive(base.gameObject, "Dummy_Boss_2").transform);
-		dice_user.Add(gameObject.GetComponent<DiceController_Animator>());
-		dice_user.Add(gameObject2.GetComponent<DiceController_Animator>());
-		dice_boss.Add(gameObject3.GetComponent<DiceController_Animator>());
-		dice_boss.Add(gameObject4.GetComponent<DiceController_Animator>());
-		foreach (DiceController_Animator item in dice_user)
+		GameObject goDiceMe = UnityEngine.Object.Instantiate(GameGUIManager.Instance.pre_battle_dice);
+		Util.AttachTransform(goDiceMe, Util.FindChildRecursive(base.gameObject, "Dummy_Me").transform);
+		GameObject goDiceMe2 = UnityEngine.Object.Instantiate(GameGUIManager.Instance.pre_battle_dice);
+		Util.AttachTransform(goDiceMe2, Util.FindChildRecursive(base.gameObject, "Dummy_Me_2").transform);
+		GameObject goDiceBoss = UnityEngine.Object.Instantiate(GameGUIManager.Instance.pre_battle_dice);
+		Util.AttachTransform(goDiceBoss, Util.FindChildRecursive(base.gameObject, "Dummy_Boss").transform);
+		GameObject goDiceBoss2 = UnityEngine.Object.Instantiate(GameGUIManager.Instance.pre_battle_dice);
+		Util.AttachTransform(goDiceBoss2, Util.FindChildRecursive(base.gameObject, "Dummy_Boss_2").transform);
+		dice_user.Add(goDiceMe.GetComponent<DiceController_Animator>());
+		dice_user.Add(goDiceMe2.GetComponent<DiceController_Animator>());
+		dice_boss.Add(goDiceBoss.GetComponent<DiceController_Animator>());
+		dice_boss.Add(goDiceBoss2.GetComponent<DiceController_Animator>());
+		foreach (DiceController_Animator diceUser in dice_user)
 		{
-			item.transform.parent.localScale = Vector3.zero;
-			item.HideDice();
+			diceUser.transform.parent.localScale = Vector3.zero;
+			diceUser.HideDice();
 		}
-		foreach (DiceController_Animator item2 in dice_boss)
+		foreach (DiceController_Animator diceBoss in dice_boss)
 		{
-			item2.transform.parent.localScale = Vector3.zero;
-			item2.HideDice();
+			diceBoss.transform.parent.localScale = Vector3.zero;
+			diceBoss.HideDice();
 		}
 	}
 
@@ -233,35 +233,35 @@ public class PageController_Ingame_Battle_Boss : PageController
 	{
 		if (goCap_Me == null)
 		{
-			string path = "UI/Ingame/Unit/Captain/Spine/Captain_" + GameGUIManager.Instance.capID_Me + "_Me";
-			goCap_Me = ObjectLoader.Instance.MakeGO(path);
-			Transform transform = Util.FindChildRecursive(trMe, GameGUIManager.Instance.capID_Me.ToString());
-			if (transform != null)
+			string pathMe = "UI/Ingame/Unit/Captain/Spine/Captain_" + GameGUIManager.Instance.capID_Me + "_Me";
+			goCap_Me = ObjectLoader.Instance.MakeGO(pathMe);
+			Transform trCapMe = Util.FindChildRecursive(trMe, GameGUIManager.Instance.capID_Me.ToString());
+			if (trCapMe != null)
 			{
-				Util.AttachTransform(goCap_Me, transform);
+				Util.AttachTransform(goCap_Me, trCapMe);
 			}
 			else
 			{
 				Util.AttachTransform(goCap_Me, trMe);
 			}
-			AnimController component = goCap_Me.GetComponent<AnimController>();
-			component.InitAnim("idle", true, PageCount * 100 + 4, false);
+			AnimController animConMe = goCap_Me.GetComponent<AnimController>();
+			animConMe.InitAnim("idle", true, PageCount * 100 + 4, false);
 		}
 		if (goCap_You == null)
 		{
-			string path2 = "UI/Ingame/Unit/Captain/Spine/Captain_" + GameGUIManager.Instance.capID_You + "_You";
-			goCap_You = ObjectLoader.Instance.MakeGO(path2);
-			Transform transform2 = Util.FindChildRecursive(trYou, GameGUIManager.Instance.capID_You.ToString());
-			if (transform2 != null)
+			string pathYou = "UI/Ingame/Unit/Captain/Spine/Captain_" + GameGUIManager.Instance.capID_You + "_You";
+			goCap_You = ObjectLoader.Instance.MakeGO(pathYou);
+			Transform trCapYou = Util.FindChildRecursive(trYou, GameGUIManager.Instance.capID_You.ToString());
+			if (trCapYou != null)
 			{
-				Util.AttachTransform(goCap_You, transform2);
+				Util.AttachTransform(goCap_You, trCapYou);
 			}
 			else
 			{
 				Util.AttachTransform(goCap_You, trYou);
 			}
-			AnimController component2 = goCap_You.GetComponent<AnimController>();
-			component2.InitAnim("idle", true, PageCount * 100 + 4, false);
+			AnimController animConYou = goCap_You.GetComponent<AnimController>();
+			animConYou.InitAnim("idle", true, PageCount * 100 + 4, false);
 		}
 		trMe.gameObject.SetActive(false);
 		trYou.gameObject.SetActive(false);
@@ -309,12 +309,12 @@ public class PageController_Ingame_Battle_Boss : PageController
 
 	private void OnClickRoll(float _gagebar)
 	{
-		float num = _gagebar;
-		if (num > 180f)
+		float angle = _gagebar;
+		if (angle > 180f)
 		{
-			num -= 360f;
+			angle -= 360f;
 		}
-		InGameManager.Instance.FightBossRollDice(num);
+		InGameManager.Instance.FightBossRollDice(angle);
 	}
 
 	private void HideRoll()
@@ -429,33 +429,33 @@ public class PageController_Ingame_Battle_Boss : PageController
 	{
 		if (_name.Equals("user"))
 		{
-			foreach (DiceController_Animator item in dice_user)
+			foreach (DiceController_Animator diceUser in dice_user)
 			{
-				item.transform.parent.localScale = Vector3.zero;
-				item.HideDice();
+				diceUser.transform.parent.localScale = Vector3.zero;
+				diceUser.HideDice();
 			}
 		}
 		if (_name.Equals("boss"))
 		{
-			foreach (DiceController_Animator item2 in dice_boss)
+			foreach (DiceController_Animator diceBoss in dice_boss)
 			{
-				item2.transform.parent.localScale = Vector3.zero;
-				item2.HideDice();
+				diceBoss.transform.parent.localScale = Vector3.zero;
+				diceBoss.HideDice();
 			}
 		}
 		if (!_name.Equals("draw"))
 		{
 			return;
 		}
-		foreach (DiceController_Animator item3 in dice_user)
+		foreach (DiceController_Animator diceUser in dice_user)
 		{
-			item3.transform.parent.localScale = Vector3.zero;
-			item3.HideDice();
+			diceUser.transform.parent.localScale = Vector3.zero;
+			diceUser.HideDice();
 		}
-		foreach (DiceController_Animator item4 in dice_boss)
+		foreach (DiceController_Animator diceBoss in dice_boss)
 		{
-			item4.transform.parent.localScale = Vector3.zero;
-			item4.HideDice();
+			diceBoss.transform.parent.localScale = Vector3.zero;
+			diceBoss.HideDice();
 		}
 	}
 
@@ -617,18 +617,18 @@ public class PageController_Ingame_Battle_Boss : PageController
 		}
 		if (_name.Equals("attack_captain"))
 		{
-			foreach (DiceController_Animator item in dice_boss)
+			foreach (DiceController_Animator diceBoss in dice_boss)
 			{
-				item.transform.parent.localScale = Vector3.zero;
-				item.HideDice();
+				diceBoss.transform.parent.localScale = Vector3.zero;
+				diceBoss.HideDice();
 			}
 		}
 		if (_name.Equals("attack_boss"))
 		{
-			foreach (DiceController_Animator item2 in dice_user)
+			foreach (DiceController_Animator diceUser in dice_user)
 			{
-				item2.transform.parent.localScale = Vector3.zero;
-				item2.HideDice();
+				diceUser.transform.parent.localScale = Vector3.zero;
+				diceUser.HideDice();
 			}
 		}
 		if (_name.Equals("boss_battle_buff_user") && deleAddBuff_User != null)
@@ -658,9 +658,9 @@ public class PageController_Ingame_Battle_Boss : PageController
 
 	private void RemoveEffectDamaged(Transform _tr)
 	{
-		for (int num = _tr.childCount - 1; num >= 0; num--)
+		for (int i = _tr.childCount - 1; i >= 0; i--)
 		{
-			ObjectLoader.Instance.Unload(_tr.GetChild(num).gameObject);
+			ObjectLoader.Instance.Unload(_tr.GetChild(i).gameObject);
 		}
 	}
 }
