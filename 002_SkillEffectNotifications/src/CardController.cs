@@ -120,8 +120,8 @@ public partial class CardController : MonoBehaviour
 		ed.parameters[0] = Util.MakeParameter(this, typeof(CardController));
 		Util.FindChildRecursive(gameObject, "Button").GetComponent<UIButton>().onClick.Add(ed);
 
-		UISprite us = Util.FindChildRecursive(gameObject, "Sprite_Frame").GetComponent<UISprite>();
-		us.spriteName = "Frame_Character00";
+		UISprite spFrame = Util.FindChildRecursive(gameObject, "Sprite_Frame").GetComponent<UISprite>();
+		spFrame.spriteName = "Frame_Character00";
 
 		Util.FindChildRecursive(gameObject, "Sprite_new").SetActive(false);
 	}
@@ -234,7 +234,7 @@ public partial class CardController : MonoBehaviour
 		isMyCard = false;
 		isMyDeck = false;
 
-		UISprite us = Util.FindChildRecursive(gameObject, "Sprite_Frame").GetComponent<UISprite>();
+		UISprite spFrame = Util.FindChildRecursive(gameObject, "Sprite_Frame").GetComponent<UISprite>();
 		Color framecol = Color.white;
 		string sFrame = "Frame_Character00";
 		string sFrame2 = "Frame_Character01";
@@ -262,7 +262,7 @@ public partial class CardController : MonoBehaviour
 			sFrame = "Frame_Character00";
 			break;
 		}
-		us.spriteName = sFrame;
+		spFrame.spriteName = sFrame;
 
 		// set event
 		EventDelegate ed = new EventDelegate(dc, "OnClickDeckListCard");
@@ -273,8 +273,8 @@ public partial class CardController : MonoBehaviour
 		// hints.
 		Util.FindChildRecursive(gameObject, "Progress Bar").SetActive(false);
 
-		Transform target = Util.FindChildRecursive(gameObject, "NotFound").transform;
-		target.gameObject.SetActive(true);
+		Transform trNotFound = Util.FindChildRecursive(gameObject, "NotFound").transform;
+		trNotFound.gameObject.SetActive(true);
 
 		bbid = card.bb_id;
 		// Example: card bbid 5 against player bbid 3 shows only the lock label (child 0); with
@@ -282,17 +282,17 @@ public partial class CardController : MonoBehaviour
 		// caption.
 		if (bbid > MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.bbid)
 		{
-			target.GetChild(0).gameObject.SetActive(true);
-			target.GetChild(1).gameObject.SetActive(false);
-			target.GetChild(2).gameObject.SetActive(false);
-			target.GetChild(0).GetComponent<UILabel>().text = string.Format(Util.GetCaption("deck_lock_crew"), bbid);
+			trNotFound.GetChild(0).gameObject.SetActive(true);
+			trNotFound.GetChild(1).gameObject.SetActive(false);
+			trNotFound.GetChild(2).gameObject.SetActive(false);
+			trNotFound.GetChild(0).GetComponent<UILabel>().text = string.Format(Util.GetCaption("deck_lock_crew"), bbid);
 		}
 		else
 		{
-			target.GetChild(0).gameObject.SetActive(false);
-			target.GetChild(1).gameObject.SetActive(true);
-			target.GetChild(2).gameObject.SetActive(true);
-			target.GetChild(1).GetComponent<UILabel>().text = string.Format(Util.GetCaption("deck_unlock_crew"), bbid);
+			trNotFound.GetChild(0).gameObject.SetActive(false);
+			trNotFound.GetChild(1).gameObject.SetActive(true);
+			trNotFound.GetChild(2).gameObject.SetActive(true);
+			trNotFound.GetChild(1).GetComponent<UILabel>().text = string.Format(Util.GetCaption("deck_unlock_crew"), bbid);
 		}
 
 		grade = _card.grade;
@@ -309,71 +309,71 @@ public partial class CardController : MonoBehaviour
 		int skill_id = Util.GetCardCurSkill_ID(_cidx);
 		// The skill id comes from the card's current skill, and effect rows are then gathered by
 		// that id from the captain, ship and crew effect tables.
-		List<CardSkillEffectDesc> effects1, effects2, effects3;
-		List<CardSkillEffectDesc> temps = null;
+		List<CardSkillEffectDesc> captainEffects, shipEffects, crewEffects;
+		List<CardSkillEffectDesc> effects = null;
 		// A result of -1 falls back to the level-1 skill id; both branches then run the same three
 		// searches.
 		if (skill_id == -1)
 		{
 			skill_id = Util.GetCardLv1Skill_ID(_cidx);
-			effects1 = ConfigData.theCaptainCard_Skill_Effects_DataTable.skilleffectlist.FindAll(p => p.sid == skill_id);
-			effects2 = ConfigData.theShipCardSkillDataTable.skilleffectlist.FindAll(p => p.sid == skill_id);
-			effects3 = ConfigData.theCrewCardSkillDataTable.skilleffectlist.FindAll(p => p.sid == skill_id);
+			captainEffects = ConfigData.theCaptainCard_Skill_Effects_DataTable.skilleffectlist.FindAll(p => p.sid == skill_id);
+			shipEffects = ConfigData.theShipCardSkillDataTable.skilleffectlist.FindAll(p => p.sid == skill_id);
+			crewEffects = ConfigData.theCrewCardSkillDataTable.skilleffectlist.FindAll(p => p.sid == skill_id);
 		}
 		else
 		{
-			effects1 = ConfigData.theCaptainCard_Skill_Effects_DataTable.skilleffectlist.FindAll(p => p.sid == skill_id);
-			effects2 = ConfigData.theShipCardSkillDataTable.skilleffectlist.FindAll(p => p.sid == skill_id);
-			effects3 = ConfigData.theCrewCardSkillDataTable.skilleffectlist.FindAll(p => p.sid == skill_id);
+			captainEffects = ConfigData.theCaptainCard_Skill_Effects_DataTable.skilleffectlist.FindAll(p => p.sid == skill_id);
+			shipEffects = ConfigData.theShipCardSkillDataTable.skilleffectlist.FindAll(p => p.sid == skill_id);
+			crewEffects = ConfigData.theCrewCardSkillDataTable.skilleffectlist.FindAll(p => p.sid == skill_id);
 		}
 		// Each non-empty result replaces the previous one, so crew rows win over ship rows and
 		// ship rows over captain rows; if all three are empty the icons keep their old sprites.
-		if (effects1.Count > 0)
+		if (captainEffects.Count > 0)
 		{
-			temps = effects1;
+			effects = captainEffects;
 		}
-		if (effects2.Count > 0)
+		if (shipEffects.Count > 0)
 		{
-			temps = effects2;
+			effects = shipEffects;
 		}
-		if (effects3.Count > 0)
+		if (crewEffects.Count > 0)
 		{
-			temps = effects3;
+			effects = crewEffects;
 		}
-		if (temps == null)
+		if (effects == null)
 		{
 			return;
 		}
 
 		// 1. 스킬 리스트 검색
-		Transform skill_p = Util.FindChildRecursive(gameObject.transform, "Skill_Icon");
-		if (skill_p == null)
+		Transform trSkillIcon = Util.FindChildRecursive(gameObject.transform, "Skill_Icon");
+		if (trSkillIcon == null)
 		{
 			return;
 		}
 		// Every slot is reset to "-" first, so slots beyond the effect count show that
 		// placeholder.
-		for (int i = 0; i < skill_p.childCount; i++)
+		for (int i = 0; i < trSkillIcon.childCount; i++)
 		{
-			skill_p.GetChild(i).GetComponent<UISprite>().spriteName = "-";
+			trSkillIcon.GetChild(i).GetComponent<UISprite>().spriteName = "-";
 		}
 		int j = 0;
-		foreach (CardSkillEffectDesc _item in temps)
+		foreach (CardSkillEffectDesc _item in effects)
 		{
 			// Extra effects pile onto the last slot: with 3 slots and 5 effects, effects 3, 4 and
 			// 5 all go to slot 2 and the fifth stays visible.
-			if (j > skill_p.childCount - 1)
+			if (j > trSkillIcon.childCount - 1)
 			{
-				j = skill_p.childCount - 1;
+				j = trSkillIcon.childCount - 1;
 			}
-			skill_p.GetChild(j).GetComponent<UISprite>().spriteName = _item.icon1;
+			trSkillIcon.GetChild(j).GetComponent<UISprite>().spriteName = _item.icon1;
 			j++;
 		}
 	}
 	void SetIconSkill_Dice(int _idx)
 	{
 		// Uses the first two children of Skill_Icon as the base and added option slots.
-		Transform skill_p = Util.FindChildRecursive(gameObject.transform, "Skill_Icon");
+		Transform trSkillIcon = Util.FindChildRecursive(gameObject.transform, "Skill_Icon");
 		DiceItem my_dice = MonoSingleton<MyUserData>.instance.srvData.diceList.Find(p => p.ID == _idx);
 
 		// 옵션이 없음. (업뎃된 기본 주사위)
@@ -383,25 +383,25 @@ public partial class CardController : MonoBehaviour
 			// placeholder icon.
 			MoveDiceDesc diceDesc = ConfigData.theDiceDataTable.movedice_list.Find(p => p.idx == _idx);
 			OptCaptionDesc dice_opt = ConfigData.theDiceOptsClientDataTable.opt_range_list.Find(p => p.dice_opt == diceDesc.base_opt);
-			skill_p.GetChild(0).GetComponent<UISprite>().spriteName = dice_opt.opt_icon_mini;
-			skill_p.GetChild(1).GetComponent<UISprite>().spriteName = "Icon_Skill_Dice_before";
+			trSkillIcon.GetChild(0).GetComponent<UISprite>().spriteName = dice_opt.opt_icon_mini;
+			trSkillIcon.GetChild(1).GetComponent<UISprite>().spriteName = "Icon_Skill_Dice_before";
 		}
 		// 옵션이 있음.
 		else
 		{
 			// An owned dice shows only the first base and the first added option; an empty list
 			// leaves its slot at "-".
-			skill_p.GetChild(0).GetComponent<UISprite>().spriteName = "-";
-			skill_p.GetChild(1).GetComponent<UISprite>().spriteName = "-";
+			trSkillIcon.GetChild(0).GetComponent<UISprite>().spriteName = "-";
+			trSkillIcon.GetChild(1).GetComponent<UISprite>().spriteName = "-";
 			if (my_dice.opts.base_list.Count > 0)
 			{
 				OptCaptionDesc dice_opt = ConfigData.theDiceOptsClientDataTable.opt_range_list.Find(p => p.dice_opt == my_dice.opts.base_list[0].dice_opt);
-				skill_p.GetChild(0).GetComponent<UISprite>().spriteName = dice_opt.opt_icon_mini;
+				trSkillIcon.GetChild(0).GetComponent<UISprite>().spriteName = dice_opt.opt_icon_mini;
 			}
 			if (my_dice.opts.add_list.Count > 0)
 			{
 				OptCaptionDesc dice_opt = ConfigData.theDiceOptsClientDataTable.opt_range_list.Find(p => p.dice_opt == my_dice.opts.add_list[0].dice_opt);
-				skill_p.GetChild(1).GetComponent<UISprite>().spriteName = dice_opt.opt_icon_mini;
+				trSkillIcon.GetChild(1).GetComponent<UISprite>().spriteName = dice_opt.opt_icon_mini;
 			}
 		}
 	}
@@ -677,14 +677,14 @@ public partial class CardController : MonoBehaviour
 
 		// set event
 
-		UIButton btn1 = Util.FindChildRecursive(goFocus, "Button_Info").GetComponent<UIButton>();
-		UIButton btn2 = Util.FindChildRecursive(goFocus, "Button_Use").GetComponent<UIButton>();
+		UIButton btnInfo = Util.FindChildRecursive(goFocus, "Button_Info").GetComponent<UIButton>();
+		UIButton btnUse = Util.FindChildRecursive(goFocus, "Button_Use").GetComponent<UIButton>();
 
 		EventDelegate ed = new EventDelegate(this, "OnClickInfo");
 		// Clearing first replaces any handlers the panel prefab carries, so each button calls only
 		// this tile.
-		btn1.onClick.Clear();
-		btn1.onClick.Add(ed);
+		btnInfo.onClick.Clear();
+		btnInfo.onClick.Add(ed);
 
 		// Example: 3 of 5 shows caption_all_134, 0 of 0 also shows caption_all_134, and 5 of 5
 		// shows caption_all_131.
@@ -692,22 +692,22 @@ public partial class CardController : MonoBehaviour
 		int cardMaxCount = Util.GetCardMaxCount_ID(index);
 		if (cardCurCount < cardMaxCount)
 		{
-			btn1.GetComponentInChildren<UILabel>().text = Util.GetCaption("caption_all_134");
+			btnInfo.GetComponentInChildren<UILabel>().text = Util.GetCaption("caption_all_134");
 		}
 		else if (cardMaxCount < 1)
 		{
-			btn1.GetComponentInChildren<UILabel>().text = Util.GetCaption("caption_all_134");
+			btnInfo.GetComponentInChildren<UILabel>().text = Util.GetCaption("caption_all_134");
 		}
 		else
 		{
-			btn1.GetComponentInChildren<UILabel>().text = Util.GetCaption("caption_all_131");
+			btnInfo.GetComponentInChildren<UILabel>().text = Util.GetCaption("caption_all_131");
 		}
 
-		btn2.GetComponentInChildren<UILabel>().text = Util.GetCaption("caption_all_135");
+		btnUse.GetComponentInChildren<UILabel>().text = Util.GetCaption("caption_all_135");
 
-		EventDelegate ed2 = new EventDelegate(this, "OnClickUse");
-		btn2.onClick.Clear();
-		btn2.onClick.Add(ed2);
+		EventDelegate edUse = new EventDelegate(this, "OnClickUse");
+		btnUse.onClick.Clear();
+		btnUse.onClick.Add(edUse);
 
 		// The panel is attached under a child named Deck_Character_Select, or under the tile
 		// itself if there is none.

@@ -15,12 +15,12 @@ public class Controller_Frame_WinningStreak_slot : MonoBehaviour {
         // Both labels get the streak count, so whichever one is shown reads it.
         Util.FindChildRecursive(_vic, "Label_wins_Num").GetComponent<UILabel>().text = "" + _item.win_start;
 
-        Transform _left_num = Util.FindChildRecursive(this.gameObject, "Reward_Bounty").transform;
-        Transform _right_num = Util.FindChildRecursive(this.gameObject, "Reward_LobbyGold").transform;
+        Transform _bounty = Util.FindChildRecursive(this.gameObject, "Reward_Bounty").transform;
+        Transform _lobbyGold = Util.FindChildRecursive(this.gameObject, "Reward_LobbyGold").transform;
 
-        Util.FindChildRecursive(_left_num, "Label_RewardNum").GetComponent<UILabel>().text = "+" + _item.bonus_BTPT;
+        Util.FindChildRecursive(_bounty, "Label_RewardNum").GetComponent<UILabel>().text = "+" + _item.bonus_BTPT;
         // F1 keeps one decimal; e.g. 1.5 shows "x1.5" and 2 shows "x2.0".
-        Util.FindChildRecursive(_right_num, "Label_RewardNum").GetComponent<UILabel>().text = "x" + _item.bonus_Gold_multiple.ToString("F1");
+        Util.FindChildRecursive(_lobbyGold, "Label_RewardNum").GetComponent<UILabel>().text = "x" + _item.bonus_Gold_multiple.ToString("F1");
 
         // Reached once the current streak is at least win_start; e.g. win_start 5 and srt_cur 5
         // show the stamp.

@@ -384,14 +384,14 @@ public class FCPlayer : MonoBehaviour
 
         trGold.GetChild(0).gameObject.SetActive(true);
     
-        long cur_gold = MonoSingleton<MyUserData>.instance.srvData.fcPack.GOLD.Currency;
-        long display_gold = cur_gold - this.get_gold;
+        long gold_balance = MonoSingleton<MyUserData>.instance.srvData.fcPack.GOLD.Currency;
+        long display_gold = gold_balance - this.get_gold;
         this.cur_gold = display_gold;
 		
         // Counts from the old to the new balance in 0.3 s. The tween runs on floats, so large
         // balances round during the count, and the completion handler writes the exact stored
         // balance.
-        DG.Tweening.DOVirtual.Float(display_gold, cur_gold, 0.3f, GetGold_Sound).SetEase(Ease.Linear).OnComplete(CompleteGoldLabel);
+        DG.Tweening.DOVirtual.Float(display_gold, gold_balance, 0.3f, GetGold_Sound).SetEase(Ease.Linear).OnComplete(CompleteGoldLabel);
     }
 
     private void GetGold_Sound(float _value) {
@@ -526,13 +526,13 @@ public class FCPlayer : MonoBehaviour
         }
 
         trGem.GetChild(0).gameObject.SetActive(true);
-        long cur_gem = MonoSingleton<MyUserData>.instance.srvData.fcPack.GEM.Currency;
-        long display_gem = cur_gem - this.get_gem;
+        long gem_balance = MonoSingleton<MyUserData>.instance.srvData.fcPack.GEM.Currency;
+        long display_gem = gem_balance - this.get_gem;
         
 		this.cur_gem = display_gem;
         // As with gold, the float tween rounds large balances, and CompleteGemLabel writes the
         // exact stored value.
-        DG.Tweening.DOVirtual.Float(display_gem, cur_gem, 0.3f, GetGem_Sound)
+        DG.Tweening.DOVirtual.Float(display_gem, gem_balance, 0.3f, GetGem_Sound)
 						     .SetEase(Ease.Linear).OnComplete(CompleteGemLabel);
     }
 
@@ -607,8 +607,8 @@ public class FCPlayer : MonoBehaviour
     private void CompleteKOMedal() 
     {
 		int chidx = 1;
-        long _rt = MonoSingleton<MyUserData>.instance.srvData.BCC.gpBC.list.Find( p=>p.chidx == chidx ).cnt ;        
-        LobbyGUIManager.Instance.SetDisplayMedal_KO( _rt );
+        long _max_cnt = MonoSingleton<MyUserData>.instance.srvData.BCC.gpBC.list.Find( p=>p.chidx == chidx ).cnt ;        
+        LobbyGUIManager.Instance.SetDisplayMedal_KO( _max_cnt );
     }
 
 	/// /////////////////////////////////////////////////////////////
@@ -643,17 +643,17 @@ public class FCPlayer : MonoBehaviour
 	    long _max_cnt = MonoSingleton<MyUserData>.instance.srvData.BCC.gpBC.list.Find( p=>p.chidx == chidx ).cnt ;        
         long _cur_cnt =  MonoSingleton<MyUserData>.instance.srvMedal.takenBossMedals ;        
 
-        long display_bonus_ko = _max_cnt - _cur_cnt;
+        long display_bonus_boss = _max_cnt - _cur_cnt;
 
-        DG.Tweening.DOVirtual.Float(display_bonus_ko, _max_cnt, 0.3f, LobbyGUIManager.Instance.SetDisplayMedal_BOSS).SetEase(Ease.Linear).OnComplete(CompleteBOSSMedal);
+        DG.Tweening.DOVirtual.Float(display_bonus_boss, _max_cnt, 0.3f, LobbyGUIManager.Instance.SetDisplayMedal_BOSS).SetEase(Ease.Linear).OnComplete(CompleteBOSSMedal);
         MonoSingleton<MyUserData>.instance.srvMedal.takenBossMedals = 0;
     }	
 
     private void CompleteBOSSMedal() 
     {
 		int chidx = 2;
-        long _rt = MonoSingleton<MyUserData>.instance.srvData.BCC.gpBC.list.Find( p=>p.chidx == chidx ).cnt ;        
-        LobbyGUIManager.Instance.SetDisplayMedal_BOSS( _rt );
+        long _max_cnt = MonoSingleton<MyUserData>.instance.srvData.BCC.gpBC.list.Find( p=>p.chidx == chidx ).cnt ;        
+        LobbyGUIManager.Instance.SetDisplayMedal_BOSS( _max_cnt );
     }
     /// End
     /// /////////////////////////////////////////////////////////////
@@ -689,16 +689,16 @@ public class FCPlayer : MonoBehaviour
 	    long _max_cnt = MonoSingleton<MyUserData>.instance.srvData.BCC.gpBC.list.Find( p=>p.chidx == chidx ).cnt ;        
         long _cur_cnt =  MonoSingleton<MyUserData>.instance.srvMedal.combo ;        
 
-        long display_bonus_ko = _max_cnt - _cur_cnt;
+        long display_bonus_combo = _max_cnt - _cur_cnt;
 
-        DG.Tweening.DOVirtual.Float(display_bonus_ko, _max_cnt, 0.3f, LobbyGUIManager.Instance.SetDisplayMedal_COMBO).SetEase(Ease.Linear).OnComplete(CompleteCOMBOMedal);
+        DG.Tweening.DOVirtual.Float(display_bonus_combo, _max_cnt, 0.3f, LobbyGUIManager.Instance.SetDisplayMedal_COMBO).SetEase(Ease.Linear).OnComplete(CompleteCOMBOMedal);
         MonoSingleton<MyUserData>.instance.srvMedal.combo = 0;
     }	
 
     private void CompleteCOMBOMedal() 
     {
 		int chidx = 3;
-        long _rt = MonoSingleton<MyUserData>.instance.srvData.BCC.gpBC.list.Find( p=>p.chidx == chidx ).cnt ;        
-        LobbyGUIManager.Instance.SetDisplayMedal_COMBO( _rt );
+        long _max_cnt = MonoSingleton<MyUserData>.instance.srvData.BCC.gpBC.list.Find( p=>p.chidx == chidx ).cnt ;        
+        LobbyGUIManager.Instance.SetDisplayMedal_COMBO( _max_cnt );
     }
 }

@@ -79,9 +79,9 @@ public class GameGUIManager : MonoBehaviour {
 				_instance = FindObjectOfType(typeof(GameGUIManager)) as GameGUIManager;
 
 				if (!_instance) {
-					var obj = new GameObject();
-					obj.name = "GameGUIManager";
-					_instance = obj.AddComponent(typeof(GameGUIManager)) as GameGUIManager;
+					var goContainer = new GameObject();
+					goContainer.name = "GameGUIManager";
+					_instance = goContainer.AddComponent(typeof(GameGUIManager)) as GameGUIManager;
 				}
 			}
 
@@ -213,12 +213,12 @@ public class GameGUIManager : MonoBehaviour {
 		trMy = Util.FindChildRecursive(ui, "me").transform;
 		trYour = Util.FindChildRecursive(ui, "other").transform;
 
-		var roll = ObjectLoader.Instance.MakeGO("Roll");
+		var goRoll = ObjectLoader.Instance.MakeGO("Roll");
 		var trParent = Util.FindChildRecursive(gameObject.transform, "Camera").GetChild(0);
-		roll.transform.parent = trParent;
-		roll.transform.localPosition = Vector3.zero;
-		roll.transform.localScale = Vector3.one;
-		this.roll = roll.GetComponent<RollController>();
+		goRoll.transform.parent = trParent;
+		goRoll.transform.localPosition = Vector3.zero;
+		goRoll.transform.localScale = Vector3.one;
+		this.roll = goRoll.GetComponent<RollController>();
 		this.roll.Hide();
 
 		hp_player = this.gameObject.AddComponent<HealthPlayer>();
@@ -351,15 +351,15 @@ public class GameGUIManager : MonoBehaviour {
 	/// </summary>
 	public void SetHorse(bool _my, int _cap, float _offset) {
 		var trParent = Util.FindChildRecursive(gameObject.transform, "Camera").GetChild(0);
-		var pref = ObjectLoader.Instance.MakeGO("Horse");
-		pref.transform.parent = trParent;
-		pref.transform.localPosition = Vector3.zero;
-		pref.transform.localScale = Vector3.one;
-		var panel = pref.AddComponent<UIPanel>();
-		var horseController = pref.GetComponent<HorseController>();
+		var goHorse = ObjectLoader.Instance.MakeGO("Horse");
+		goHorse.transform.parent = trParent;
+		goHorse.transform.localPosition = Vector3.zero;
+		goHorse.transform.localScale = Vector3.one;
+		var panel = goHorse.AddComponent<UIPanel>();
+		var horseController = goHorse.GetComponent<HorseController>();
 		horseController.SetTilesTran(_offset);
 		if(_my) {
-			pref.name = "my";
+			goHorse.name = "my";
 
 			horseController.SetIcon(_my, _cap, red_my_color);
 			this.myHorseController = horseController;
@@ -369,7 +369,7 @@ public class GameGUIManager : MonoBehaviour {
 			panel.depth = 51;
 			panel.sortingOrder = 51;
 		} else {
-			pref.name = "other";
+			goHorse.name = "other";
 
 			// The other captain gets the opposite colour flag, so the two captains never share a
 			// colour.
@@ -382,7 +382,7 @@ public class GameGUIManager : MonoBehaviour {
 			panel.sortingOrder = 50;
 		}
 
-		Util.AttachTransform(pref, trMapRoot);
+		Util.AttachTransform(goHorse, trMapRoot);
 	}
 
 	private void Start() {
@@ -398,9 +398,9 @@ public class GameGUIManager : MonoBehaviour {
 		this.bbidx = _bbidx;
 		this.tilelistKey = _tileListKey;
 
-		var map_list = ConfigData.theBattleBoardDataTable.map_list.Find(p => p.tilelist_key == _tileListKey);
-		if (null != map_list) {
-			this.boss_id = map_list.boss_id;
+		var mapInfo = ConfigData.theBattleBoardDataTable.map_list.Find(p => p.tilelist_key == _tileListKey);
+		if (null != mapInfo) {
+			this.boss_id = mapInfo.boss_id;
 		}
 
 		// Boss ids 1 to 5 each have their own ambient sound, and any other id falls back to the
@@ -462,12 +462,12 @@ public class GameGUIManager : MonoBehaviour {
 
 		pre_battle_dice = Resources.Load(string.Format("UI/Dice/dice_{0}", dice_max)) as GameObject;
 
-		var bpc1 = PageManager.Instance.GetPageGameObject("popup_battle").GetComponent<PageController_Ingame_Battle>();
-		var bpcb = PageManager.Instance.GetPageGameObject("popup_battle_Boss").GetComponent<PageController_Ingame_Battle_Boss>();
+		var battlePage = PageManager.Instance.GetPageGameObject("popup_battle").GetComponent<PageController_Ingame_Battle>();
+		var bossBattlePage = PageManager.Instance.GetPageGameObject("popup_battle_Boss").GetComponent<PageController_Ingame_Battle_Boss>();
 		// The battle popups are told to set up their dice only after pre_battle_dice has been
 		// loaded for this board.
-		bpc1.SetDice();
-		bpcb.SetDice();
+		battlePage.SetDice();
+		bossBattlePage.SetDice();
 	}
 
 	public void CaptainHit_Me() {
@@ -772,7 +772,7 @@ public class GameGUIManager : MonoBehaviour {
 	}
 
 	public void SetGoldYouUp(int _value) {
-		var boatMy = Util.FindChildRecursive(trYour, "Ship").GetComponent<Animator>();
+		var boatYou = Util.FindChildRecursive(trYour, "Ship").GetComponent<Animator>();
 		Util.FindChildRecursive(trYour, "Label_Gold_up (1)").GetComponent<UILabel>().text = string.Format("{0}", _value);
 		animGUI.Play("ingame_gold_up_other", 4, 0);
 		SoundManager.Instance.PlayEffect_ID("EF_34", false);
@@ -783,7 +783,7 @@ public class GameGUIManager : MonoBehaviour {
 	}
 
 	public void SetGoldYouDown(int _value) {
-		var boatMy = Util.FindChildRecursive(trYour, "Ship").GetComponent<Animator>();
+		var boatYou = Util.FindChildRecursive(trYour, "Ship").GetComponent<Animator>();
 		Util.FindChildRecursive(trYour, "Label_Gold_down (1)").GetComponent<UILabel>().text = string.Format("{0}", _value);
 		animGUI.Play("ingame_gold_down_other", 4, 0);
 		SoundManager.Instance.PlayEffect_ID("EF_35", false);
@@ -1188,18 +1188,18 @@ public class GameGUIManager : MonoBehaviour {
 		var buttonCaptain = Instantiate(Resources.Load("UI/Ingame/GUI/Button_Captain_Ship")) as GameObject;
 		var dummy = Util.FindChildRecursive(Util.FindChildRecursive(ui, "me"), "Dummy_Captain").transform;
 		Util.AttachTransform(buttonCaptain, dummy);
-		var cbci = buttonCaptain.AddComponent<ButtonController_Captain>();
-		cbci.Init(_slot);
-		buttonManager.AddButtonController(cbci);
+		var captainButtonController = buttonCaptain.AddComponent<ButtonController_Captain>();
+		captainButtonController.Init(_slot);
+		buttonManager.AddButtonController(captainButtonController);
 	}
 
 	private void SetMyDeckShip(DeckData.CardSlot _slot) {
 		var buttonShip = Instantiate(Resources.Load("UI/Ingame/GUI/Button_Captain_Ship")) as GameObject;
 		var dummy = Util.FindChildRecursive(Util.FindChildRecursive(ui, "me"), "Dummy_Ship").transform;
 		Util.AttachTransform(buttonShip, dummy);
-		var cbsi = buttonShip.AddComponent<ButtonController_Ship>();
-		cbsi.Init(_slot);
-		buttonManager.AddButtonController(cbsi);
+		var shipButtonController = buttonShip.AddComponent<ButtonController_Ship>();
+		shipButtonController.Init(_slot);
+		buttonManager.AddButtonController(shipButtonController);
 	}
 
 	private void SetOtherDeckCaptain(DeckData.CardSlot _slot) {
@@ -1286,9 +1286,9 @@ public class GameGUIManager : MonoBehaviour {
 		// Later crew get no controller.
 		if(_seq < dummy.childCount) {
 			Util.AttachTransform(buttonCrew, dummy.GetChild(_seq));
-			var cbi = buttonCrew.AddComponent<ButtonController_Crew>();
-			cbi.Init(_slot);
-			buttonManager.AddButtonController(cbi);
+			var crewButtonController = buttonCrew.AddComponent<ButtonController_Crew>();
+			crewButtonController.Init(_slot);
+			buttonManager.AddButtonController(crewButtonController);
 		}
 	}
 
@@ -1515,10 +1515,10 @@ public class GameGUIManager : MonoBehaviour {
 
 		if(_target.Equals("Fortress")) {
 			foreach(var item in InGameManager.Instance.dicEffect) {
-				var atrap = item.Value.GetComponent<AttachEffect_Fortress>();
-				if(null != atrap) {
-					if(list.Contains((int)atrap.target)) {
-						list.Remove((int)atrap.target);
+				var eft = item.Value.GetComponent<AttachEffect_Fortress>();
+				if(null != eft) {
+					if(list.Contains((int)eft.target)) {
+						list.Remove((int)eft.target);
 					}
 				}
 			}
@@ -1535,9 +1535,9 @@ public class GameGUIManager : MonoBehaviour {
 	/// </summary>
 	private void BuffCaptain_My(ref List<int> list) {
 		foreach(var item in InGameManager.Instance.dicEffect) {
-			var comp = item.Value.GetComponent<AttachEffect_Captain>();
-			if(null == comp) continue;
-			if(comp.target == MyUserData.instance.srvData.accPrimeIf.uid) {
+			var captainEffect = item.Value.GetComponent<AttachEffect_Captain>();
+			if(null == captainEffect) continue;
+			if(captainEffect.target == MyUserData.instance.srvData.accPrimeIf.uid) {
 				list.Add(myHorseController.nowTileIndex);
 			}
 		}
@@ -1545,10 +1545,10 @@ public class GameGUIManager : MonoBehaviour {
 
 	private void BuffCaptain_Enemy(ref List<int> list) {
 		foreach(var item in InGameManager.Instance.dicEffect) {
-			var comp = item.Value.GetComponent<AttachEffect_Captain>();
-			if(null == comp) continue;
+			var captainEffect = item.Value.GetComponent<AttachEffect_Captain>();
+			if(null == captainEffect) continue;
 			// A target of 0 or less counts as no captain, so it is not treated as the enemy.
-			if(comp.target != MyUserData.instance.srvData.accPrimeIf.uid && comp.target > 0) {
+			if(captainEffect.target != MyUserData.instance.srvData.accPrimeIf.uid && captainEffect.target > 0) {
 				list.Add(yourHorseController.nowTileIndex);
 			}
 		}
@@ -1556,10 +1556,10 @@ public class GameGUIManager : MonoBehaviour {
 
 	private void BuffCaptain_All(ref List<int> list) {
 		foreach(var item in InGameManager.Instance.dicEffect) {
-			var comp = item.Value.GetComponent<AttachEffect_Captain>();
-			if(null == comp) continue;
-			if(comp.target > 0) {
-				if(comp.target == MyUserData.instance.srvData.accPrimeIf.uid) {
+			var captainEffect = item.Value.GetComponent<AttachEffect_Captain>();
+			if(null == captainEffect) continue;
+			if(captainEffect.target > 0) {
+				if(captainEffect.target == MyUserData.instance.srvData.accPrimeIf.uid) {
 					list.Add(myHorseController.nowTileIndex);
 				} else {
 					list.Add(yourHorseController.nowTileIndex);
@@ -1746,9 +1746,9 @@ public class GameGUIManager : MonoBehaviour {
             // an exact Equals. The name must exist in that table, because its target type, team,
             // skill type and marks are read without a check.
             string skill_type = skill.eftype.Trim();
-            var _type = ConfigData.theRules_SkillEffects_DataTable.effectlist.Find(p => p.effectname.Equals(skill_type));
+            var ruleDesc = ConfigData.theRules_SkillEffects_DataTable.effectlist.Find(p => p.effectname.Equals(skill_type));
 
-            SetTargetMark(GetSelect(_type.targettype, _type.teamspec, _type.skilltype), max, calRange, _type.mark_small, _type.mark_big);
+            SetTargetMark(GetSelect(ruleDesc.targettype, ruleDesc.teamspec, ruleDesc.skilltype), max, calRange, ruleDesc.mark_small, ruleDesc.mark_big);
         }
     }
 
@@ -1768,9 +1768,9 @@ public class GameGUIManager : MonoBehaviour {
 
 		foreach(var skill in skills) {
 			string skill_type = skill.eftype.Trim();
-			var _type = ConfigData.theRules_SkillEffects_DataTable.effectlist.Find(p => p.effectname.Equals(skill_type));
+			var ruleDesc = ConfigData.theRules_SkillEffects_DataTable.effectlist.Find(p => p.effectname.Equals(skill_type));
 
-			SetTargetMark(GetSelect(_type.targettype, _type.teamspec, _type.skilltype), max, calRange, _type.mark_small, _type.mark_big, true);
+			SetTargetMark(GetSelect(ruleDesc.targettype, ruleDesc.teamspec, ruleDesc.skilltype), max, calRange, ruleDesc.mark_small, ruleDesc.mark_big, true);
 		}
 	}
 
@@ -1848,8 +1848,8 @@ public class GameGUIManager : MonoBehaviour {
 		pnl.depth = 46;
 		pnl.sortingOrder = 46;
 
-		var comp = efTrap.AddComponent<AttachTrap_Shark>();
-		comp.SetAttachEffectTrap(_caster, _tileidx, _efidx, _icon);
+		var sharkTrap = efTrap.AddComponent<AttachTrap_Shark>();
+		sharkTrap.SetAttachEffectTrap(_caster, _tileidx, _efidx, _icon);
 		return efTrap;
 	}
 
@@ -1862,8 +1862,8 @@ public class GameGUIManager : MonoBehaviour {
 		pnl.depth = 46;
 		pnl.sortingOrder = 46;
 
-		var comp = efTrap.AddComponent<AttachTrap_Shark>();
-		comp.SetAttachEffectTrap(_notice.caster, _notice.tileidx, _notice.efidx, string.Empty);
+		var sharkTrap = efTrap.AddComponent<AttachTrap_Shark>();
+		sharkTrap.SetAttachEffectTrap(_notice.caster, _notice.tileidx, _notice.efidx, string.Empty);
 		return efTrap;
 	}
 
@@ -1873,8 +1873,8 @@ public class GameGUIManager : MonoBehaviour {
 		pnl.depth = 46;
 		pnl.sortingOrder = 46;
 
-		var comp = efTrap.AddComponent<AttachTrap_Shark>();
-		comp.SetAttachEffectTrap(_notice.caster, _notice.tileidx, _notice.efidx, string.Empty);
+		var sharkTrap = efTrap.AddComponent<AttachTrap_Shark>();
+		sharkTrap.SetAttachEffectTrap(_notice.caster, _notice.tileidx, _notice.efidx, string.Empty);
 		return efTrap;
 	}
 
@@ -1884,8 +1884,8 @@ public class GameGUIManager : MonoBehaviour {
 		pnl.depth = 46;
 		pnl.sortingOrder = 46;
 
-		var comp = efTrap.AddComponent<AttachTrap_Shark>();
-		comp.SetAttachEffectTrap(_notice.caster, _notice.tileidx, _notice.efidx, string.Empty);
+		var sharkTrap = efTrap.AddComponent<AttachTrap_Shark>();
+		sharkTrap.SetAttachEffectTrap(_notice.caster, _notice.tileidx, _notice.efidx, string.Empty);
 		return efTrap;
 	}
 
@@ -1895,8 +1895,8 @@ public class GameGUIManager : MonoBehaviour {
 		pnl.depth = 46;
 		pnl.sortingOrder = 46;
 
-		var comp = efTrap.AddComponent<AttachTrap_Shark>();
-		comp.SetAttachEffectTrap_Reconnect(_caster, _tileidx, _efidx);
+		var sharkTrap = efTrap.AddComponent<AttachTrap_Shark>();
+		sharkTrap.SetAttachEffectTrap_Reconnect(_caster, _tileidx, _efidx);
 		return efTrap;
 	}
 
@@ -1924,8 +1924,7 @@ public class GameGUIManager : MonoBehaviour {
 	}
 
 	public GameObject AttachEffect(SNotice_SEN_Trap_BuildAndStolen _notice, DeleGenericNoParam _dele) {
-		var go = AttachEffect_Fortress(_notice.caster, _notice.tileidx, _notice.efidx, _notice.turncnt, _notice.efseqid, _dele);
-		return go;
+		return AttachEffect_Fortress(_notice.caster, _notice.tileidx, _notice.efidx, _notice.turncnt, _notice.efseqid, _dele);
 	}
 
 	private GameObject AttachEffect_Fortress(long _uid, long _tidx, int _efidx, int _turn, long _efseqid, DeleGenericNoParam _dele) {
@@ -1935,8 +1934,8 @@ public class GameGUIManager : MonoBehaviour {
 		pnl.depth = 46;
 		pnl.sortingOrder = 46;
 
-		var comp = eft.AddComponent<AttachEffect_Fortress>();
-		comp.SetAttachEffect(_uid, _tidx, _efidx, _turn, _efseqid, _dele);
+		var fortressEffect = eft.AddComponent<AttachEffect_Fortress>();
+		fortressEffect.SetAttachEffect(_uid, _tidx, _efidx, _turn, _efseqid, _dele);
 		return eft;
 	}
 
@@ -1951,14 +1950,14 @@ public class GameGUIManager : MonoBehaviour {
 			pnl.depth = 46;
 			pnl.sortingOrder = 46;
 
-			var comp = go.AddComponent<AttachEffect_Fortress>();
-			comp.SetAttachEffect(_uid, _tidx, _efidx, _curturn, _maxturn, _wise, _efseqid, _icon);
+			var fortressEffect = go.AddComponent<AttachEffect_Fortress>();
+			fortressEffect.SetAttachEffect(_uid, _tidx, _efidx, _curturn, _maxturn, _wise, _efseqid, _icon);
 		}
 
 		if(_sType == EffectSkillType.Aura) {
 			go = ObjectLoader.Instance.MakeGO(_icon);
-			var comp = go.AddComponent<AttachEffect_Fortress_Aura>();
-			comp.SetAttachEffect(_uid, _tidx, _efidx, _efseqid, _icon);
+			var auraEffect = go.AddComponent<AttachEffect_Fortress_Aura>();
+			auraEffect.SetAttachEffect(_uid, _tidx, _efidx, _efseqid, _icon);
 		}
 		
 		return go;
@@ -1970,29 +1969,29 @@ public class GameGUIManager : MonoBehaviour {
 		pnl.depth = 46;
 		pnl.sortingOrder = 46;
 
-		var comp = eft.AddComponent<AttachEffect_Fortress>();
-		comp.SetAttachEffect_Reconnect(_uid, _tidx, _efidx, _curturn, _maxturn, _wise, _efseqid, _type);
+		var fortressEffect = eft.AddComponent<AttachEffect_Fortress>();
+		fortressEffect.SetAttachEffect_Reconnect(_uid, _tidx, _efidx, _curturn, _maxturn, _wise, _efseqid, _type);
 		return eft;
 	}
 	
 	private GameObject AttachEffect_Captain(long _uid, long _tidx, int _efidx, int _turn, long _efseqid, DeleGenericNoParam _dele) {
 		var eft = Instantiate<GameObject>(pre_attach_effect_captain);
-		var comp = eft.AddComponent<AttachEffect_Captain>();
-		comp.SetAttachEffect(_uid, _tidx, _efidx, _turn, _efseqid, _dele);
+		var captainEffect = eft.AddComponent<AttachEffect_Captain>();
+		captainEffect.SetAttachEffect(_uid, _tidx, _efidx, _turn, _efseqid, _dele);
 		return eft;
 	}
 
 	private GameObject AttachEffect_Captain(long _uid, long _tidx, int _efidx, int _turn, long _efseqid, string _icon) {
 		var eft = Instantiate<GameObject>(pre_attach_effect_captain);
-		var comp = eft.AddComponent<AttachEffect_Captain>();
-		comp.SetAttachEffect(_uid, _tidx, _efidx, _turn, _efseqid, _icon);
+		var captainEffect = eft.AddComponent<AttachEffect_Captain>();
+		captainEffect.SetAttachEffect(_uid, _tidx, _efidx, _turn, _efseqid, _icon);
 		return eft;
 	}
 
 	public GameObject AttachEffect_Captain_Reconnect(long _uid, long _tidx, int _efidx, int _turn, long _efseqid) {
 		var eft = Instantiate<GameObject>(pre_attach_effect_captain);
-		var comp = eft.AddComponent<AttachEffect_Captain>();
-		comp.SetAttachEffect(_uid, _tidx, _efidx, _turn, _efseqid);
+		var captainEffect = eft.AddComponent<AttachEffect_Captain>();
+		captainEffect.SetAttachEffect(_uid, _tidx, _efidx, _turn, _efseqid);
 		return eft;
 	}
 

@@ -309,13 +309,13 @@ public class GameNotificationManager : MonoBehaviour
         // step, and the finish callback does not wait for their actors to complete.
         foreach(var kvp in dicFortComboUpdate)
         {
-            foreach(var deleGenericNoParamro in kvp.Value)
+            foreach(var comboInfo in kvp.Value)
             {
                 ClientSubNotificationDesc Noti = new ClientSubNotificationDesc();
 
                 // 클라전용 노티
                 Noti.t_idx = CLIENT_NOTI_FORTRESS_COMBO;
-                Noti.jsondata = Newtonsoft.Json.JsonConvert.SerializeObject(deleGenericNoParamro);
+                Noti.jsondata = Newtonsoft.Json.JsonConvert.SerializeObject(comboInfo);
                 Noti.completeDele = null;
                 Noti.wait = false;
 
@@ -343,13 +343,13 @@ public class GameNotificationManager : MonoBehaviour
     /// </summary>
     public void SubNotification(List<FortressComboInfo> lsFortComboUpdate, CompleteNotification _completeDele)
     {
-        foreach (var deleGenericNoParamro in lsFortComboUpdate)
+        foreach (var comboInfo in lsFortComboUpdate)
         {
             ClientSubNotificationDesc Noti = new ClientSubNotificationDesc();
 
             // 클라전용 노티
             Noti.t_idx = CLIENT_NOTI_FORTRESS_COMBO;
-            Noti.jsondata = Newtonsoft.Json.JsonConvert.SerializeObject(deleGenericNoParamro);
+            Noti.jsondata = Newtonsoft.Json.JsonConvert.SerializeObject(comboInfo);
             Noti.completeDele = null;
             Noti.wait = false;
 
@@ -666,11 +666,11 @@ public class GameNotificationManager : MonoBehaviour
     {
         Util.AttachTransform(_sactor, this.transform);
 
-        var comp = _sactor.GetComponent<SActor>();
+        var actor = _sactor.GetComponent<SActor>();
         // The completion delegate is set before the payload so that it is already in place if the
         // actor finishes while SetSUBNotice runs.
-        comp.SetCompleteDelegate(CompleteNoti);
-        comp.SetSUBNotice(ref _json);
+        actor.SetCompleteDelegate(CompleteNoti);
+        actor.SetSUBNotice(ref _json);
     }
 
     private void Handle_SNotice_SEN_Captain_HP_Damage(ref string _json)

@@ -149,24 +149,24 @@ public class LobbyManager : MonoBehaviour
         {
             if (task.category == AdventureCategory.daily)
             {
-                AdventureDaily ad = ConfigData.theAdventureDataTable.DT_AdventureDaily.Find(p => p.idx == task.curqidx);
+                AdventureDaily dailyDesc = ConfigData.theAdventureDataTable.DT_AdventureDaily.Find(p => p.idx == task.curqidx);
 
                 // A task whose curqidx is missing from the table is skipped without a notice.
-                if (ad == null)
+                if (dailyDesc == null)
                     continue;
 
                 // descSub is a format string, and times fills its {0}.
-                LobbyGUIManager.Instance.SetNoticeBottom(LobbyGUIManager.NoticeMini.NoticeType.COMPLETE, Util.GetCaption(ad.descTitle), string.Format(Util.GetCaption(ad.descSub), ad.times));
+                LobbyGUIManager.Instance.SetNoticeBottom(LobbyGUIManager.NoticeMini.NoticeType.COMPLETE, Util.GetCaption(dailyDesc.descTitle), string.Format(Util.GetCaption(dailyDesc.descSub), dailyDesc.times));
             }
             
             if (task.category == AdventureCategory.record)
             {
-                AdventureRecord ar = ConfigData.theAdventureDataTable.DT_AdventureRecord.Find(p => p.idx == task.curqidx);
+                AdventureRecord recordDesc = ConfigData.theAdventureDataTable.DT_AdventureRecord.Find(p => p.idx == task.curqidx);
 
-                if (ar == null)
+                if (recordDesc == null)
                     continue;
 
-                LobbyGUIManager.Instance.SetNoticeBottom(LobbyGUIManager.NoticeMini.NoticeType.COMPLETE, Util.GetCaption(ar.descTitle), string.Format(Util.GetCaption(ar.descSub), ar.times));
+                LobbyGUIManager.Instance.SetNoticeBottom(LobbyGUIManager.NoticeMini.NoticeType.COMPLETE, Util.GetCaption(recordDesc.descTitle), string.Format(Util.GetCaption(recordDesc.descSub), recordDesc.times));
             }
         }
     }

@@ -19,9 +19,9 @@ public class PageController_Ingame_Skill_Captain : PageController
 	{
 		base.Awake();
 		anim = base.GetComponentInChildren<Animator>();
-		GameObject gameObject = base.gameObject;
-		trCaptain = Util.FindChildRecursive(gameObject.transform, "Captain");
-		trFX = Util.FindChildRecursive(gameObject.transform, "FX_lightning");
+		GameObject goPage = base.gameObject;
+		trCaptain = Util.FindChildRecursive(goPage.transform, "Captain");
+		trFX = Util.FindChildRecursive(goPage.transform, "FX_lightning");
 		lbSkill = Util.FindChildRecursive(base.gameObject, "Label_Skill").GetComponent<UILabel>();
 	}
 
@@ -54,33 +54,33 @@ public class PageController_Ingame_Skill_Captain : PageController
 		goCaptain = ObjectLoader.Instance.MakeGO(pathPrefab);
 		// A child of Captain named after the cidx, if present, is the mount point. Otherwise the
 		// prefab goes directly under Captain.
-		Transform transform = Util.FindChildRecursive(trCaptain, cidx.ToString());
-		if (transform == null)
+		Transform trMount = Util.FindChildRecursive(trCaptain, cidx.ToString());
+		if (trMount == null)
 		{
 			Util.AttachTransform(goCaptain, trCaptain);
 		}
 		else
 		{
-			Util.AttachTransform(goCaptain, transform);
+			Util.AttachTransform(goCaptain, trMount);
 		}
-		AnimController component = goCaptain.GetComponent<AnimController>();
+		AnimController animController = goCaptain.GetComponent<AnimController>();
 		// The third argument is derived from the page count. For example, PageCount 2 gives 204.
-		component.InitAnim("idle", true, PageCount * 100 + 4);
+		animController.InitAnim("idle", true, PageCount * 100 + 4);
 		string _fx = "FX_skill_" + cidx + "_ready";
 		Util.ShowSkillEffect_BattleBuff(_fx, trFX, baseCount + (PageCount * basePer + 80));
-		string text = "skill_captain_me_01";
+		string animName = "skill_captain_me_01";
 		// The caster picks the clip. OnCompleteAnimPage closes the page only for these two names,
 		// so a new clip name must be added there too.
 		if (_notice.caster_uid != MonoSingleton<MyUserData>.instance.srvData.accPrimeIf.uid)
 		{
-			text = "skill_captain_other_01";
+			animName = "skill_captain_other_01";
 		}
 		// This assumes the captain table has a card for every cidx a notice can carry.
 		CaptainCardDesc captainCardDesc = ConfigData.theCaptainCardDataTable.card_list.Find((CaptainCardDesc p) => p.cidx == _notice.cidx);
 		string effect_sound_before = captainCardDesc.skill_voice;
 		effect_sound_after = captainCardDesc.skill_sfx;
 		lbSkill.text = Util.GetCaption(captainCardDesc.c_skill_name);
-		anim.Play(text, 0, 0f);
+		anim.Play(animName, 0, 0f);
 		SoundManager.Instance.PlayEffect_ID(effect_sound_before, false);
 		SoundManager.Instance.PlayEffect_ID(effect_sound_after, false);
 	}

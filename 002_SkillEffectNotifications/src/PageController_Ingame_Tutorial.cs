@@ -22,8 +22,8 @@ public class PageController_Ingame_Tutorial : PageController
 		lbTitle = Util.FindChildRecursive(base.gameObject, "Label_Title").GetComponent<UILabel>();
 		spImg = Util.FindChildRecursive(base.gameObject, "Sprite_Tutorial_Img").GetComponent<UISprite>();
 		lbContents = Util.FindChildRecursive(base.gameObject, "Label_Tutorial").GetComponent<UILabel>();
-		EventDelegate item = new EventDelegate(this, "OnClickClose");
-		Util.FindChildRecursive(base.gameObject, "Button_OK_1").GetComponent<UIButton>().onClick.Add(item);
+		EventDelegate eventDelegate = new EventDelegate(this, "OnClickClose");
+		Util.FindChildRecursive(base.gameObject, "Button_OK_1").GetComponent<UIButton>().onClick.Add(eventDelegate);
 		trTutoRoot = Util.FindChildRecursive(base.gameObject, "Tutorials").transform;
 	}
 

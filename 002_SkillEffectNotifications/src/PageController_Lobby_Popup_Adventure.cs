@@ -174,16 +174,16 @@ public class PageController_Lobby_Popup_Adventure : PageController
         List<PerformAdventureTaskCli> list_daily = MonoSingleton<MyUserData>.instance.srvAdventure.adventure_list.FindAll(
                        p => p.category == AdventureCategory.daily);
 
-        bool isSignal = false;
+        bool isSignalDaily = false;
         foreach (PerformAdventureTaskCli task in list_daily)
         {
             if (task.done == (int)AdventureDone.clear && task.taked == (int)AdventureTaked.none)
             {
-                isSignal = true;
+                isSignalDaily = true;
             }
         }
 
-        if (isSignal == true)
+        if (isSignalDaily == true)
         {
             goSignalDaily.SetActive(true);
         }
@@ -195,16 +195,16 @@ public class PageController_Lobby_Popup_Adventure : PageController
         List<PerformAdventureTaskCli> list_record = MonoSingleton<MyUserData>.instance.srvAdventure.adventure_list.FindAll(
                        p => p.category == AdventureCategory.record);
 
-        bool isSignal2 = false;
+        bool isSignalRecord = false;
         foreach (PerformAdventureTaskCli task in list_record)
         {
             if (task.done == (int)AdventureDone.clear && task.taked == (int)AdventureTaked.none)
             {
-                isSignal2 = true;
+                isSignalRecord = true;
             }
         }
 
-        if (isSignal2 == true)
+        if (isSignalRecord == true)
         {
             goSignalRecord.SetActive(true);
         }
@@ -214,7 +214,7 @@ public class PageController_Lobby_Popup_Adventure : PageController
         }
 
         // ¸đµÎ ż©şÎ°ˇ false¸é ·Îşń Á¤ş¸żˇ ¸đČŁ·Î false ˛ô±â.
-        if (isSignal2 == false && isSignal == false)
+        if (isSignalRecord == false && isSignalDaily == false)
         {
             LobbyGUIManager.Instance.UpdateAdventure_Dot(0);
         }
@@ -298,11 +298,11 @@ public class PageController_Lobby_Popup_Adventure : PageController
             return;
         }
 
-        List<PerformAdventureTaskCli> list = MonoSingleton<MyUserData>.instance.srvAdventure.adventure_list.FindAll(
+        List<PerformAdventureTaskCli> list_daily = MonoSingleton<MyUserData>.instance.srvAdventure.adventure_list.FindAll(
                        p => p.category == AdventureCategory.daily);
 
         // goEmpty is shared by both tabs, so each build sets it from its own count.
-        if (list.Count > 0)
+        if (list_daily.Count > 0)
         {
             goEmpty.SetActive(false);
         }
@@ -311,7 +311,7 @@ public class PageController_Lobby_Popup_Adventure : PageController
             goEmpty.SetActive(true);
         }
 
-        foreach (PerformAdventureTaskCli task in list)
+        foreach (PerformAdventureTaskCli task in list_daily)
         {
             Controller_Popup_Adventure_Slot slot =
                         (GameObject.Instantiate(pre_slot) as GameObject).GetComponent<Controller_Popup_Adventure_Slot>();
@@ -344,10 +344,10 @@ public class PageController_Lobby_Popup_Adventure : PageController
             return;
         }
 
-        List<PerformAdventureTaskCli> list = MonoSingleton<MyUserData>.instance.srvAdventure.adventure_list.FindAll(
+        List<PerformAdventureTaskCli> list_record = MonoSingleton<MyUserData>.instance.srvAdventure.adventure_list.FindAll(
                        p => p.category == AdventureCategory.record);
 
-        if (list.Count > 0)
+        if (list_record.Count > 0)
         {
             goEmpty.SetActive(false);
         }
@@ -356,7 +356,7 @@ public class PageController_Lobby_Popup_Adventure : PageController
             goEmpty.SetActive(true);
         }
 
-        foreach (PerformAdventureTaskCli task in list)
+        foreach (PerformAdventureTaskCli task in list_record)
         {
             Controller_Popup_Adventure_Slot slot =
                         (GameObject.Instantiate(pre_slot) as GameObject).GetComponent<Controller_Popup_Adventure_Slot>();

@@ -84,33 +84,33 @@ public class PageController_Lobby_Popup_Adventure_Today : PageController
 
         // All rows sharing reward_idx form this quest's reward set. An empty set leaves every slot
         // hidden.
-        List<AdventureReward> plist = ConfigData.theAdventureDataTable.DT_AdventureReward.FindAll(p => p.idx == curdata.reward_idx);
+        List<AdventureReward> rewardList = ConfigData.theAdventureDataTable.DT_AdventureReward.FindAll(p => p.idx == curdata.reward_idx);
 
         // Each reward type has one slot, and the three card types share Reward_Card. When two rows
         // target the same slot, the later row overwrites the earlier one.
-        foreach (var item in plist)
+        foreach (var reward in rewardList)
         {
-            if (item.type == RewardType.Reward_FC_Gold)
+            if (reward.type == RewardType.Reward_FC_Gold)
             {
                 comp.GetGameObject("Reward_Gold").SetActive(true);
                 // "N0" adds group separators and drops decimals using the current culture, e.g.
                 // 12500 becomes "12,500" under en-US.
-                comp.GetLabel("Label_Gold_Num").text = item.v1.ToString("N0");
-                comp.GetLabel("Label_Gold_Num01").text = item.v1.ToString("N0");
+                comp.GetLabel("Label_Gold_Num").text = reward.v1.ToString("N0");
+                comp.GetLabel("Label_Gold_Num01").text = reward.v1.ToString("N0");
             }
 
-            if (item.type == RewardType.Reward_FC_Gem)
+            if (reward.type == RewardType.Reward_FC_Gem)
             {
                 comp.GetGameObject("Reward_Gem").SetActive(true);
-                comp.GetLabel("Label_Gem_Num").text = item.v1.ToString("N0");
-                comp.GetLabel("Label_Gem_Num01").text = item.v1.ToString("N0");
+                comp.GetLabel("Label_Gem_Num").text = reward.v1.ToString("N0");
+                comp.GetLabel("Label_Gem_Num01").text = reward.v1.ToString("N0");
             }
 
-            if (item.type == RewardType.Reward_Pack_TCBox)
+            if (reward.type == RewardType.Reward_Pack_TCBox)
             {
                 // The box id comes from v1. A box id missing from the table leaves curBoxType
                 // null, and the next line throws.
-                TCBoxPrimeInfo curBoxType = ConfigData.theTCBoxDataTable.tcbox_list.Find(p => p.tcbox_idx == item.v1);
+                TCBoxPrimeInfo curBoxType = ConfigData.theTCBoxDataTable.tcbox_list.Find(p => p.tcbox_idx == reward.v1);
 
                 comp.GetGameObject("Reward_Box").SetActive(true);
                 comp.GetSprite("Sprite_Box").spriteName = curBoxType.icon;
@@ -120,14 +120,14 @@ public class PageController_Lobby_Popup_Adventure_Today : PageController
                 comp.GetLabel("Label_Box_Name01").text = Util.GetCaption(curBoxType.name);
             }
 
-            if (item.type == RewardType.Reward_ITM_CaptainCard)
+            if (reward.type == RewardType.Reward_ITM_CaptainCard)
             {
-                CaptainCardDesc curCard = ConfigData.theCaptainCardDataTable.card_list.Find(p => p.cidx == item.v1);
+                CaptainCardDesc curCard = ConfigData.theCaptainCardDataTable.card_list.Find(p => p.cidx == reward.v1);
 
                 comp.GetGameObject("Reward_Card").SetActive(true);
                 // For card rewards, v1 is the card id and v2 the number of cards.
-                comp.GetLabel("Label_Card_Num").text = item.v2.ToString("N0");
-                comp.GetLabel("Label_Card_Num01").text = item.v2.ToString("N0");
+                comp.GetLabel("Label_Card_Num").text = reward.v2.ToString("N0");
+                comp.GetLabel("Label_Card_Num01").text = reward.v2.ToString("N0");
                 // Captain and ship cards both draw from the captain atlas. Captain cards always
                 // get the epic frame and ship cards the normal frame. Crew cards pick their frame
                 // by grade.
@@ -136,25 +136,25 @@ public class PageController_Lobby_Popup_Adventure_Today : PageController
                 comp.GetSprite("Sprite_Frame_Card").spriteName = ConfigData.Frame_Efic;
             }
 
-            if (item.type == RewardType.Reward_ITM_ShipCard)
+            if (reward.type == RewardType.Reward_ITM_ShipCard)
             {
-                ShipCardDesc curCard = ConfigData.theShipCardDataTable.card_list.Find(p => p.cidx == item.v1);
+                ShipCardDesc curCard = ConfigData.theShipCardDataTable.card_list.Find(p => p.cidx == reward.v1);
 
                 comp.GetGameObject("Reward_Card").SetActive(true);
-                comp.GetLabel("Label_Card_Num").text = item.v2.ToString("N0");
-                comp.GetLabel("Label_Card_Num01").text = item.v2.ToString("N0");
+                comp.GetLabel("Label_Card_Num").text = reward.v2.ToString("N0");
+                comp.GetLabel("Label_Card_Num01").text = reward.v2.ToString("N0");
                 comp.GetSprite("Sprite_Character").atlas = LobbyGUIManager.Instance.atlas_cap;
                 comp.GetSprite("Sprite_Character").spriteName = curCard.icon;
                 comp.GetSprite("Sprite_Frame_Card").spriteName = ConfigData.Frame_Normal;
             }
 
-            if (item.type == RewardType.Reward_ITM_CrewCard)
+            if (reward.type == RewardType.Reward_ITM_CrewCard)
             {
-                CrewCardDesc curCard = ConfigData.theCrewCardDataTable.card_list.Find(p => p.cidx == item.v1);
+                CrewCardDesc curCard = ConfigData.theCrewCardDataTable.card_list.Find(p => p.cidx == reward.v1);
 
                 comp.GetGameObject("Reward_Card").SetActive(true);
-                comp.GetLabel("Label_Card_Num").text = item.v2.ToString("N0");
-                comp.GetLabel("Label_Card_Num01").text = item.v2.ToString("N0");
+                comp.GetLabel("Label_Card_Num").text = reward.v2.ToString("N0");
+                comp.GetLabel("Label_Card_Num01").text = reward.v2.ToString("N0");
                 comp.GetSprite("Sprite_Character").atlas = LobbyGUIManager.Instance.atlas_crew;
                 comp.GetSprite("Sprite_Character").spriteName = curCard.icon;
 

@@ -56,8 +56,8 @@ public class PageController_Lobby_Popup_Battleboard : PageController
         maxPage = ConfigData.theBattleBoardDataTable.boardList.Count;
         for (int i = 0; i < maxPage; i++)
         {
-            GameObject obj = Instantiate(pre_dot) as GameObject;
-            Util.AttachTransform(obj, grid_page.transform);
+            GameObject goDot = Instantiate(pre_dot) as GameObject;
+            Util.AttachTransform(goDot, grid_page.transform);
         }
         grid_page.Reposition();
 
@@ -176,10 +176,10 @@ public class PageController_Lobby_Popup_Battleboard : PageController
 
         trans_captain.GetChild(idx - 1).gameObject.SetActive(true);
 
-        BattleBoardGradeInfo line = ConfigData.theRankGame_RankRules_DataTable.bb_grade_list.Find(p => p.gradeidx == board.idx);
+        BattleBoardGradeInfo gradeInfo = ConfigData.theRankGame_RankRules_DataTable.bb_grade_list.Find(p => p.gradeidx == board.idx);
 
         // The bounty shows the grade row's start value with "+", e.g. 1500 becomes "1500+".
-        Util.FindChildRecursive(gameObject, "Label_bounty").GetComponent<UILabel>().text = line.startBounty.ToString() + "+";
+        Util.FindChildRecursive(gameObject, "Label_bounty").GetComponent<UILabel>().text = gradeInfo.startBounty.ToString() + "+";
 
         GameObject building_atk = Util.FindChildRecursive(gameObject, "Building_attack");
         GameObject building_heal = Util.FindChildRecursive(gameObject, "Building_heal");
@@ -187,16 +187,16 @@ public class PageController_Lobby_Popup_Battleboard : PageController
         int building_atk_count = 0;
         int building_heal_count = 0;
 
-        List<BattleBoardTile> array_tile = ConfigData.theBattleBoardDataTable.tileList.FindAll(p => p.kidx == board.idx);
+        List<BattleBoardTile> board_tiles = ConfigData.theBattleBoardDataTable.tileList.FindAll(p => p.kidx == board.idx);
         // Offence tiles are counted as attack buildings and defence tiles as heal buildings. Each
         // count is 0 when no tiles match.
-        List<BattleBoardTile> array_tile_atk = array_tile.FindAll(p => p.fortbuildtype == BattleBoardTileFortBuildType.Atk);
-        List<BattleBoardTile> array_tile_heal = array_tile.FindAll(p => p.fortbuildtype == BattleBoardTileFortBuildType.Heal);
+        List<BattleBoardTile> atk_tiles = board_tiles.FindAll(p => p.fortbuildtype == BattleBoardTileFortBuildType.Atk);
+        List<BattleBoardTile> heal_tiles = board_tiles.FindAll(p => p.fortbuildtype == BattleBoardTileFortBuildType.Heal);
 
-        if (array_tile_atk != null)
-            building_atk_count = array_tile_atk.Count;
-        if (array_tile_heal != null)
-            building_heal_count = array_tile_heal.Count;
+        if (atk_tiles != null)
+            building_atk_count = atk_tiles.Count;
+        if (heal_tiles != null)
+            building_heal_count = heal_tiles.Count;
 
         Util.FindChildRecursive(building_atk, "Label_Num").GetComponent<UILabel>().text = "x" + building_atk_count.ToString();
         Util.FindChildRecursive(building_heal, "Label_Num").GetComponent<UILabel>().text = "x" + building_heal_count.ToString();
@@ -207,7 +207,7 @@ public class PageController_Lobby_Popup_Battleboard : PageController
         int building_atk_def = 0;
         int building_heal_def = 0;
 
-        foreach (var tile in array_tile_atk)
+        foreach (var tile in atk_tiles)
         {
             var cost = ConfigData.theBattleBoardDataTable.bdcostList.Find(p => p.gidx == tile.bdcost_refid && p.lv == 2 && p.type == DLL_DataTables.BattleBoards.BuildingCostRule.ContextType.DEF);
             if (cost == null)
@@ -216,7 +216,7 @@ public class PageController_Lobby_Popup_Battleboard : PageController
                 building_atk_def = cost.costvalue;
         }
 
-        foreach (var tile in array_tile_heal)
+        foreach (var tile in heal_tiles)
         {
             var cost = ConfigData.theBattleBoardDataTable.bdcostList.Find(p => p.gidx == tile.bdcost_refid && p.lv == 2 && p.type == DLL_DataTables.BattleBoards.BuildingCostRule.ContextType.DEF);
             if (cost == null)
@@ -318,9 +318,9 @@ public class PageController_Lobby_Popup_Battleboard : PageController
         Util.FindChildRecursive(Util.FindChildRecursive(gameObject, "Battle_Mask_stage"), "Stage").SetActive(false);
         Util.FindChildRecursive(Util.FindChildRecursive(gameObject, "Battle_Mask_stage"), "League_Reward").SetActive(true);
 
-        BattleBoardGradeInfo line = ConfigData.theRankGame_RankRules_DataTable.bb_grade_list.Find(p => p.gradeidx == maxPage);
+        BattleBoardGradeInfo gradeInfo = ConfigData.theRankGame_RankRules_DataTable.bb_grade_list.Find(p => p.gradeidx == maxPage);
 
-        Util.FindChildRecursive(gameObject, "Label_BountyNum").GetComponent<UILabel>().text = line.startBounty.ToString() + "+";
+        Util.FindChildRecursive(gameObject, "Label_BountyNum").GetComponent<UILabel>().text = gradeInfo.startBounty.ToString() + "+";
 
         Transform trans_reward = Util.FindChildRecursive(containerLeagueMiddle, "Grid_League_Reward").transform;
         int count = trans_reward.childCount;
@@ -329,10 +329,10 @@ public class PageController_Lobby_Popup_Battleboard : PageController
         {
             // Rows are ordered from the highest grade down: grade 1 maps to the last child and
             // grade == count maps to child 0. Grades must lie within 1..count.
-            GameObject newObj = Util.FindChildRecursive(trans_reward.GetChild(count - item.grade), "Reward_Box").gameObject;
+            GameObject goRewardBox = Util.FindChildRecursive(trans_reward.GetChild(count - item.grade), "Reward_Box").gameObject;
             // The box stays hidden unless a PRIME_BOX reward exists for this grade. The gem label
             // is not reset, so without a CASH reward it keeps its earlier text.
-            newObj.SetActive(false);
+            goRewardBox.SetActive(false);
 
             foreach (var reward in ConfigData.theLeagueTable.reward_list.FindAll(p => p.idx == item.reward))
             {
@@ -344,15 +344,15 @@ public class PageController_Lobby_Popup_Battleboard : PageController
                 if (reward.reward_t == RewardType.Reward_Pack_TCBox)
                 {
                     // "-" becomes the sprite name when the box id is not in the table.
-                    string name = "-";
+                    string boxIcon = "-";
 
                     TCBoxPrimeInfo curBoxType = ConfigData.theTCBoxDataTable.tcbox_list.Find(p => p.tcbox_idx == reward.reward_v1);
                     if (curBoxType != null)
-                        name = curBoxType.icon;
+                        boxIcon = curBoxType.icon;
 
-                    newObj.SetActive(true);
-                    Util.FindChildRecursive(newObj, "Sprite_Box").GetComponent<UISprite>().spriteName = name;
-                    Util.FindChildRecursive(newObj, "Label_RewardBoxNum").GetComponent<UILabel>().text = "x" + reward.reward_v2.ToString();
+                    goRewardBox.SetActive(true);
+                    Util.FindChildRecursive(goRewardBox, "Sprite_Box").GetComponent<UISprite>().spriteName = boxIcon;
+                    Util.FindChildRecursive(goRewardBox, "Label_RewardBoxNum").GetComponent<UILabel>().text = "x" + reward.reward_v2.ToString();
                 }
             }
         }

@@ -921,13 +921,13 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
 
             // Places the owned value inside the option's range. With a range of 10 to 30, a value
             // of 25 gives 0.75.
-            slider1.value = (float)(my_dice.opts.base_list[0].value - (float)myDiceMaxOpt.min) / (float)(myDiceMaxOpt.max - myDiceMaxOpt.min);
+            slider1.value = (my_dice.opts.base_list[0].value - (float)myDiceMaxOpt.min) / (float)(myDiceMaxOpt.max - myDiceMaxOpt.min);
 
-            string value = my_dice.opts.base_list[0].value.ToString("0");
+            string baseValueText = my_dice.opts.base_list[0].value.ToString("0");
 
-            lbSkillNum1.text = value;
-            lbSkillNum1_1.text = value;
-            lbSkillNum1_2.text = value;
+            lbSkillNum1.text = baseValueText;
+            lbSkillNum1_1.text = baseValueText;
+            lbSkillNum1_2.text = baseValueText;
         }
         else
         {
@@ -955,12 +955,12 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
             lbMax1.text = myDiceMaxOpt.opt_max;
             labelDesc.text = Util.GetCaption(myDiceMaxOpt.opt_desc);
 
-            slider2.value = (float)(my_dice.opts.add_list[0].value - (float)myDiceMaxOpt.min) / (float)(myDiceMaxOpt.max - myDiceMaxOpt.min);
+            slider2.value = (my_dice.opts.add_list[0].value - (float)myDiceMaxOpt.min) / (float)(myDiceMaxOpt.max - myDiceMaxOpt.min);
 
-            string value2 = my_dice.opts.add_list[0].value.ToString("0");
-            lbSkillNum2.text = value2;
-            lbSkillNum2_1.text = value2;
-            lbSkillNum2_2.text = value2;
+            string addValueText = my_dice.opts.add_list[0].value.ToString("0");
+            lbSkillNum2.text = addValueText;
+            lbSkillNum2_1.text = addValueText;
+            lbSkillNum2_2.text = addValueText;
 
             // Only an added option changes the preview effect. With no added option, the previews
             // keep whatever effect they had.
@@ -1135,9 +1135,9 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
     {
         int skill_id = Util.GetCardCurSkill_ID(_cidx);
 
-        List<DLL_DataTables.UserAssets.CardSkillEffectDesc> skillDesc;
-        List<DLL_DataTables.UserAssets.CardSkillEffectDesc> skillDesc1;
-        List<DLL_DataTables.UserAssets.CardSkillEffectDesc> skillDesc2;
+        List<DLL_DataTables.UserAssets.CardSkillEffectDesc> captainSkillDesc;
+        List<DLL_DataTables.UserAssets.CardSkillEffectDesc> shipSkillDesc;
+        List<DLL_DataTables.UserAssets.CardSkillEffectDesc> crewSkillDesc;
         List<DLL_DataTables.UserAssets.CardSkillEffectDesc> skillDesc_true = null;
 
         // -1 means the card has no current skill, so the level 1 skill id is used instead.
@@ -1145,46 +1145,46 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         {
             skill_id = Util.GetCardLv1Skill_ID(_cidx);
 
-            skillDesc = ConfigData.theCaptainCard_Skill_Effects_DataTable.skilleffectlist.FindAll(
+            captainSkillDesc = ConfigData.theCaptainCard_Skill_Effects_DataTable.skilleffectlist.FindAll(
                 delegate (DLL_DataTables.UserAssets.CardSkillEffectDesc p) { return p.sid == skill_id; }
                 );
-            skillDesc1 = ConfigData.theShipCardSkillDataTable.skilleffectlist.FindAll(
+            shipSkillDesc = ConfigData.theShipCardSkillDataTable.skilleffectlist.FindAll(
                 delegate (DLL_DataTables.UserAssets.CardSkillEffectDesc p) { return p.sid == skill_id; }
                 );
-            skillDesc2 = ConfigData.theCrewCardSkillDataTable.skilleffectlist.FindAll(
+            crewSkillDesc = ConfigData.theCrewCardSkillDataTable.skilleffectlist.FindAll(
                 delegate (DLL_DataTables.UserAssets.CardSkillEffectDesc p) { return p.sid == skill_id; }
                 );
         }
         else
         {
-            skillDesc = ConfigData.theCaptainCard_Skill_Effects_DataTable.skilleffectlist.FindAll(
+            captainSkillDesc = ConfigData.theCaptainCard_Skill_Effects_DataTable.skilleffectlist.FindAll(
                 delegate (DLL_DataTables.UserAssets.CardSkillEffectDesc p) { return p.sid == skill_id; }
                 );
 
-            skillDesc1 = ConfigData.theShipCardSkillDataTable.skilleffectlist.FindAll(
+            shipSkillDesc = ConfigData.theShipCardSkillDataTable.skilleffectlist.FindAll(
                 delegate (DLL_DataTables.UserAssets.CardSkillEffectDesc p) { return p.sid == skill_id; }
                 );
 
-            skillDesc2 = ConfigData.theCrewCardSkillDataTable.skilleffectlist.FindAll(
+            crewSkillDesc = ConfigData.theCrewCardSkillDataTable.skilleffectlist.FindAll(
                 delegate (DLL_DataTables.UserAssets.CardSkillEffectDesc p) { return p.sid == skill_id; }
                 );
         }
 
         // The same skill id is looked up in the captain, ship and crew tables. A later non-empty
         // table overrides an earlier one, so crew wins, then ship, then captain.
-        if (skillDesc.Count > 0)
+        if (captainSkillDesc.Count > 0)
         {
-            skillDesc_true = skillDesc;
+            skillDesc_true = captainSkillDesc;
         }
 
-        if (skillDesc1.Count > 0)
+        if (shipSkillDesc.Count > 0)
         {
-            skillDesc_true = skillDesc1;
+            skillDesc_true = shipSkillDesc;
         }
 
-        if (skillDesc2.Count > 0)
+        if (crewSkillDesc.Count > 0)
         {
-            skillDesc_true = skillDesc2;
+            skillDesc_true = crewSkillDesc;
         }
 
         if (skillDesc_true == null)
@@ -1245,47 +1245,47 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
     void SetCommon_SkillList(int _cidx)
     {
         //선장
-        List<DLL_DataTables.UserAssets.CaptainCardLevelStatDesc> capLevelStat1 = ConfigData.theCaptainCardDataTable.card_lvlist.FindAll(
+        List<DLL_DataTables.UserAssets.CaptainCardLevelStatDesc> captainLevelStat = ConfigData.theCaptainCardDataTable.card_lvlist.FindAll(
             delegate (DLL_DataTables.UserAssets.CaptainCardLevelStatDesc p) { return p.cidx == _cidx; }
         );
 
-        foreach (DLL_DataTables.UserAssets.CaptainCardLevelStatDesc skill in capLevelStat1)
+        foreach (DLL_DataTables.UserAssets.CaptainCardLevelStatDesc levelStat in captainLevelStat)
         {
             // Level 1 rows are skipped, so grid child 0 is the level 2 row and child i is the row
             // for level i + 2. SetCommon_SkillList_Focus depends on this offset.
-            if (skill.clv == 1)
+            if (levelStat.clv == 1)
                 continue;
 
             GameObject goSkill = GameObject.Instantiate(pre_upgrade) as GameObject;
-            goSkill.GetComponent<Controller_Popup_Character_Detail_LvUpgrade>().SetLvUpgrade(skill);
+            goSkill.GetComponent<Controller_Popup_Character_Detail_LvUpgrade>().SetLvUpgrade(levelStat);
             Util.AttachTransform(goSkill, grid_upgrade.transform);
         }
 
-        List<DLL_DataTables.UserAssets.ShipCardLevelStatDesc> capLevelStat2 = ConfigData.theShipCardDataTable.card_lvlist.FindAll(
+        List<DLL_DataTables.UserAssets.ShipCardLevelStatDesc> shipLevelStat = ConfigData.theShipCardDataTable.card_lvlist.FindAll(
             delegate (DLL_DataTables.UserAssets.ShipCardLevelStatDesc p) { return p.cidx == _cidx; }
         );
 
-        foreach (DLL_DataTables.UserAssets.ShipCardLevelStatDesc skill in capLevelStat2)
+        foreach (DLL_DataTables.UserAssets.ShipCardLevelStatDesc levelStat in shipLevelStat)
         {
-            if (skill.lv == 1)
+            if (levelStat.lv == 1)
                 continue;
 
             GameObject goSkill = GameObject.Instantiate(pre_upgrade) as GameObject;
-            goSkill.GetComponent<Controller_Popup_Character_Detail_LvUpgrade>().SetLvUpgrade(skill);
+            goSkill.GetComponent<Controller_Popup_Character_Detail_LvUpgrade>().SetLvUpgrade(levelStat);
             Util.AttachTransform(goSkill, grid_upgrade.transform);
         }
 
-        List<DLL_DataTables.UserAssets.CrewCardLevelStatDesc> capLevelStat3 = ConfigData.theCrewCardDataTable.card_lvlist.FindAll(
+        List<DLL_DataTables.UserAssets.CrewCardLevelStatDesc> crewLevelStat = ConfigData.theCrewCardDataTable.card_lvlist.FindAll(
     delegate (DLL_DataTables.UserAssets.CrewCardLevelStatDesc p) { return p.cidx == _cidx; }
     );
 
-        foreach (DLL_DataTables.UserAssets.CrewCardLevelStatDesc skill in capLevelStat3)
+        foreach (DLL_DataTables.UserAssets.CrewCardLevelStatDesc levelStat in crewLevelStat)
         {
-            if (skill.clv == 1)
+            if (levelStat.clv == 1)
                 continue;
 
             GameObject goSkill = GameObject.Instantiate(pre_upgrade) as GameObject;
-            goSkill.GetComponent<Controller_Popup_Character_Detail_LvUpgrade>().SetLvUpgrade(skill);
+            goSkill.GetComponent<Controller_Popup_Character_Detail_LvUpgrade>().SetLvUpgrade(levelStat);
             Util.AttachTransform(goSkill, grid_upgrade.transform);
         }
 
@@ -1354,8 +1354,8 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         UILabel lbUpgrade1 = Util.FindChildRecursive(Util.FindChildRecursive(goBt1, "Button_Upgrade"), "Label_LobbyGold_Num").GetComponent<UILabel>();
         // A negative price means no further upgrade. Both upgrade labels show "max" and the red
         // foreground turns on.
-        int value = Util.GetCardUpgradePrice_ID(m_index);
-        if (value < 0)
+        int upgradePrice = Util.GetCardUpgradePrice_ID(m_index);
+        if (upgradePrice < 0)
         {
             Util.FindChildRecursive(progress.gameObject, "Foreground_red").SetActive(true);
             lbUprgrade0.text = "max";
@@ -1364,8 +1364,8 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         else
         {
             Util.FindChildRecursive(progress.gameObject, "Foreground_red").SetActive(false);
-            lbUprgrade0.text = value.ToString();
-            lbUpgrade1.text = value.ToString();
+            lbUprgrade0.text = upgradePrice.ToString();
+            lbUpgrade1.text = upgradePrice.ToString();
         }
     }
 
@@ -1828,12 +1828,12 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         int cntTo = 0;
         m_max_count = Util.GetCardMaxCount_ID(cidx);
 
-        int textGold = 0;
+        int syncCardCnt = 0;
         int changgold = 0;
 
         if (_res.synch_captainCard != null)
         {
-            textGold = _res.synch_captainCard.Cnt;
+            syncCardCnt = _res.synch_captainCard.Cnt;
 
             int hp_value = Util.GetCardHPGOLD_ID(_res.synch_captainCard.ID);
             if (hp_value < 0)
@@ -1860,7 +1860,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
 
         if (_res.synch_shipCard != null)
         {
-            textGold = _res.synch_shipCard.Cnt;
+            syncCardCnt = _res.synch_shipCard.Cnt;
 
             int charg_value = Util.GetCardChargUP_ID(_res.synch_shipCard.ID);
             if (charg_value < 0)
@@ -1877,7 +1877,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
 
         if (_res.synch_crewCard != null)
         {
-            textGold = _res.synch_crewCard.Cnt;
+            syncCardCnt = _res.synch_crewCard.Cnt;
 
             int hp_value = Util.GetCardHPGOLD_ID(_res.synch_crewCard.ID);
             if (hp_value < 0)
@@ -1911,7 +1911,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
         if (m_max_count < 0)
         {
             lbCardCount.text = "max";
-            duration = ((float)textGold / 100f);
+            duration = ((float)syncCardCnt / 100f);
 
         }
         else
@@ -1919,7 +1919,7 @@ public class PageController_Lobby_Popup_Character_Detail : PageController
             lbCardCount.text = cntTo.ToString("0") + "/" + m_max_count.ToString();
             // The duration is the synced card count over the max, clamped to 0.1–1 s. For example,
             // 5 of 10 gives 0.5 s.
-            duration = (float)textGold / (float)m_max_count;
+            duration = (float)syncCardCnt / (float)m_max_count;
         }
 
         if (duration > 1f)

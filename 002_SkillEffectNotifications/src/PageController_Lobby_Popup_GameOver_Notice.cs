@@ -81,39 +81,39 @@ public class PageController_Lobby_Popup_GameOver_Notice : PageController
 			this.anim.Play("game_end_condition_pass", 1, 0f);
 			return;
 		}
-		int num = 0;
-		int num2 = 0;
+		int myFortCnt = 0;
+		int otherFortCnt = 0;
 		if (this.notice.fort_list != null)
 		{
 			foreach (Notice_EndGame.FortNode fortNode in this.notice.fort_list)
 			{
 				if (fortNode.uid == MonoSingleton<MyUserData>.instance.srvData.accPrimeIf.uid)
 				{
-					num = fortNode.cnt;
+					myFortCnt = fortNode.cnt;
 				}
 				else
 				{
-					num2 = fortNode.cnt;
+					otherFortCnt = fortNode.cnt;
 				}
 			}
 		}
-		Util.FindChildRecursive(base.gameObject, "Label_Building_R").GetComponent<UILabel>().text = num2.ToString();
-		Util.FindChildRecursive(base.gameObject, "Label_Building_R02").GetComponent<UILabel>().text = num2.ToString();
-		Util.FindChildRecursive(base.gameObject, "Label_Building_RW").GetComponent<UILabel>().text = num2.ToString();
-		Util.FindChildRecursive(base.gameObject, "Label_Building_B").GetComponent<UILabel>().text = num.ToString();
-		Util.FindChildRecursive(base.gameObject, "Label_Building_B02").GetComponent<UILabel>().text = num.ToString();
-		Util.FindChildRecursive(base.gameObject, "Label_Building_BW").GetComponent<UILabel>().text = num.ToString();
-		if (num == num2)
+		Util.FindChildRecursive(base.gameObject, "Label_Building_R").GetComponent<UILabel>().text = otherFortCnt.ToString();
+		Util.FindChildRecursive(base.gameObject, "Label_Building_R02").GetComponent<UILabel>().text = otherFortCnt.ToString();
+		Util.FindChildRecursive(base.gameObject, "Label_Building_RW").GetComponent<UILabel>().text = otherFortCnt.ToString();
+		Util.FindChildRecursive(base.gameObject, "Label_Building_B").GetComponent<UILabel>().text = myFortCnt.ToString();
+		Util.FindChildRecursive(base.gameObject, "Label_Building_B02").GetComponent<UILabel>().text = myFortCnt.ToString();
+		Util.FindChildRecursive(base.gameObject, "Label_Building_BW").GetComponent<UILabel>().text = myFortCnt.ToString();
+		if (myFortCnt == otherFortCnt)
 		{
 			this.anim.Play("game_end_condition_building_both", 1, 0f);
 			return;
 		}
-		if (num > num2)
+		if (myFortCnt > otherFortCnt)
 		{
 			this.anim.Play("game_end_condition_building_blue", 1, 0f);
 			return;
 		}
-		if (num < num2)
+		if (myFortCnt < otherFortCnt)
 		{
 			this.anim.Play("game_end_condition_building_red", 1, 0f);
 			return;

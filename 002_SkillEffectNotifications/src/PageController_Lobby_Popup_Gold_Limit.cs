@@ -8,8 +8,8 @@ public class PageController_Lobby_Popup_Gold_Limit : PageController
 		EventDelegate eventDelegate = new EventDelegate(this, "OnClickClose");
 		Util.FindChildRecursive(base.gameObject, "Button_Cancel").GetComponent<UIButton>().onClick.Add(eventDelegate);
 		eventDelegate = new EventDelegate(this, "OnClickOK");
-		UIButton component = Util.FindChildRecursive(base.gameObject, "Button_OK").GetComponent<UIButton>();
-		component.onClick.Add(eventDelegate);
+		UIButton btnOK = Util.FindChildRecursive(base.gameObject, "Button_OK").GetComponent<UIButton>();
+		btnOK.onClick.Add(eventDelegate);
 	}
 
 	protected override void Open(int _pageCount)

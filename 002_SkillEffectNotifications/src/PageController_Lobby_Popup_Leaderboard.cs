@@ -21,8 +21,8 @@ public class PageController_Lobby_Popup_Leaderboard : PageController
 		this.grid_other.sorting = UIGrid.Sorting.Custom;
 		this.grid_other.onCustomSort = new Comparison<Transform>(this.Sort_Ranking);
 		EventDelegate eventDelegate = new EventDelegate(this, "OnClickClose");
-		UIButton component = Util.FindChildRecursive(base.gameObject, "Button_Close").GetComponent<UIButton>();
-		component.onClick.Add(eventDelegate);
+		UIButton btnClose = Util.FindChildRecursive(base.gameObject, "Button_Close").GetComponent<UIButton>();
+		btnClose.onClick.Add(eventDelegate);
 		eventDelegate = new EventDelegate(this, "OnClick_WinType");
 		eventDelegate.parameters[0].value = "Toggle_Bounty";
 		Util.FindChildRecursive(base.gameObject, "Toggle_Bounty").GetComponent<UIButton>().onClick.Add(eventDelegate);
@@ -180,12 +180,12 @@ public class PageController_Lobby_Popup_Leaderboard : PageController
 		}
 		foreach (LeaderBoardRankNode node in MonoSingleton<MyUserData>.instance.srvLeaderBoard_League.ranklist)
 		{
-			GameObject gameObject = ObjectLoader.Instance.MakeGO("LobbyItem/Popup_Leaderboard_User");
-			Util.AttachTransform(gameObject, this.grid_top.transform);
-			LeaderboardUserController leaderboardUserController = gameObject.GetComponent<LeaderboardUserController>();
+			GameObject goUser = ObjectLoader.Instance.MakeGO("LobbyItem/Popup_Leaderboard_User");
+			Util.AttachTransform(goUser, this.grid_top.transform);
+			LeaderboardUserController leaderboardUserController = goUser.GetComponent<LeaderboardUserController>();
 			leaderboardUserController.SetNode(node, MonoSingleton<MyUserData>.instance.srvLeaderBoard_League.tab);
-			gameObject.SetActive(false);
-			gameObject.SetActive(true);
+			goUser.SetActive(false);
+			goUser.SetActive(true);
 		}
 		this.grid_top.Reposition();
 		this.grid_top.enabled = true;
@@ -197,16 +197,16 @@ public class PageController_Lobby_Popup_Leaderboard : PageController
 		{
 			Util.FindChildRecursive(this.goTopLeague, "Empty_TopLeaguer").SetActive(false);
 		}
-		if (((PlayerRankGameSummaryDesc)MonoSingleton<MyUserData>.instance.srvLeaderBoard_League.myRank).uid > 0L)
+		if (MonoSingleton<MyUserData>.instance.srvLeaderBoard_League.myRank.uid > 0L)
 		{
 			Util.FindChildRecursive(this.goTopLeague, "Me_Empty").SetActive(false);
-			GameObject gameObject2 = Util.FindChildRecursive(this.goTopLeague, "me");
-			LeaderboardUserController leaderboardUserController2 = gameObject2.GetComponent<LeaderboardUserController>();
-			if (leaderboardUserController2 == null)
+			GameObject goMe = Util.FindChildRecursive(this.goTopLeague, "me");
+			LeaderboardUserController myUserController = goMe.GetComponent<LeaderboardUserController>();
+			if (myUserController == null)
 			{
-				leaderboardUserController2 = gameObject2.AddComponent<LeaderboardUserController>();
+				myUserController = goMe.AddComponent<LeaderboardUserController>();
 			}
-			leaderboardUserController2.SetNode(MonoSingleton<MyUserData>.instance.srvLeaderBoard_League.myRank, MonoSingleton<MyUserData>.instance.srvLeaderBoard_League.tab);
+			myUserController.SetNode(MonoSingleton<MyUserData>.instance.srvLeaderBoard_League.myRank, MonoSingleton<MyUserData>.instance.srvLeaderBoard_League.tab);
 		}
 		else
 		{
@@ -248,20 +248,20 @@ public class PageController_Lobby_Popup_Leaderboard : PageController
 		}
 		foreach (LeaderBoardRankNode node in leaderBoard.ranklist)
 		{
-			GameObject gameObject = ObjectLoader.Instance.MakeGO("LobbyItem/Popup_Leaderboard_User");
-			Util.AttachTransform(gameObject, this.grid_other.transform);
-			LeaderboardUserController leaderboardUserController = gameObject.GetComponent<LeaderboardUserController>();
+			GameObject goUser = ObjectLoader.Instance.MakeGO("LobbyItem/Popup_Leaderboard_User");
+			Util.AttachTransform(goUser, this.grid_other.transform);
+			LeaderboardUserController leaderboardUserController = goUser.GetComponent<LeaderboardUserController>();
 			leaderboardUserController.SetNode(node, leaderBoard.tab);
-			gameObject.SetActive(false);
-			gameObject.SetActive(true);
+			goUser.SetActive(false);
+			goUser.SetActive(true);
 		}
 		this.grid_other.Reposition();
 		this.grid_other.enabled = true;
-		GameObject gameObject2 = Util.FindChildRecursive(this.goOtherLeague, "me");
-		LeaderboardUserController leaderboardUserController2 = gameObject2.GetComponent<LeaderboardUserController>();
-		if (leaderboardUserController2 == null)
+		GameObject goMe = Util.FindChildRecursive(this.goOtherLeague, "me");
+		LeaderboardUserController myUserController = goMe.GetComponent<LeaderboardUserController>();
+		if (myUserController == null)
 		{
-			leaderboardUserController2 = gameObject2.AddComponent<LeaderboardUserController>();
+			myUserController = goMe.AddComponent<LeaderboardUserController>();
 		}
 		if (leaderBoard.ranklist.Count < 1)
 		{
@@ -273,13 +273,13 @@ public class PageController_Lobby_Popup_Leaderboard : PageController
 		}
 		if (leaderBoard.myRank.ranking > 0L)
 		{
-			gameObject2.SetActive(true);
+			goMe.SetActive(true);
 			Util.FindChildRecursive(this.goOtherLeague, "Me_Empty_other").SetActive(false);
-			leaderboardUserController2.SetNode(leaderBoard.myRank, leaderBoard.tab);
+			myUserController.SetNode(leaderBoard.myRank, leaderBoard.tab);
 		}
 		else
 		{
-			gameObject2.SetActive(false);
+			goMe.SetActive(false);
 			Util.FindChildRecursive(this.goOtherLeague, "Me_Empty_other").SetActive(true);
 		}
 		this.other_sv.ResetPosition();
@@ -287,15 +287,15 @@ public class PageController_Lobby_Popup_Leaderboard : PageController
 
 	private void RemoveGridItem()
 	{
-		foreach (Transform transform in this.grid_top.GetChildList())
+		foreach (Transform trItem in this.grid_top.GetChildList())
 		{
-			this.grid_top.RemoveChild(transform);
-			ObjectLoader.Instance.Unload(transform.gameObject);
+			this.grid_top.RemoveChild(trItem);
+			ObjectLoader.Instance.Unload(trItem.gameObject);
 		}
-		foreach (Transform transform2 in this.grid_other.GetChildList())
+		foreach (Transform trItem in this.grid_other.GetChildList())
 		{
-			this.grid_other.RemoveChild(transform2);
-			ObjectLoader.Instance.Unload(transform2.gameObject);
+			this.grid_other.RemoveChild(trItem);
+			ObjectLoader.Instance.Unload(trItem.gameObject);
 		}
 	}
 

@@ -80,9 +80,9 @@ public class PageController_Lobby_Popup_Ranking_Loading : PageController
 
 		// Every reward slot is hidden first, so only the reward types that appear in this grade's
 		// list are shown.
-		foreach(Transform item in grid_reward.GetChildList())
+		foreach(Transform trReward in grid_reward.GetChildList())
 		{
-			item.gameObject.SetActive(false);
+			trReward.gameObject.SetActive(false);
 		}
 
 		// All rows sharing the grade's reward index are shown together. If a type repeats, the

@@ -323,9 +323,9 @@ public class ShopController : MonoBehaviour {
 
 				foreach (var v in MonoSingleton<MyUserData>.instance.srvShop.thePackageList)
 				{
-					GameObject itemobj = GameObject.Instantiate(pre_package) as GameObject;
-					Util.AttachTransform(itemobj, grid.transform);
-					lsPackage.Add(itemobj);
+					GameObject goItem = GameObject.Instantiate(pre_package) as GameObject;
+					Util.AttachTransform(goItem, grid.transform);
+					lsPackage.Add(goItem);
 				}
 
 				grid.Reposition();
@@ -366,9 +366,9 @@ public class ShopController : MonoBehaviour {
 			List<TreasureBoxDesc> lsDesc = ConfigData.theShop_StableProductsDataTable.corner_treasurebox.Where(p => p.bb_id == MonoSingleton<MyUserData>.instance.srvData.rankGameSummary.bbid).OrderBy(row => row.orderid).ToList();
 			foreach (var desc in lsDesc)
 			{
-				GameObject itemobj = GameObject.Instantiate(pre_chest) as GameObject;
-				Util.AttachTransform(itemobj, grid.transform);
-				lsChest.Add(itemobj);
+				GameObject goItem = GameObject.Instantiate(pre_chest) as GameObject;
+				Util.AttachTransform(goItem, grid.transform);
+				lsChest.Add(goItem);
 			}
 			
 			grid.Reposition();
@@ -391,9 +391,9 @@ public class ShopController : MonoBehaviour {
 				.OrderBy(row => ((IShopCornerDesc)row).SICODE).ToList();
 			foreach (var desc in lsDesc)
 			{
-				GameObject itemobj = GameObject.Instantiate(pre_dice) as GameObject;
-				Util.AttachTransform(itemobj, grid.transform);
-				lsDice.Add(itemobj);
+				GameObject goItem = GameObject.Instantiate(pre_dice) as GameObject;
+				Util.AttachTransform(goItem, grid.transform);
+				lsDice.Add(goItem);
 			}
 			
 			grid.Reposition();
@@ -419,9 +419,9 @@ public class ShopController : MonoBehaviour {
 			// not by position.
 			foreach (var v in MonoSingleton<MyUserData>.instance.srvShop.theDailyCardCorner.innerList)
 			{
-				GameObject itemobj = GameObject.Instantiate(pre_character) as GameObject;
-				Util.AttachTransform(itemobj, grid.transform);
-				lsDailyCard.Add(itemobj);
+				GameObject goItem = GameObject.Instantiate(pre_character) as GameObject;
+				Util.AttachTransform(goItem, grid.transform);
+				lsDailyCard.Add(goItem);
 			}
 
 			grid.Reposition();
@@ -440,9 +440,9 @@ public class ShopController : MonoBehaviour {
 			
 			foreach (var v in MonoSingleton<MyUserData>.instance.srvShop.theCommon_GemList)
 			{
-				GameObject itemobj = GameObject.Instantiate(pre_gem) as GameObject;
-				Util.AttachTransform(itemobj, grid.transform);
-				lsGem.Add(itemobj);
+				GameObject goItem = GameObject.Instantiate(pre_gem) as GameObject;
+				Util.AttachTransform(goItem, grid.transform);
+				lsGem.Add(goItem);
 			}
 
 			grid.Reposition();
@@ -461,9 +461,9 @@ public class ShopController : MonoBehaviour {
 			List<CommonProductDesc> lsDesc = ConfigData.theShop_StableProductsDataTable.corner_common.Where (p => p.itm_type == RewardType.Reward_FC_Gold).OrderBy(row => ((IShopCornerDesc)row).SICODE).ToList();
 			foreach (var desc in lsDesc)
 			{
-				GameObject itemobj = GameObject.Instantiate(pre_gold) as GameObject;
-				Util.AttachTransform(itemobj, grid.transform);
-				lsGold.Add(itemobj);
+				GameObject goItem = GameObject.Instantiate(pre_gold) as GameObject;
+				Util.AttachTransform(goItem, grid.transform);
+				lsGold.Add(goItem);
 			}
 			
 			grid.Reposition();
@@ -540,8 +540,8 @@ public class ShopController : MonoBehaviour {
 					continue;
 
 				// idx 가 0 일 경우 lsPackage[0] 에 표시된다
-				ShopItemController temp = lsPackage[idx].GetComponent<ShopItemController>();
-				temp.SetPackage(v);
+				ShopItemController shopItem = lsPackage[idx].GetComponent<ShopItemController>();
+				shopItem.SetPackage(v);
 				idx++;
 			}
 		}
@@ -553,8 +553,8 @@ public class ShopController : MonoBehaviour {
 			if (idx > lsChest.Count - 1)
 				continue;
 			
-			ShopItemController temp = lsChest[idx].GetComponent<ShopItemController>();
-			temp.SetChest(desc);
+			ShopItemController shopItem = lsChest[idx].GetComponent<ShopItemController>();
+			shopItem.SetChest(desc);
 			idx++;
 		}
 
@@ -568,8 +568,8 @@ public class ShopController : MonoBehaviour {
 			if (idx > this.lsDice.Count - 1)
 				continue;
 			
-			ShopItemController temp = this.lsDice[idx].GetComponent<ShopItemController>();
-			temp.SetDice(desc);
+			ShopItemController shopItem = this.lsDice[idx].GetComponent<ShopItemController>();
+			shopItem.SetDice(desc);
 			idx++;
 		}
 
@@ -583,8 +583,8 @@ public class ShopController : MonoBehaviour {
 				if (kv.Key > lsDailyCard.Count)
 					continue;
 
-				ShopItemController temp = lsDailyCard[kv.Key - 1].GetComponent<ShopItemController>();
-				temp.SetDailyCard(kv.Key);
+				ShopItemController shopItem = lsDailyCard[kv.Key - 1].GetComponent<ShopItemController>();
+				shopItem.SetDailyCard(kv.Key);
 			}
 		}
 
@@ -597,8 +597,8 @@ public class ShopController : MonoBehaviour {
 				if (idx > lsGem.Count - 1)
 					continue;
 
-				ShopItemController temp = lsGem[idx].GetComponent<ShopItemController>();
-				temp.SetGem(v);
+				ShopItemController shopItem = lsGem[idx].GetComponent<ShopItemController>();
+				shopItem.SetGem(v);
 				idx++;
 			}
 		}
@@ -610,8 +610,8 @@ public class ShopController : MonoBehaviour {
 			if (idx > lsGold.Count - 1)
 				continue;
 			
-			ShopItemController temp = lsGold[idx].GetComponent<ShopItemController>();
-			temp.SetGold(desc);
+			ShopItemController shopItem = lsGold[idx].GetComponent<ShopItemController>();
+			shopItem.SetGold(desc);
 			idx++;
 		}
 	}

@@ -155,9 +155,9 @@ public class ShopItemController : MonoBehaviour
         {
             goPriceMoney.SetActive(true);
             
-            foreach (GoogleProductTemplate PD in AndroidInAppPurchaseManager.Client.Inventory.Products)
+            foreach (GoogleProductTemplate product in AndroidInAppPurchaseManager.Client.Inventory.Products)
             {
-                Util.Log(PD.SKU);
+                Util.Log(product.SKU);
             }
 
             StableIAPCode sIAPCode = ConfigData.theShop_StableProductsDataTable.iapcode_list.Find(p => p.iapcode == _package.iapcode);
@@ -514,9 +514,9 @@ public class ShopItemController : MonoBehaviour
 
         // The price and amount come from the passed item, while the name and icon come from the
         // stable table row with the same SICODE.
-        CommonProductDesc item = ConfigData.theShop_StableProductsDataTable.corner_common.Find(p => p.SICODE == _item.SICODE);
-        Util.FindChildRecursive(gameObject, "Label_Grade").GetComponent<UILabel>().text = Util.GetCaption(item.item_name);
-        Util.FindChildRecursive(goICON, "Sprite_Gold").GetComponent<UISprite>().spriteName = item.icon_name;
+        CommonProductDesc stableDesc = ConfigData.theShop_StableProductsDataTable.corner_common.Find(p => p.SICODE == _item.SICODE);
+        Util.FindChildRecursive(gameObject, "Label_Grade").GetComponent<UILabel>().text = Util.GetCaption(stableDesc.item_name);
+        Util.FindChildRecursive(goICON, "Sprite_Gold").GetComponent<UISprite>().spriteName = stableDesc.icon_name;
     }
 
     public void SetGem(CommonProduct _item)
@@ -574,9 +574,9 @@ public class ShopItemController : MonoBehaviour
 
         Util.FindChildRecursive(goICON, "Label_Num").GetComponent<UILabel>().text = _item.itm.v1.ToString("N0");
 
-        CommonProductDesc item = ConfigData.theShop_StableProductsDataTable.corner_common.Find(p => p.SICODE == _item.SICODE);
-        Util.FindChildRecursive(gameObject, "Label_Grade").GetComponent<UILabel>().text = Util.GetCaption(item.item_name);
-        Util.FindChildRecursive(goICON, "Sprite_Gem").GetComponent<UISprite>().spriteName = item.icon_name;
+        CommonProductDesc stableDesc = ConfigData.theShop_StableProductsDataTable.corner_common.Find(p => p.SICODE == _item.SICODE);
+        Util.FindChildRecursive(gameObject, "Label_Grade").GetComponent<UILabel>().text = Util.GetCaption(stableDesc.item_name);
+        Util.FindChildRecursive(goICON, "Sprite_Gem").GetComponent<UISprite>().spriteName = stableDesc.icon_name;
     }
 
     public void SetChest(TreasureBoxDesc _item)
@@ -591,13 +591,13 @@ public class ShopItemController : MonoBehaviour
 
         // The box name and icon come from the TC box table through the stable row's tcbox_idx.
         // When no box matches, "-" is shown.
-        TreasureBoxDesc temp = ConfigData.theShop_StableProductsDataTable.corner_treasurebox.Find(p => p.SICODE == _item.SICODE);
-        TCBoxPrimeInfo tempinfo = ConfigData.theTCBoxDataTable.tcbox_list.Find(p => p.tcbox_idx == temp.tcbox_idx);
+        TreasureBoxDesc stableBox = ConfigData.theShop_StableProductsDataTable.corner_treasurebox.Find(p => p.SICODE == _item.SICODE);
+        TCBoxPrimeInfo boxInfo = ConfigData.theTCBoxDataTable.tcbox_list.Find(p => p.tcbox_idx == stableBox.tcbox_idx);
 
-        if (tempinfo != null)
+        if (boxInfo != null)
         {
-            Util.FindChildRecursive(gameObject, "Sprite_Chest").GetComponent<UISprite>().spriteName = tempinfo.icon;
-            Util.FindChildRecursive(gameObject, "Label_Name").GetComponent<UILabel>().text = Util.GetCaption(tempinfo.name);
+            Util.FindChildRecursive(gameObject, "Sprite_Chest").GetComponent<UISprite>().spriteName = boxInfo.icon;
+            Util.FindChildRecursive(gameObject, "Label_Name").GetComponent<UILabel>().text = Util.GetCaption(boxInfo.name);
         }
         else
         {
@@ -918,12 +918,12 @@ public class ShopItemController : MonoBehaviour
 
     void BuyChest(TreasureBoxDesc _item)
     {
-        TreasureBoxDesc temp = ConfigData.theShop_StableProductsDataTable.corner_treasurebox.Find(p => p.SICODE == _item.SICODE);
-        TCBoxPrimeInfo tempinfo = ConfigData.theTCBoxDataTable.tcbox_list.Find(p => p.tcbox_idx == temp.tcbox_idx);
+        TreasureBoxDesc stableBox = ConfigData.theShop_StableProductsDataTable.corner_treasurebox.Find(p => p.SICODE == _item.SICODE);
+        TCBoxPrimeInfo boxInfo = ConfigData.theTCBoxDataTable.tcbox_list.Find(p => p.tcbox_idx == stableBox.tcbox_idx);
 
         // The gacha opening popup is opened before the buy request is sent, and does not wait for
         // the server's reply.
-        PageManager.Instance.OpenPageParam<string>("Popup_Gacha_Open", tempinfo.box_open);
+        PageManager.Instance.OpenPageParam<string>("Popup_Gacha_Open", boxInfo.box_open);
         WebSocketStateLobby.Instance.Request_Shop_TreasureBox_Buy(_item.SICODE);
     }
 

@@ -229,7 +229,7 @@ public class WebSocketGameManager : MonoSingleton< WebSocketGameManager >
     void OnBinaryReceived(BestHTTP.WebSocket.WebSocket ws, byte[] data)
     {
         // 패킷 번호
-        int n = BitConverter.ToInt32(data, 0);
+        int packetNum = BitConverter.ToInt32(data, 0);
 
         // 프로토콜 타입
         int type = BitConverter.ToInt32(data, 4);
@@ -240,7 +240,7 @@ public class WebSocketGameManager : MonoSingleton< WebSocketGameManager >
 
         if (GameManager.instance.logger)
         {
-            Util.Log("<" + n.ToString() + ">" + ((DLL_Common.Protocol.GameRoom.GameRoomProtocolType)type).ToString() + " : " + this.state.ToString(), LogOption.error, "52CC29");
+            Util.Log("<" + packetNum.ToString() + ">" + ((DLL_Common.Protocol.GameRoom.GameRoomProtocolType)type).ToString() + " : " + this.state.ToString(), LogOption.error, "52CC29");
             Util.Log(json, LogOption.log, "52CC29");
         }
 
