@@ -9,13 +9,13 @@ using Newtonsoft.Json.Linq;
 public class Actor_Notice_PrepareTurn : Actor 
 {
     Notice_PrepareTurn notice;
-    int bMaxCombo;
+    int maxCombo;
     
     public override void SetNotice<T>(T _notice)
     {
         notice = _notice as Notice_PrepareTurn;
 
-        bMaxCombo = 0;
+        maxCombo = 0;
 
         PlayActor();
     }
@@ -40,9 +40,9 @@ public class Actor_Notice_PrepareTurn : Actor
     {
         foreach (TileController tc in TileManager.Instance.lsTiles) 
         {
-            if (bMaxCombo < tc.combo) 
+            if (maxCombo < tc.combo) 
             {
-                bMaxCombo = tc.combo;
+                maxCombo = tc.combo;
             }
         }
 
@@ -67,7 +67,7 @@ public class Actor_Notice_PrepareTurn : Actor
             }
         }
 
-        if (uid > 0 && combo > bMaxCombo)
+        if (uid > 0 && combo > maxCombo)
         {
             FortressComboInfo fci = notice.fortcomboupdatelist[uid].Find(p => p.idx == idx);
             if (fci != null)

@@ -253,7 +253,7 @@ public class BuildingController : MonoBehaviour
 		SoundManager.Instance.PlayEffect_ID("EF_19");
 	}
 
-	public void SetBuildLevel1(bool _red, int _att, CompleteSubNotification _dele)
+	public void SetBuildLevel1(bool _my, int _att, CompleteSubNotification _dele)
 	{
 		this.power = _att;
 		this.lbAtt.text = _att.ToString();
@@ -261,13 +261,13 @@ public class BuildingController : MonoBehaviour
 
 		this.level = 1;
 
-		if (_red)
+		if (_my)
 		{
-			StartCoroutine(BuildPlay("blue_build", _red, _dele));
+			StartCoroutine(BuildPlay("blue_build", _my, _dele));
 		}
 		else
 		{
-			StartCoroutine(BuildPlay("red_build", _red, _dele));
+			StartCoroutine(BuildPlay("red_build", _my, _dele));
 		}
 
 		SoundManager.Instance.PlayEffect_ID("EF_19");

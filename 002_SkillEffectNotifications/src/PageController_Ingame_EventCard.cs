@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Event card page. Closing it reports back through deleTest.
+/// Event card page. Closing it reports back through deleClose.
 /// </summary>
 public class PageController_Ingame_EventCard : PageController {
 
-	public DeleGenericOneParam<string> deleTest;
+	public DeleGenericOneParam<string> deleClose;
 
 	// GameObjects.
 	private UILabel lbContents;
@@ -34,8 +34,8 @@ public class PageController_Ingame_EventCard : PageController {
 		base.Close();
 
 		// Runs after the base close, and only when SetPageDele has supplied a callback.
-		if(deleTest != null) {
-			deleTest("success other type send");
+		if(deleClose != null) {
+			deleClose("success other type send");
 		}
 	}
 
@@ -48,7 +48,7 @@ public class PageController_Ingame_EventCard : PageController {
 	}
 
 	private void SetPageDele(DeleGenericOneParam<string> _dele) {
-		deleTest = _dele;
+		deleClose = _dele;
 	}
     public void OnClickClose() { }
     public void PageAnimFinish() {

@@ -26,10 +26,10 @@ public class PageController_Lobby_Popup_Leaderboard_Reward : PageController
         // Rows are indexed from the end: child = childCount - grade. With 7 rows, grade 1 uses the
         // last child (6) and grade 7 the first (0). Every grade must lie in 1..childCount or
         // GetChild throws.
-        int nGradeCountDiv2 = tr.childCount;
+        int rowCount = tr.childCount;
         foreach (var grade in ConfigData.theLeagueTable.league_grade)
         {
-            GameObject go = Util.FindChildRecursive(tr.GetChild((nGradeCountDiv2) - grade.grade), "Reward_Box").gameObject;
+            GameObject go = Util.FindChildRecursive(tr.GetChild((rowCount) - grade.grade), "Reward_Box").gameObject;
             // The box stays hidden unless the grade has a TCBOX reward.
             go.SetActive(false);
             foreach (var reward in ConfigData.theLeagueTable.reward_list.FindAll(p => p.idx == grade.reward))
@@ -38,7 +38,7 @@ public class PageController_Lobby_Popup_Leaderboard_Reward : PageController
                 {                    
                     // The gem label is only written when a GEM reward exists; otherwise it keeps
                     // its previous text.
-                    Util.FindChildRecursive(tr.GetChild((nGradeCountDiv2) - grade.grade), "Label_RewardGemNum").GetComponent<UILabel>().text = reward.reward_v1.ToString("N0");
+                    Util.FindChildRecursive(tr.GetChild((rowCount) - grade.grade), "Label_RewardGemNum").GetComponent<UILabel>().text = reward.reward_v1.ToString("N0");
                 }
                 if (reward.reward_t == DLL_Common.Enums.RewardType.Reward_Pack_TCBox)
                 {

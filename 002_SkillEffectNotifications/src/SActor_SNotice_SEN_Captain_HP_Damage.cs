@@ -24,13 +24,13 @@ public class SActor_SNotice_SEN_Captain_HP_Damage : SActor
 	protected override void PlaySUBActor()
 	{
 
-		var _sfx = string.Empty;
+		var _effectName = string.Empty;
 
 		// Notices with stype 7 use the finish script; every other stype uses the main script.
 		if (notice.stype == 7) {
-			_sfx = skill.eft_script_finish;
+			_effectName = skill.eft_script_finish;
 		} else {
-			_sfx = skill.eft_script;
+			_effectName = skill.eft_script;
 		}
 
 		Transform _trans = null;
@@ -41,7 +41,7 @@ public class SActor_SNotice_SEN_Captain_HP_Damage : SActor
 			_trans = GameGUIManager.Instance.GetHorseModelTran_You ();
 
 		// Unlike the trap damage handlers, this one passes true as the last argument.
-		Util.ShowSkillEffect (Start_Skill, _sfx, _trans, 55, CompleteSUBNotification, true);
+		Util.ShowSkillEffect (Start_Skill, _effectName, _trans, 55, CompleteSUBNotification, true);
 	}
 
 	protected override void Start_Skill() {
