@@ -453,6 +453,7 @@ public class InGameManager : MonoBehaviour
         // The caller's close delegate goes to the start page together with the notice, instead of
         // being called here.
         PageManager.Instance.OpenPageParam<Notice_BeReadyGame>("Game_Start", _notice, _dele);
+        GameGUIManager.Instance.InitHealth(myHealth, yourHealth);
 
         // 방어 대포 체력 찾기
         BattleBoardTile _tile = ConfigData.theBattleBoardDataTable.tileList.Find(p => p.kidx == _notice.bbidx && p.fortbuildtype == BattleBoardTileFortBuildType.Atk);
@@ -462,7 +463,6 @@ public class InGameManager : MonoBehaviour
         if (_tile == null)
         {
             iWarningHp = 3;
-            GameGUIManager.Instance.InitHealth(myHealth, yourHealth);
             return;
         }
 
@@ -470,14 +470,12 @@ public class InGameManager : MonoBehaviour
         if (_cost == null)
         {
             iWarningHp = 3;
-            GameGUIManager.Instance.InitHealth(myHealth, yourHealth);
             return;
         }
 
         // A cost row with costvalue 4, for example, makes 4 the threshold passed to every later
         // SetWarning call.
         iWarningHp = _cost.costvalue;
-        GameGUIManager.Instance.InitHealth(myHealth, yourHealth);
     }
 
     public void IngameStart(Notice_StartGame _notice, DeleGenericNoParam _dele)
