@@ -578,6 +578,7 @@ public class PageController_Lobby_Popup_Gacha : PageController
                 to_count = MyUserData.instance.srvData.fcPack.GEM.Currency;
                 break;
             case RewardType.Reward_ITM_MovingDice:
+                str_key = "Dice_Dummy";
                 SetCardDice(_item.v1);
                 break;
         }

@@ -35,8 +35,8 @@ public class PageController_Lobby_Popup_LeagueEnd : PageController
         Util.FindChildRecursive(gameObject, "Sprite_Top7").GetComponent<UISprite>().spriteName = grade_info.icon + "_b";
 
         Util.FindChildRecursive(gameObject, "Label_Condition").GetComponent<UILabel>().text = Util.GetCaption(grade_info.league_name);
-        Util.FindChildRecursive(gameObject, "Label_record").GetComponent<UILabel>().text = string.Format(Util.GetCaption(grade_info.league_name), _notice.ranking);
-        Util.FindChildRecursive(gameObject, "Label_record_01").GetComponent<UILabel>().text = string.Format(Util.GetCaption(grade_info.league_name), _notice.ranking);
+        Util.FindChildRecursive(gameObject, "Label_record").GetComponent<UILabel>().text = string.Format(Util.GetCaption("lobby_board_end_league_record"), _notice.ranking);
+        Util.FindChildRecursive(gameObject, "Label_record_01").GetComponent<UILabel>().text = string.Format(Util.GetCaption("lobby_board_end_league_record"), _notice.ranking);
 
         UIGrid go = Util.FindChildRecursive(gameObject, "Grid_Reward").GetComponent<UIGrid>();
         // Hide every slot first so only the reward types this grade actually has are shown.

@@ -177,6 +177,29 @@ public class LobbyTests
     }
 
     [Fact]
+    public void A_dice_taken_from_the_mail_shows_the_dice_and_looks_up_no_unnamed_part()
+    {
+        using var server = Play.Start(@"{""lobby"":{""Request_MailBox_TakeItems"":[{""reply"":{""rt"":0,""takeids"":[{""ridx"":9001}],""assetsUpdates"":{""rcvinfos"":[{""type"":2004,""v1"":4002,""v2"":1}]}}}]}}");
+        Assert.True(Lobby());
+        Engine.Tap("Button_Message");
+        Assert.True(Play.Until(() => Label("Label_Sender") == "Harbour Master"));
+        Engine.Tap("Button_Receive");
+        Assert.True(Play.Until(() => Label("Label_Item_Name") == "Bounty Dice"));
+        Assert.DoesNotContain(Under(Page("Popup_Gacha"), "Container_middle_item").GetComponentsInChildren<Transform>(true), t => t.name == "");
+    }
+
+    [Fact]
+    public void The_season_end_notice_shows_the_league_and_the_ranking()
+    {
+        JToken checkIn = Play.Example()["lobby"]["Request_CheckIn"];
+        checkIn[0]["push"] = JArray.Parse(@"[{""type"":""Notice_LastLeagueSeasonInfo"",""body"":{""lg_grade"":2,""ranking"":17}}]");
+        using var server = Play.Start(new JObject { ["lobby"] = new JObject { ["Request_CheckIn"] = checkIn } }.ToString());
+        Assert.True(Play.Until(() => PageManager.Instance.GetCurrentPageName() == "Popup_LeagueEnd"));
+        Assert.Equal("Silver League", Text(Page("Popup_LeagueEnd"), "Label_Condition"));
+        Assert.Equal("Ranking: 17", Text(Page("Popup_LeagueEnd"), "Label_record"));
+    }
+
+    [Fact]
     public void Leaderboard_shows_the_bounty_ranks_and_the_league_tab()
     {
         using var server = Play.Start();
